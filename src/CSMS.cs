@@ -1,0 +1,26 @@
+public class CSMS
+{
+    public string PhoneNumber {
+        get;
+        set;
+    }
+
+    public string Money {
+        get;
+        set;
+    }
+
+    public int Balance {
+        get;
+        set;
+    }
+
+    public string Text {
+        get;
+        set;
+    }
+
+    public CSMS()
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+public class ChatContent
+{
+    public string UserId { get;set;}
+
+    public string UserName { get; set;}
+
+    public string Content { get; set;}
+
+    public DateTime Date { get; set;}
+}

@@ -1,0 +1,5 @@
+public class ExchangeItem
+{
+    public int amount;
+    public int zen;
+}

@@ -1,0 +1,13 @@
+namespace ExitGames.Client.GUI
+{
+	/// <summary>
+	/// All Gizmo possible types.
+	/// </summary>
+	public enum GizmoType
+	{
+		WireSphere,
+		Sphere,
+		WireCube,
+		Cube
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class IamOnlyOne : MonoBehaviour
+{
+    private static IamOnlyOne Instance;
+    void Awake()
+    {
+        if (Instance != null)
+            DestroyImmediate(gameObject);
+        Instance = this;
+    }
+}

@@ -1,0 +1,6 @@
+             
+public class JackPotItem
+{
+    public string UserName;
+    public long Balance;
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class OnlineGiftItem : MonoBehaviour {
+
+    public UILabel lblTitle;
+    public UISprite ImageGold;
+    public GameObject checkImage;
+    public UIButton btnRequestBonus;
+    public GameObject allowReceive;
+	
+}

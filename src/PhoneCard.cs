@@ -1,0 +1,5 @@
+public class PhoneCard
+{
+    public string CardCode;
+    public string CardSerial;
+}

@@ -1,0 +1,422 @@
+/*
+ * Ranks a poker hand by pooling the player's and board cards and testing hand categories from
+ * strongest to weakest. getBestCardsValue asks getCardsByType for each category on a fresh copy of
+ * the pool. It upgrades a triple to a full house, pairs to two pair and a flush to a straight
+ * flush, then tops BestCards up to five with the highest leftover cards.
+ */
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+public class PokerRule
+{
+	/// <summary>
+	/// Builds new CCard objects from each card's Value and Index under GameCode.POKER, so removals
+	/// made for one category never reach the pooled list.
+	/// </summary>
+	private static List<CCard> cloneCards(List<CCard> cards)
+	{
+		List<CCard> list = new List<CCard>();
+		foreach (CCard cCard in cards)
+		{
+			CCard item = new CCard(GameCode.POKER, cCard.Value, cCard.Index);
+			list.Add(item);
+		}
+		return list;
+	}
+
+	/// <summary>
+	/// Either list may be null and is then skipped. Kickers are added only while BestCards has
+	/// fewer than five cards.
+	/// </summary>
+	public static PokerValue getBestCardsValue(List<CCard> player_cards, List<CCard> board_cards)
+	{
+		PokerValue pokerValue = new PokerValue();
+		List<CCard> list = new List<CCard>();
+		if (player_cards != null)
+		{
+			foreach (CCard item in player_cards)
+			{
+				list.Add(item);
+			}
+		}
+		if (board_cards != null)
+		{
+			foreach (CCard item2 in board_cards)
+			{
+				list.Add(item2);
+			}
+		}
+		List<PokerCardType> list2 = new List<PokerCardType>();
+		list2.Add(PokerCardType.FOUR_OF_KIND);
+		list2.Add(PokerCardType.FLUSH);
+		list2.Add(PokerCardType.STRAIGHT);
+		list2.Add(PokerCardType.STRAIGHT_2);
+		list2.Add(PokerCardType.THREE_OF_KIND);
+		list2.Add(PokerCardType.ONE_PAIR);
+		list2.Add(PokerCardType.HIGH_CARD);
+		List<PokerCardType> list3 = list2;
+		// The loop stops once a category ranks below the Type already found, which relies on
+		// PokerCardType being ordered by strength.
+		foreach (PokerCardType pokerCardType in list3)
+		{
+			if (pokerCardType < pokerValue.Type)
+			{
+				break;
+			}
+			// A fresh copy per category is needed because the triple and pair branches remove
+			// cards from it.
+			List<CCard> list4 = cloneCards(list);
+			if (pokerCardType == PokerCardType.THREE_OF_KIND)
+			{
+				List<CCard> cardsByType = getCardsByType(pokerCardType, list4);
+				if (cardsByType == null || cardsByType.Count == 0)
+				{
+					continue;
+				}
+				pokerValue.Type = pokerCardType;
+				foreach (CCard item3 in cardsByType)
+				{
+					pokerValue.BestCards.Add(item3);
+				}
+				// Removing the triple keeps the pair search from reusing its cards, so for example
+				// 8-8-8 plus 4-4 becomes a full house.
+				foreach (CCard cCard in cardsByType)
+				{
+					CCard card2 = cCard;
+					CCard cCard3 = list4.FirstOrDefault((CCard c) => c.Value == card2.Value);
+					list4.Remove(cCard3);
+				}
+				if (list4 == null || list4.Count == 0)
+				{
+					continue;
+				}
+				cardsByType = getCardsByType(PokerCardType.ONE_PAIR, list4);
+				if (cardsByType == null || cardsByType.Count == 0)
+				{
+					continue;
+				}
+				pokerValue.Type = PokerCardType.FULL_HOUSE;
+				foreach (CCard item4 in cardsByType)
+				{
+					pokerValue.BestCards.Add(item4);
+				}
+			}
+			else if (pokerCardType == PokerCardType.ONE_PAIR)
+			{
+				List<CCard> list5 = new List<CCard>();
+				bool flag = false;
+				// Each pass removes the pair it found, so the next pass finds the next highest
+				// pair. Four collected cards end the loop as two pair.
+				while (!flag)
+				{
+					List<CCard> cardsByType = getCardsByType(pokerCardType, list4);
+					if (cardsByType == null || cardsByType.Count == 0)
+					{
+						flag = true;
+						break;
+					}
+					pokerValue.Type = PokerCardType.ONE_PAIR;
+					list5.Add(cardsByType[0]);
+					list5.Add(cardsByType[1]);
+					foreach (CCard item5 in cardsByType)
+					{
+						pokerValue.BestCards.Add(item5);
+					}
+					if (list5.Count == 4)
+					{
+						pokerValue.Type = PokerCardType.TWO_PAIR;
+						flag = true;
+					}
+					foreach (CCard cCard4 in cardsByType)
+					{
+						CCard card3 = cCard4;
+						CCard cCard5 = list4.FirstOrDefault((CCard c) => c.Value == card3.Value);
+						list4.Remove(cCard5);
+					}
+					if (list4 == null || list4.Count == 0)
+					{
+						flag = true;
+						break;
+					}
+				}
+			}
+			else
+			{
+				List<CCard> cardsByType = getCardsByType(pokerCardType, list4);
+				if (cardsByType == null || cardsByType.Count == 0)
+				{
+					continue;
+				}
+				pokerValue.Type = pokerCardType;
+				foreach (CCard item6 in cardsByType)
+				{
+					pokerValue.BestCards.Add(item6);
+				}
+				if (pokerCardType == PokerCardType.FLUSH)
+				{
+					// The flush result holds exactly five suited cards, so a straight among them
+					// alone means a straight flush.
+					List<CCard> cardsByType2 = getCardsByType(PokerCardType.STRAIGHT, cardsByType);
+					if (cardsByType2 != null && cardsByType2.Count > 0)
+					{
+						pokerValue.Type = PokerCardType.STRAIGHT_FLUSH;
+					}
+					cardsByType2 = getCardsByType(PokerCardType.STRAIGHT_2, cardsByType);
+					if (cardsByType2 != null && cardsByType2.Count > 0)
+					{
+						pokerValue.Type = PokerCardType.STRAIGHT_FLUSH;
+					}
+				}
+				else if (pokerCardType == PokerCardType.STRAIGHT_2)
+				{
+					// The general consecutive-rank search still reports an ordinary straight.
+					pokerValue.Type = PokerCardType.STRAIGHT;
+				}
+			}
+		}
+		// BestCards holds copies rather than the pooled objects, so the matching pooled card is
+		// found by Value. Removing it stops it being added again as a kicker.
+		foreach (CCard cCard in pokerValue.BestCards)
+		{
+			CCard best_card = cCard;
+			CCard cCard6 = list.FirstOrDefault((CCard c) => c.Value == best_card.Value);
+			list.Remove(cCard6);
+		}
+		// A high-to-low sort makes the top-up take the strongest kickers; a pair from seven cards
+		// gets the three highest of the other five.
+		Utils.Sort<int, CCard>(ref list, (CCard card) => card.Value, Utils.Dir.DECENDING);
+		while (pokerValue.BestCards.Count < 5 && list.Count > 0)
+		{
+			CCard cCard7 = list[0];
+			pokerValue.BestCards.Add(cCard7);
+			list.RemoveAt(0);
+		}
+		return pokerValue;
+	}
+
+	public static void sortCardsValue(ref List<CCard> cards, Utils.Dir direction = Utils.Dir.ASCENDING)
+	{
+		Utils.Sort<int, CCard>(ref cards, (CCard card) => card.Value, direction);
+	}
+
+	public static void sortCardsRank(ref List<CCard> cards, Utils.Dir direction = Utils.Dir.ASCENDING)
+	{
+		Utils.Sort<CardRank, CCard>(ref cards, (CCard card) => card.Rank, direction);
+	}
+
+	/// <summary>
+	/// Returns the cards forming the category, or null when there are too few cards or no match.
+	/// The pair, triple and quad checks compare cards that sit next to each other after the sort.
+	/// </summary>
+	public static List<CCard> getCardsByType(PokerCardType type, List<CCard> cards)
+	{
+		List<CCard> list = new List<CCard>();
+		switch (type)
+		{
+		case PokerCardType.HIGH_CARD:
+		{
+			// Needs at least one card and returns only the highest card by Value.
+			Utils.Sort<int, CCard>(ref cards, (CCard card) => card.Value, Utils.Dir.DECENDING);
+			list.Add(cards[0]);
+			return list;
+		}
+		case PokerCardType.ONE_PAIR:
+		{
+			if (cards.Count < 2)
+			{
+				return null;
+			}
+			Utils.Sort<int, CCard>(ref cards, (CCard card) => card.Value, Utils.Dir.DECENDING);
+			int num = 0;
+			// With the list sorted high to low, the first adjacent equal-rank pair found is the
+			// highest one.
+			while (num < cards.Count - 1)
+			{
+				if (cards[num].Rank != cards[num + 1].Rank)
+				{
+					num++;
+					continue;
+				}
+				list.Add(cards[num]);
+				list.Add(cards[num + 1]);
+				return list;
+			}
+			return null;
+		}
+		case PokerCardType.THREE_OF_KIND:
+		{
+			if (cards.Count < 3)
+			{
+				return null;
+			}
+			Utils.Sort<int, CCard>(ref cards, (CCard card) => card.Value, Utils.Dir.DECENDING);
+			int num = 0;
+			while (num < cards.Count - 2)
+			{
+				if (cards[num].Rank != cards[num + 2].Rank)
+				{
+					num++;
+					continue;
+				}
+				list.Add(cards[num]);
+				list.Add(cards[num + 1]);
+				list.Add(cards[num + 2]);
+				return list;
+			}
+			return null;
+		}
+		case PokerCardType.STRAIGHT:
+		{
+			if (cards.Count < 5)
+			{
+				return null;
+			}
+			sortCardsValue(ref cards, Utils.Dir.ASCENDING);
+			// Only the Ace-high run matches. The walk goes down from the Ace, takes a King, then
+			// each next lower rank, and stops at Ten. A K Q J 10 9 yields A K Q J 10, while A Q J
+			// 10 9 fails.
+			if (cards[cards.Count - 1].Rank != CardRank.ACE)
+			{
+				return null;
+			}
+			list = new List<CCard>();
+			if (cards[cards.Count - 1].Rank == CardRank.ACE)
+			{
+				list.Add(cards[cards.Count - 1]);
+			}
+			else
+			{
+				return null;
+			}
+			for (int num = cards.Count - 2; num >= 0; num--)
+			{
+				if (list.Count == 1 && cards[num].Rank == CardRank.KING)
+				{
+					list.Add(cards[num]);
+				}
+				else
+				{
+					if (cards[num].Rank == CardRank.TEN)
+					{
+						list.Add(cards[num]);
+						break;
+					}
+					if (cards[num].Rank == list[list.Count - 1].Rank - 1)
+					{
+						list.Add(cards[num]);
+					}
+				}
+			}
+			if (list.Count < 5)
+			{
+				return null;
+			}
+			while (list.Count > 5)
+			{
+				list.RemoveAt(list.Count - 1);
+			}
+			if (list.Count == 5)
+			{
+				return list;
+			}
+			return null;
+		}
+		case PokerCardType.STRAIGHT_2:
+		{
+			if (cards.Count < 5)
+			{
+				return null;
+			}
+			Utils.Sort<CardRank, CCard>(ref cards, (CCard card) => card.Rank, Utils.Dir.ASCENDING);
+			// Each start card seeds a chain of ranks rising by one, and duplicate ranks never
+			// extend it. Dropping from the front keeps the top five, so 3-4-5-6-7-8 gives 4 to 8.
+			for (int num = 0; num < cards.Count - 4; num++)
+			{
+				list = new List<CCard>();
+				list.Add(cards[num]);
+				CardRank rank = cards[num].Rank;
+				for (int i = num + 1; i < cards.Count; i++)
+				{
+					CCard cCard = cards[i];
+					if (cCard.Rank == rank + 1)
+					{
+						list.Add(cCard);
+						rank = cCard.Rank;
+					}
+				}
+				while (list.Count > 5)
+				{
+					list.RemoveAt(0);
+				}
+				if (list.Count == 5)
+				{
+					return list;
+				}
+			}
+			return null;
+		}
+		case PokerCardType.FLUSH:
+		{
+			if (cards.Count < 5)
+			{
+				return null;
+			}
+			sortCardsValue(ref cards, Utils.Dir.ASCENDING);
+			int num = 0;
+			// Gathers every later card of the start card's suit. Trimming the front keeps the five
+			// highest by Value, so six hearts lose the lowest.
+			while (num < cards.Count - 4)
+			{
+				list = new List<CCard>();
+				list.Add(cards[num]);
+				CardSuit suit = cards[num].Suit;
+				for (int j = num + 1; j < cards.Count; j++)
+				{
+					if (cards[j].Suit == suit)
+					{
+						list.Add(cards[j]);
+					}
+				}
+				while (list.Count > 5)
+				{
+					list.RemoveAt(0);
+				}
+				if (list.Count != 5)
+				{
+					num++;
+					continue;
+				}
+				return list;
+			}
+			return null;
+		}
+		case PokerCardType.FOUR_OF_KIND:
+		{
+			if (cards.Count < 4)
+			{
+				return null;
+			}
+			sortCardsValue(ref cards, Utils.Dir.ASCENDING);
+			int num = 0;
+			while (num < cards.Count - 3)
+			{
+				// Equal Rank three positions apart in the sorted list means four of a kind.
+				if (cards[num].Rank != cards[num + 3].Rank)
+				{
+					num++;
+					continue;
+				}
+				list.Add(cards[num]);
+				list.Add(cards[num + 1]);
+				list.Add(cards[num + 2]);
+				list.Add(cards[num + 3]);
+				return list;
+			}
+			return null;
+		}
+		default:
+			return null;
+		}
+	}
+}

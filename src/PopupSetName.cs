@@ -1,0 +1,31 @@
+using UnityEngine;
+
+public class PopupSetName : MonoBehaviour 
+{
+    public UIInput txtSetName;
+    public UIButton btnOk;
+
+    public void onConfirm()
+    {
+        if (AppUtils.ValidateUsername(txtSetName.value))
+        {
+            GameController.onLoading(true);
+            if (!Utils.FilterBadWord(txtSetName.value))
+            {
+                MessageSender.MSetName(txtSetName.value);
+            }
+            else
+            {
+                GameController.showToast(Localization.Get("sensitive_name"));
+            }           
+        }
+    }
+
+    void Update()
+    {
+        if (Input.GetKey(KeyCode.Return))
+        {
+            this.onConfirm();
+        }
+    }
+}

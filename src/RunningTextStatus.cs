@@ -1,0 +1,7 @@
+public enum RunningTextStatus
+{
+	NONE,
+	MOVE,
+	UP,
+	DOWN
+}

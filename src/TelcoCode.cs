@@ -1,0 +1,6 @@
+public enum TelcoCode
+{
+	VIETTEL = 1,
+	MOBIFONE,
+	VINAPHONE
+}

@@ -1,0 +1,5 @@
+public enum TopMessageStatus
+{
+	SHOW,
+	HIDE
+}

@@ -1,0 +1,6 @@
+public enum TypeMail
+{
+	ACCEPT_FRIEND_MAIL,
+	SYSTEM_MAIL,
+	ORDINARY_MAIL,
+}

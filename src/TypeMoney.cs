@@ -1,0 +1,5 @@
+public enum TypeMoney {
+	None,
+	Gold,
+	Zen,
+};
