@@ -583,7 +583,7 @@ public class BaseBoardController : MonoBehaviour {
 	/// Stops every listed player's timer first, so at most one timer set runs. A time of 0 only
 	/// stops them. A null turn_player starts the same countdown for all listed players at once.
 	/// </summary>
-	protected void doStartTurnTimer(BasePlayerController turn_player, int time) {
+	protected void doStartTurnTimer(BasePlayerController turn_player = null, int time = 0) {
 		for (int i = 0; i < this.ListPlayerIds.Count; i++) {
 			BasePlayerController pui3 = getPlayerByIndex(i);
 			pui3.stopTimer();

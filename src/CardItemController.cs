@@ -129,7 +129,7 @@ public class CardItemController : MonoBehaviour
         tween_scale.PlayForward();
     }
 
-    public void onMoveCard(Vector3 from, Vector3 to, float duration, bool world_space = true)
+    public void onMoveCard(Vector3 from, Vector3 to, float duration = 0.15f, bool world_space = true)
     {
         TweenPosition tween_position = gameObject.GetComponent<TweenPosition>();
         tween_position.ResetToBeginning();

@@ -23,7 +23,7 @@ public class PopupConfirm : MonoBehaviour
         }
     }
 
-    public void show(bool invite_play, string message, EndCallback action_ok, EndCallback action_cancel)
+    public void show(bool invite_play, string message, EndCallback action_ok, EndCallback action_cancel = null)
     {
         LbHeader.text = "THÔNG BÁO";
         this.gameObject.SetActive(true);

@@ -44,7 +44,7 @@ public class TlmnPlayerController : BasePlayerController
 	/// change_sort_type is not read. Cards are always sorted ascending by Value, and every
 	/// selection is cleared.
 	/// </summary>
-	public void onSortCards(bool change_sort_type)
+	public void onSortCards(bool change_sort_type = false)
 	{
 		// After sorting, a card's position in ListCards gives its slot, while its Index still
 		// names its item. For example, the card at new_index 3 gets depth 3 and moves to the area

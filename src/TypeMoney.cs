@@ -2,4 +2,5 @@ public enum TypeMoney {
 	None,
 	Gold,
 	Zen,
+	Unknown = -1,
 };

@@ -6,7 +6,7 @@ public class UserInfosItem : MonoBehaviour
 	public UILabel lblContent;
 	public GameObject btnEdit;
 
-	public void show (string content, bool can_edit)
+	public void show (string content, bool can_edit = true)
 	{
 		lblContent.gameObject.SetActive (true);
 		inputContent.gameObject.SetActive (false);

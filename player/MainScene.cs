@@ -1,0 +1,50 @@
+using UnityEngine;
+
+// The main scene asset: the GameObjects, their components and the few inspector values that matter.
+// The scene wiring (Engine.Wire) fills the panels and popups GameController references.
+public static class MainScene
+{
+    public static void Load()
+    {
+        Engine.Reset();
+        GameServerStandIn.Reset();
+        Engine.SceneBuilder = Build;
+        Build();
+    }
+
+    static void Build()
+    {
+        Engine.BeginScene();
+        NetworkManager network = new GameObject("NetworkManager").AddComponent<NetworkManager>();
+        network.ServerSelection = NetworkManager.SERVER_ADDRESS.LOCALHOST;
+        new GameObject("NetworkController").AddComponent<NetworkController>();
+        new GameObject("WelsaLinSdk").AddComponent<WelsaLinSdk>();
+        new GameObject("MainApplication").AddComponent<MainApplication>();
+        new GameObject("SoundController").AddComponent<SoundController>();
+        GameObject keys = new GameObject("KeyBackAndroid");
+        keys.AddComponent<KeyBackAndroid>();
+        keys.AddComponent<IamOnlyOne>();
+        new GameObject("MiniGameManager").AddComponent<MiniGameManager>();
+        GameController game = new GameObject("GameController").AddComponent<GameController>();
+        Engine.Wire(game.gameObject);
+        // The panels, popups and boards are saved hidden; GameController shows them.
+        foreach (Transform child in game.transform)
+            child.gameObject.SetActive(false);
+        Prefabs();
+        Engine.EndScene();
+    }
+
+    // ResourceControllers' fields: the prefabs the game instantiates.
+    static void Prefabs()
+    {
+        ResourceControllers.prefabBoardItem = Prefab<BoardItem>("BoardItem");
+    }
+
+    static GameObject Prefab<T>(string name) where T : Component
+    {
+        GameObject prefab = Engine.CreatePrefab(name);
+        prefab.AddComponent<T>();
+        Engine.Wire(prefab);
+        return prefab;
+    }
+}

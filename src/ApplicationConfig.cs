@@ -1,0 +1,4 @@
+public class ApplicationConfig
+{
+	public const int CP_ID = 1;
+}

@@ -1,0 +1,7 @@
+// The side of a Tai Xiu bet.
+public enum BetType : int
+{
+	NONE,
+	TAI,
+	XIU
+}

@@ -1,0 +1,5 @@
+public enum BoardSettingCode
+{
+	BET,
+	MAX_PLAYER
+}

@@ -1,0 +1,6 @@
+public enum BoardStatus
+{
+	WAITING,
+	PLAYING,
+	FINISHED
+}

@@ -1,0 +1,5 @@
+public enum CurrentStateChat
+{
+	LOBBY,
+	ALL
+}

@@ -1,0 +1,7 @@
+public enum DialogAction
+{
+	InfoOnly,
+	OpenUrl,
+	QuitBoard,
+	QuitGame
+}

@@ -1,0 +1,10 @@
+public enum GiftInBoardCode
+{
+	BEER,
+	BEAR,
+	CANDY,
+	COFFEE,
+	CIGARETTE,
+	GRENADE,
+	ROSE
+}

@@ -1,0 +1,5 @@
+public enum InviteToPlayType
+{
+	ALL,
+	FRIEND
+}

@@ -1,0 +1,4 @@
+// Imported by Ranking.cs, which uses none of its types.
+namespace Kp.Slot.Scripts
+{
+}

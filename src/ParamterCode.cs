@@ -1,0 +1,5 @@
+// Parameter keys of the JSON services' operations.
+public enum ParamterCode : byte
+{
+	JSON = 1
+}

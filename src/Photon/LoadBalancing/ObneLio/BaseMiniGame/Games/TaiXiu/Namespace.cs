@@ -1,0 +1,4 @@
+// Imported by ChiTietPhien.cs, which uses none of its types.
+namespace Photon.LoadBalancing.ObneLio.BaseMiniGame.Games.TaiXiu
+{
+}

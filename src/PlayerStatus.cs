@@ -1,0 +1,8 @@
+public enum PlayerStatus
+{
+	NONE,
+	PLAYING,
+	FINISHED,
+	VIEWING,
+	NE
+}

@@ -1,0 +1,4 @@
+// Imported by TaiXiuBoardController.cs, which uses none of its types.
+namespace photonChat
+{
+}
