@@ -150,14 +150,14 @@ namespace UnityEngine
             Object[] due = destroys.ToArray();
             destroys.Clear();
             foreach (Object obj in due)
-                DestroyNow(obj, false);
+                DestroyNow(obj);
             behaviours.RemoveAll(b => b.destroyed);
             if (sceneRequested)
             {
                 sceneRequested = false;
                 foreach (GameObject root in Roots)
                     if (!root.dontDestroy)
-                        DestroyNow(root, false);
+                        DestroyNow(root);
                 behaviours.RemoveAll(b => b.destroyed);
                 SceneBuilder?.Invoke();
             }
@@ -324,7 +324,6 @@ namespace UnityEngine
         static void StepCoroutine(Coroutine c)
         {
             c.waitFor = null;
-            c.custom = null;
             c.endOfFrame = false;
             c.resumeTime = -1;
             while (!c.done)
@@ -366,8 +365,6 @@ namespace UnityEngine
                 }
                 else if (y is Coroutine other)
                     c.waitFor = other;
-                else if (y is CustomYieldInstruction custom)
-                    c.custom = custom;
                 return;
             }
         }
@@ -378,8 +375,6 @@ namespace UnityEngine
                 return false;
             if (c.waitFor != null)
                 return c.waitFor.done;
-            if (c.custom != null)
-                return !c.custom.keepWaiting;
             return time >= c.resumeTime - 1e-6;
         }
 
@@ -439,7 +434,7 @@ namespace UnityEngine
                 destroys.Add(obj);
         }
 
-        internal static void DestroyNow(Object obj, bool immediate)
+        internal static void DestroyNow(Object obj)
         {
             if (obj == null)
                 return;
@@ -518,7 +513,7 @@ namespace UnityEngine
                 copy.name = source.name + "(Clone)";
                 foreach (KeyValuePair<Object, Object> pair in map)
                     if (pair.Key is Component c)
-                        CopyFields(c, pair.Value, c.GetType(), map, 0);
+                        CopyFields(c, pair.Value, map, 0);
                 if (parent != null)
                     copy.transform.SetParent(parent, false);
             }
@@ -553,12 +548,12 @@ namespace UnityEngine
             return !f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsInitOnly && !f.IsLiteral && (f.IsPublic || f.IsDefined(typeof(SerializeField), true));
         }
 
-        static void CopyFields(object source, object target, Type type, Dictionary<Object, Object> map, int depth)
+        static void CopyFields(object source, object target, Dictionary<Object, Object> map, int depth)
         {
-            for (Type t = type; t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
+            for (Type t = source.GetType(); t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(AllInstance))
                     if (Serialized(f) && Copyable(f.FieldType))
-                        f.SetValue(target, CopyValue(f.GetValue(source), f.FieldType, map, depth));
+                        f.SetValue(target, CopyValue(f.GetValue(source), map, depth));
         }
 
         // The kinds of values Unity serializes: plain values, engine objects, arrays and lists of them, [Serializable] classes.
@@ -573,7 +568,7 @@ namespace UnityEngine
             return t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t) && t.Assembly != typeof(object).Assembly;
         }
 
-        static object CopyValue(object value, Type type, Dictionary<Object, Object> map, int depth)
+        static object CopyValue(object value, Dictionary<Object, Object> map, int depth)
         {
             if (value == null || value is string || value.GetType().IsValueType)
                 return value;
@@ -585,18 +580,18 @@ namespace UnityEngine
             {
                 Array copy = Array.CreateInstance(array.GetType().GetElementType(), array.Length);
                 for (int i = 0; i < array.Length; i++)
-                    copy.SetValue(CopyValue(array.GetValue(i), null, map, depth + 1), i);
+                    copy.SetValue(CopyValue(array.GetValue(i), map, depth + 1), i);
                 return copy;
             }
             if (value is IList list && value.GetType().IsGenericType)
             {
                 IList copy = (IList)Activator.CreateInstance(value.GetType());
                 foreach (object item in list)
-                    copy.Add(CopyValue(item, null, map, depth + 1));
+                    copy.Add(CopyValue(item, map, depth + 1));
                 return copy;
             }
             object obj = value.GetType().GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(value.GetType(), true) : RuntimeHelpers.GetUninitializedObject(value.GetType());
-            CopyFields(value, obj, value.GetType(), map, depth + 1);
+            CopyFields(value, obj, map, depth + 1);
             return obj;
         }
 

@@ -28,7 +28,7 @@ namespace UnityEngine
         public static implicit operator bool(Object o) { return !ReferenceEquals(o, null) && !o.destroyed; }
 
         public static void Destroy(Object obj) { Engine.ScheduleDestroy(obj); }
-        public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj, true); }
+        public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {

@@ -39,6 +39,7 @@ namespace UnityEngine
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
+    // Yielded, it is run as a nested routine that waits a frame while keepWaiting.
     public abstract class CustomYieldInstruction : System.Collections.IEnumerator
     {
         public abstract bool keepWaiting { get; }
@@ -57,7 +58,6 @@ namespace UnityEngine
         internal int resumeFrame;
         internal double resumeTime;
         internal Coroutine waitFor;
-        internal CustomYieldInstruction custom;
     }
 
     public static class Random
