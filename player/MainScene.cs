@@ -2,7 +2,7 @@ using UnityEngine;
 
 // The main scene asset: the GameObjects, their components and the few inspector values that matter.
 // The scene wiring (Engine.Wire) fills the panels and popups GameController references.
-public static class MainScene
+public static partial class MainScene
 {
     public static void Load()
     {
@@ -31,6 +31,8 @@ public static class MainScene
         foreach (Transform child in game.transform)
             child.gameObject.SetActive(false);
         Prefabs();
+        LobbyData(game);
+        TableData(game);
         Engine.EndScene();
     }
 

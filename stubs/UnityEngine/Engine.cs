@@ -618,6 +618,12 @@ namespace UnityEngine
                     object value = f.GetValue(c);
                     if (value is Object v ? v != null : value != null)
                         continue;
+                    if (ft.IsArray || (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)))
+                    {
+                        // The loader gives a serialized array or list no null: an empty one.
+                        f.SetValue(c, ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : Activator.CreateInstance(ft));
+                        continue;
+                    }
                     if (ft == typeof(GameObject))
                     {
                         f.SetValue(c, NewChild(c.transform, f.Name));
