@@ -16,7 +16,7 @@ public class GameController : MonoBehaviour
 	public static GameCode CurrentGameId { get; set; }
 	public static RoomType CurrentRoomId { get; set; }
 	public static ScreenCode CurrentScreen { get; set; }
-	public static TypeMoney TypeMoneyBet { get; set; }
+	public static TypeMoney TypeMoneyBet { get; set; } = TypeMoney.Zen;
 
 	public static CGame CurrentGame {
 		get { return ListGames.FirstOrDefault (game => game.Id == CurrentGameId); }
@@ -30,6 +30,7 @@ public class GameController : MonoBehaviour
 	public static bool DataConfigLoaded;
 
 	public static List<CGame> ListGames = new List<CGame> ();
+	private List<CBoard> ListBoards = new List<CBoard> ();
 	public static List<string> messageChatAll = new List<string> ();
 	public static Action<OnlineBonus[]> OnResponseOnlineBonus;
 	public static Action<OnlineBonus[]> OnResponseOnlineDayBonus;
@@ -443,9 +444,9 @@ public class GameController : MonoBehaviour
 		long[] bets = (long[])operation_response [(byte)4];
 		int[] maxPlayers = (int[])operation_response [(byte)5];
 		int[] numPlayers = (int[])operation_response [(byte)6];
-		List<CBoard> boards = new List<CBoard> ();
+		ListBoards = new List<CBoard> ();
 		for (int i = 0; i < ids.Length; i++) {
-			boards.Add (new CBoard {
+			ListBoards.Add (new CBoard {
 				Id = ids [i],
 				Name = names [i],
 				MoneyRequire = bets [i],
@@ -458,7 +459,7 @@ public class GameController : MonoBehaviour
 			setScreen (ScreenCode.LIST_BOARDS);
 		CGame game = CurrentGame;
 		PanelBoardControl.SetGameCode (CurrentGameId, game != null ? game.Name : null);
-		PanelListBoard.show (boards);
+		PanelListBoard.show (ListBoards);
 	}
 
 	// 206, read by the board of CurrentGameId.
@@ -481,14 +482,22 @@ public class GameController : MonoBehaviour
 			showToast ((string)operation_response [(byte)1]);
 	}
 
-	// 236 {1 int room type, 2 int RoomStatus}: no room list is on screen in this client.
+	// 236 {1 int room type, 2 int RoomStatus}: the status bar of that room's tab (a RoomItem).
 	public void onUpdateRoomStatus (OperationResponse operation_response)
 	{
+		UIButton[] rooms = { PanelBoardControl.btnBinhDan, PanelBoardControl.btnDaiGia, PanelBoardControl.btnTrieuPhu, PanelBoardControl.btnVip };
+		rooms [(int)operation_response [(byte)1]].GetComponent<RoomItem> ().setRoomStatus ((RoomStatus)(int)operation_response [(byte)2]);
 	}
 
-	// 235 {1 long board id, 2 int player count}: the board list refreshes on its next request.
+	// 235 {1 long board id, 2 int player count}: the board list shows the new count.
 	public void onUpdateBoardStatus (OperationResponse operation_response)
 	{
+		CBoard board = ListBoards.FirstOrDefault (b => b.Id == (long)operation_response [(byte)1]);
+		if (board == null)
+			return;
+		board.NumPlayer = (int)operation_response [(byte)2];
+		if (CurrentScreen == ScreenCode.LIST_BOARDS)
+			PanelListBoard.show (ListBoards);
 	}
 
 	// 226 {1 int InviteToPlayType, 2 int[] ids, 3 string[] display names, 4 long[] balances}.

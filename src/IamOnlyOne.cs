@@ -7,6 +7,7 @@ public class IamOnlyOne : MonoBehaviour
     {
         if (Instance != null)
             DestroyImmediate(gameObject);
-        Instance = this;
+        else
+            Instance = this;
     }
 }

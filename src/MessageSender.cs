@@ -22,7 +22,8 @@ public class MessageSender
 	}
 
 	// 201, the keys of MRegister: {1 login type, 2 username, 3 md5(password + username), 4 cp id,
-	// 5 device id, 6 device os, 7 device model, 8 version, 9 bool data configs loaded}.
+	// 5 device id, 6 device os, 7 device model, 8 version, 9 bool data configs loaded}; a refused login
+	// is answered with the server's message (toast 222).
 	public static void MLogin (LoginType login_type, string username, string password_hash)
 	{
 		send (201, new Dictionary<byte, object> {

@@ -317,9 +317,9 @@ public class PanelGeneral : MonoBehaviour
 
     public void onPlayZenClick()
     {
-        GameController.onLoading(true);
         if (GameController.CurrentGameId != GameCode.NONE)
         {
+            GameController.onLoading(true);
             MessageSender.MPlay(GameController.CurrentGameId, TypeMoney.Zen);
         }
         else
@@ -336,9 +336,9 @@ public class PanelGeneral : MonoBehaviour
 
     public void onPlayGoldClick()
     {
-        GameController.onLoading(true);
         if (GameController.CurrentGameId != GameCode.NONE)
         {
+            GameController.onLoading(true);
             MessageSender.MPlay(GameController.CurrentGameId, TypeMoney.Gold);
         }
         else
@@ -355,9 +355,9 @@ public class PanelGeneral : MonoBehaviour
     {
         if (GameController.IsLogin)
         {
-            GameController.onLoading(true);
             if (GameController.CurrentGameId != GameCode.NONE)
             {
+                GameController.onLoading(true);
                 MessageSender.MBoardListRequest(GameController.CurrentGameId, GameController.CurrentRoomId, GameController.TypeMoneyBet);
             }
             else

@@ -30,6 +30,7 @@ public class PanelListBoard : MonoBehaviour
             if (!Created)
             {
                 GameObject t = Utils.createGO(ResourceControllers.prefabBoardItem, ListBoardArea, SCALE_PREFAB, position_prefab);
+                t.name = string.Format("{0}{1}", "board", list_boards[i].Id);
                 bi = t.GetComponent<BoardItem>();
                 ListBoardItems.Add(bi);
             }

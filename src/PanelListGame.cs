@@ -11,7 +11,9 @@ public class PanelListGame : MonoBehaviour
 	{
 		Utils.cleanAllChilds (Grid.gameObject);
 		foreach (CGame game in GameController.ListGames) {
-			GameItem item = NGUITools.AddChild (Grid.gameObject, GameItemObj).GetComponent<GameItem> ();
+			GameObject go = NGUITools.AddChild (Grid.gameObject, GameItemObj);
+			go.name = "game" + game.Sort;
+			GameItem item = go.GetComponent<GameItem> ();
 			GameCode code = game.Id;
 			EndCallback callback = delegate {
 				item.onMainGameChoose ();
@@ -31,7 +33,9 @@ public class PanelListGame : MonoBehaviour
 			EndCallback callback = delegate {
 				MiniGameManager.JoinGameRequest (code);
 			};
-			NGUITools.AddChild (Grid.gameObject, GameItemObj).GetComponent<GameItem> ().init (game, game.Enable ? callback : notAvailable);
+			GameObject go = NGUITools.AddChild (Grid.gameObject, GameItemObj);
+			go.name = "game" + game.Sort;
+			go.GetComponent<GameItem> ().init (game, game.Enable ? callback : notAvailable);
 		}
 		Grid.Reposition ();
 	}

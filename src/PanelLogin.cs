@@ -11,6 +11,14 @@ public class PanelLogin : MonoBehaviour
 
 	public UIInput inputUsername;
 	public UIInput inputPassword;
+	public UIButton btnLogin;
+	public UIButton btnRegister;
+
+	void Awake ()
+	{
+		EventDelegate.Set (btnLogin.onClick, onLoginClick);
+		EventDelegate.Set (btnRegister.onClick, onRegisterClick);
+	}
 
 	void Update ()
 	{

@@ -14,7 +14,7 @@ public class PanelPopupLoading : MonoBehaviour
 	private Vector3 scaleLabel;
 	public UISprite backgroundMask;
 
-	void onEnable ()
+	void OnEnable ()
 	{
 		int w = 0;
 		int h = 640;

@@ -5,6 +5,14 @@ public class PopupFindBoard : MonoBehaviour
 {
 	public UIInput inputBoardId;
 	public UIInput inputPassword;
+	public UIButton btnFind;
+	public UIButton btnCancel;
+
+	void Awake ()
+	{
+		EventDelegate.Set (btnFind.onClick, onFindClick);
+		EventDelegate.Set (btnCancel.onClick, onCloseClick);
+	}
 
 	void OnEnable ()
 	{
