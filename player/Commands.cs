@@ -110,6 +110,10 @@ public class Commands
         List<GameObject> all = new List<GameObject>();
         foreach (GameObject root in Engine.Roots)
             Collect(root, all);
+        // PATH#n: the n-th (from 0) object at that path, in scene order (e.g. a table's seats or cards).
+        int hash = path.LastIndexOf('#');
+        if (hash > 0 && int.TryParse(path.Substring(hash + 1), out int n))
+            return all.Where(g => Engine.Path(g).EndsWith(path.Substring(0, hash))).ElementAt(n);
         GameObject found = all.Where(g => Engine.Path(g) == path).OrderByDescending(g => g.activeInHierarchy).FirstOrDefault();
         if (found != null)
             return found;

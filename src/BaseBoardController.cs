@@ -403,12 +403,12 @@ public class BaseBoardController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Sets the board and every listed player to FINISHED. For a non-viewing local player, it shows
+	/// Sets the board to WAITING and every listed player to FINISHED. For a non-viewing local player, it shows
 	/// the ready button unless the player is ready: always except in POKER, and in TLMN_NEW only
 	/// before the first round.
 	/// </summary>
 	protected void onWait() {
-		Status = BoardStatus.FINISHED;
+		Status = BoardStatus.WAITING;
 		for (int i = 0; i < this.ListPlayerIds.Count; i++) {
 			BasePlayerController _player = getPlayerByIndex(i);
             _player.setStatus(PlayerStatus.FINISHED);

@@ -115,7 +115,7 @@ public class TlmnBoardController : BaseBoardController {
 				TlmnPlayerController player = (TlmnPlayerController)getPlayerByIndex(i);
 				int player_id = player.Id;
 
-				player.CardsUsedCount = 0;
+				player.CardsUsedCount = DEFAULT_NUMBER_CARD - remain_cards[i];
 				player.RemainCard = remain_cards[i];
 				player.iconOneCard.SetActive(true);
 				player.GetComponentInChildren<UILabel>().text = remain_cards[i].ToString();

@@ -297,7 +297,7 @@ public class TlmnPlayerController : BasePlayerController
 				// Items are taken in order from CardsUsedCount, so a later call continues from
 				// where the previous one stopped.
 				var card_item = ListCardItems[CardsUsedCount++];
-				card_item.show(card.SpriteName);
+				card_item.show(card.SpriteName, true);
 				card_item.onMoveCard(card_item.gameObject.transform.position, cards_start_position);
 				cards_start_position += offset;
 				card_item.setDepth(depth++);

@@ -49,13 +49,18 @@ namespace UnityEngine
 
         public static void Reset()
         {
+            // The prefabs are assets, not scene objects: they outlive the scene.
+            List<GameObject> assets = objects.FindAll(o => o.transform.root.gameObject.isPrefab);
             foreach (GameObject go in objects)
             {
+                if (assets.Contains(go))
+                    continue;
                 go.destroyed = true;
                 foreach (Component c in go.components)
                     c.destroyed = true;
             }
             objects.Clear();
+            objects.AddRange(assets);
             behaviours.Clear();
             coroutines.Clear();
             invokes.Clear();
