@@ -12,7 +12,10 @@ public static class Program
         Commands commands = new Commands(Console.Out);
         using (TextReader reader = args.Length > 0 ? new StreamReader(args[0]) : Console.In)
             commands.RunScript(reader);
-        foreach (var e in Engine.Errors) if (System.Environment.GetEnvironmentVariable("TRACE") != null) Console.Error.WriteLine(e);
+        // The game's exceptions were logged one line each as they happened; TRACE=1 prints their stacks.
+        if (Environment.GetEnvironmentVariable("TRACE") != null)
+            foreach (Exception e in Engine.Errors)
+                Console.Error.WriteLine(e);
         return Engine.Errors.Count == 0 ? 0 : 1;
     }
 }
