@@ -3,11 +3,16 @@ using UnityEngine;
 // The main scene's lobby data: what the wiring cannot know (prefabs, list sizes, values).
 public static partial class MainScene
 {
+    static GameObject gameItem;
+
     static void LobbyData(GameController game)
     {
         // The game tiles of the lobby, of the two tabs and of the mini games' round icons.
-        GameObject gameItem = Prefab<GameItem>("GameItem");
-        gameItem.GetComponent<GameItem>().Mark.SetActive(false);
+        if (gameItem == null)
+        {
+            gameItem = Prefab<GameItem>("GameItem");
+            gameItem.GetComponent<GameItem>().Mark.SetActive(false);
+        }
         game.PanelGeneral.GameItemObj = Replace(game.PanelGeneral.GameItemObj, gameItem);
         PanelMainControl main = game.PanelMainControl;
         // The two tabs are two lists (the wiring gives both fields the one it made).

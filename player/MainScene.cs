@@ -36,11 +36,15 @@ public static partial class MainScene
         Engine.EndScene();
     }
 
-    // ResourceControllers' fields: the prefabs the game instantiates.
+    // ResourceControllers' fields: the prefabs the game instantiates (assets: made once).
     static void Prefabs()
     {
-        ResourceControllers.prefabBoardItem = Prefab<BoardItem>("BoardItem");
+        if (boardItem == null)
+            boardItem = Prefab<BoardItem>("BoardItem");
+        ResourceControllers.prefabBoardItem = boardItem;
     }
+
+    static GameObject boardItem;
 
     static GameObject Prefab<T>(string name) where T : Component
     {
