@@ -40,7 +40,7 @@ public class AppUtils
 
 	public static string formatContent (string content, int max_length)
 	{
-		return content.Length > max_length ? content.Substring (0, max_length) + "..." : content;
+		return formatUsername (content, max_length);
 	}
 
 	public static string GetGameName (GameCode code)
