@@ -26,8 +26,9 @@ public static partial class MainScene
         // The board-list toolbar: its room and money buttons are toggles, a room's carries its status
         // bar; the board list sits in it, so closing the toolbar closes the list.
         PanelBoardControl toolbar = game.PanelBoardControl;
+        // The rooms are one toggle group, the two currencies another.
         foreach (UIButton button in new[] { toolbar.btnBinhDan, toolbar.btnDaiGia, toolbar.btnTrieuPhu, toolbar.btnVip, toolbar.btnZen, toolbar.btnGold })
-            button.gameObject.AddComponent<UIToggle>();
+            button.gameObject.AddComponent<UIToggle>().group = button == toolbar.btnZen || button == toolbar.btnGold ? 2 : 1;
         foreach (UIButton button in new[] { toolbar.btnBinhDan, toolbar.btnDaiGia, toolbar.btnTrieuPhu, toolbar.btnVip })
             button.gameObject.AddComponent<RoomItem>();
         game.PanelListBoard.transform.SetParent(toolbar.transform, false);

@@ -132,6 +132,16 @@ key Return");
     }
 
     [Fact]
+    public void EscapeAfterACancelledQuestionAsksAgain()
+    {
+        Start();
+        LogIn();
+        Scene.Run("key Escape\ncall GameController/PopupConfirm onCancelClick\nkey Escape");
+        Assert.True(Scene.Shown("GameController/PopupConfirm"));
+        Assert.Equal("TXT_QUEST_LOGOUT", Text("GameController/PopupConfirm/lblContent"));
+    }
+
+    [Fact]
     public void ConfigsFillTheVersionConfigAndTheBetsTheCreatePopupOffers()
     {
         Start();
@@ -189,6 +199,10 @@ key Return");
         Assert.Equal("Một cái tên bàn r...", Text(List + "board12/lblName"));
         Scene.Run("click " + Toolbar + "btnDaiGia\nclick " + Toolbar + "btnGold\ncall GameController/PanelBoardControl onRefresh");
         Assert.Equal(new[] { "3 0 2", "3 1 2", "3 1 1", "3 1 1" }, Scene.Sent(203).Select(d => $"{d[1]} {d[2]} {d[3]}"));
+        // The rooms and the currencies are each one group: the last one clicked is the one on.
+        Scene.Run("click " + Toolbar + "btnTrieuPhu\nclick " + Toolbar + "btnZen\nclick " + Toolbar + "btnZen");
+        Assert.Equal("3 2 2", Scene.Sent(203).Select(d => $"{d[1]} {d[2]} {d[3]}").Last());
+        Assert.Equal(new[] { false, false, true, false, true, false }, new[] { "btnBinhDan", "btnDaiGia", "btnTrieuPhu", "btnVip", "btnZen", "btnGold" }.Select(b => Get<UIToggle>(Toolbar + b).value));
         Scene.Run("call GameController/PanelBoardControl onClose");
         Assert.Equal(ScreenCode.LIST_GAMES, GameController.CurrentScreen);
         Assert.False(Scene.Shown(List + "board11"));
@@ -252,11 +266,12 @@ key Return");
         LogIn();
         Scene.Run("click game1\n" + Boards + "\nclick board11");
         Assert.Equal(11L, Assert.Single(Scene.Sent(206))[1]);
-        Scene.Run(@"reply 206 {1: 11L, 2: 7, 3: 0, 4: 100L, 12: 0, 17: 4, 41: 2, 5: [7, 9], 6: [""alice01"", ""bob""], 42: [""Alice"", ""Bob""], 7: [12000L, 500L], 8: [0, 2], 9: [0, 0], 11: [false, true], 13: [1, 2], 14: [0, 1], 15: ["""", """"], 16: ["""", """"], 19: [""HN"", ""HCM""], 20: [3, 4], 40: [0L, 0L], 43: [12000L, 500L], 44: [50L, 5L]}");
+        Scene.Run(@"reply 206 {1: 11L, 2: 7, 3: 0, 4: 100L, 12: 0, 17: 4, 41: 2, 5: [7, 9], 6: [""alice01"", ""bob""], 42: [""Alice"", ""Bob""], 7: [12000L, 500L], 8: [0, 2], 9: [2, 2], 11: [false, true], 13: [1, 2], 14: [0, 1], 15: ["""", """"], 16: ["""", """"], 19: [""HN"", ""HCM""], 20: [3, 4], 40: [0L, 0L], 43: [12000L, 500L], 44: [50L, 5L], 21: 0}");
         Assert.Same(GameController.Instance.TlmnBoardTournament, GameController.CurrentBoard);
         Assert.Equal(ScreenCode.IN_BOARD, GameController.CurrentScreen);
         Assert.True(Scene.Shown("GameController/TlmnBoardTournament"));
         Assert.False(Scene.Shown("GameController/PanelGeneral"));
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]

@@ -110,6 +110,7 @@ wait 0.2";
     // A seated player on a waiting table is un-readied and asked; Escape asks the same.
     [InlineData(0, 2, "call GameController/GeneralBoardController onBackClick", true)]
     [InlineData(0, 2, "key Escape", true)]
+    [InlineData(0, 2, "call GameController/GeneralBoardController onBackClick\ncall GameController/PopupConfirm onCancelClick\nkey Escape", true)]
     // A viewer, or a player while the table plays, leaves at once.
     [InlineData(0, 3, "call GameController/GeneralBoardController onBackClick", false)]
     [InlineData(1, 1, "call GameController/GeneralBoardController onBackClick", false)]

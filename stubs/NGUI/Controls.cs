@@ -67,6 +67,9 @@ public class UIButton : UIButtonColor
 
 public class UIToggle : MonoBehaviour
 {
+    // The enabled toggles; turning one of a group (not 0) on turns the others of its group off.
+    public static List<UIToggle> list = new List<UIToggle>();
+    public int group;
     public bool startsActive;
     public List<EventDelegate> onChange = new List<EventDelegate>();
     [System.NonSerialized] bool mIsActive = true;
@@ -79,7 +82,7 @@ public class UIToggle : MonoBehaviour
         {
             if (!mStarted)
                 startsActive = value;
-            else
+            else if (group == 0 || value)
                 Set(value);
         }
     }
@@ -93,10 +96,17 @@ public class UIToggle : MonoBehaviour
         }
         if (mIsActive == state)
             return;
+        if (state && group != 0)
+            foreach (UIToggle other in list.ToArray())
+                if (other != null && other != this && other.group == group)
+                    other.Set(false);
         mIsActive = state;
         if (notify)
             EventDelegate.Execute(onChange);
     }
+
+    void OnEnable() { list.RemoveAll(t => t == null); list.Add(this); }
+    void OnDisable() { list.Remove(this); }
 
     void Start()
     {

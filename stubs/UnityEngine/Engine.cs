@@ -139,8 +139,10 @@ namespace UnityEngine
                     if (Message(mb, "Start") is IEnumerator routine)
                         StartCoroutine(mb, routine);
                 }
-            foreach (MonoBehaviour mb in all)
-                if (!mb.destroyed && mb.enabledState && mb.started)
+            // As in Unity, one enabled during the pass gets its first Update in the next frame.
+            MonoBehaviour[] updating = Array.FindAll(all, mb => !mb.destroyed && mb.enabledState && mb.started);
+            foreach (MonoBehaviour mb in updating)
+                if (!mb.destroyed && mb.enabledState)
                     Message(mb, "Update");
             RunCoroutines(false);
             RunInvokes();
@@ -192,7 +194,6 @@ namespace UnityEngine
         {
             if (e is TargetInvocationException && e.InnerException != null)
                 e = e.InnerException;
-            Errors.Add(e);
             Debug.LogException(e);
         }
 

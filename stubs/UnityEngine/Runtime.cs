@@ -9,9 +9,11 @@ namespace UnityEngine
         static void Write(string kind, object message) { Console.Error.WriteLine("[" + kind + "] " + (message + "").Replace("\r", "").Replace("\n", "\\n")); }
         public static void Log(object message) { Write("Log", message); }
         public static void LogWarning(object message) { Write("Warning", message); }
-        public static void LogError(object message) { Write("Error", message); }
+        // An error the game logs counts as an uncaught exception does: the player exits 1, tests see it.
+        public static void LogError(object message) { Write("Error", message); Engine.Errors.Add(new Exception(message + "")); }
         public static void LogException(Exception exception)
         {
+            Engine.Errors.Add(exception);
             string where = exception.TargetSite != null ? " (in " + exception.TargetSite.DeclaringType?.Name + "." + exception.TargetSite.Name + ")" : "";
             Write("Exception", exception.GetType().FullName + ": " + exception.Message + where);
         }
