@@ -1,0 +1,24 @@
+using UnityEngine;
+
+// The Co Tuong table's scene data: its seat (with the game clock) and the legal-square marker.
+public static partial class MainScene
+{
+    static GameObject cotuongPlayer, cotuongCanMove;
+
+    static void CoTuongData()
+    {
+        if (cotuongPlayer == null)
+        {
+            cotuongPlayer = SeatPrefab<CotuongPlayer>("CotuongPlayer");
+            CotuongPlayer seat = cotuongPlayer.GetComponent<CotuongPlayer>();
+            // GameConfigs places no second card row for Co Tuong; the seat carries the game clock.
+            Drop(ref seat.CardsArea2);
+            seat.mTotalTimerScript = Child<TotalTimer>(cotuongPlayer, "TotalTimer");
+            Engine.Wire(seat.mTotalTimerScript.gameObject);
+            cotuongCanMove = Engine.CreatePrefab("CotuongCanMove");
+            cotuongCanMove.AddComponent<UISprite>().spriteName = "can_move";
+        }
+        ResourceControllers.prefabCotuongPlayer = cotuongPlayer;
+        ResourceControllers.prefabCotuongCanMove = cotuongCanMove;
+    }
+}
