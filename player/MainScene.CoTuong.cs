@@ -5,7 +5,7 @@ public static partial class MainScene
 {
     static GameObject cotuongPlayer, cotuongCanMove;
 
-    static void CoTuongData()
+    static void CoTuongData(GameController game)
     {
         if (cotuongPlayer == null)
         {
@@ -20,5 +20,9 @@ public static partial class MainScene
         }
         ResourceControllers.prefabCotuongPlayer = cotuongPlayer;
         ResourceControllers.prefabCotuongCanMove = cotuongCanMove;
+        // Draw, undo and resign.
+        CotuongBoardController board = game.CotuongBoardController;
+        foreach (GameObject button in new[] { board.btnDraw, board.btnReGamble, board.btnLoser })
+            button.AddComponent<UIButton>();
     }
 }

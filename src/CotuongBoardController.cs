@@ -81,7 +81,7 @@ public class CotuongBoardController : BaseBoardController
             BasePlayerController player = getPlayerById(nextId);
             if (player != null)
             {
-                player.onStartTurn(COTUONG_TURN_TIME, (COTUONG_TURN_TIME - passedTimeTurn), true);
+                player.onStartTurn(CO_TUONG_TURN_TIME, (CO_TUONG_TURN_TIME - passedTimeTurn), true);
             }
 
             if (nextId == Mine.Id)
@@ -155,7 +155,7 @@ public class CotuongBoardController : BaseBoardController
         nextId = (int)opResponse[(byte)21];
         CotuongPlayer player = (CotuongPlayer)getPlayerById(nextId);
 
-        if (player.Id != Mine.Id)
+        if (player.Id == Mine.Id)
         {
             m_Color = 0;
             userColor = CtConst.COLOR_RED;
@@ -303,7 +303,6 @@ public class CotuongBoardController : BaseBoardController
         srcPos = (int)opResponse[(byte)3];  // vi tri bat dau
         dstPos = (int)opResponse[(byte)4]; // vi tri ket thuc
 
-        int time_turn = (int)opResponse[(byte)23];
         int time_game = (int)opResponse[(byte)24];
 
         var cur = (CotuongPlayer)getPlayerById(currentId);
@@ -336,7 +335,7 @@ public class CotuongBoardController : BaseBoardController
             doMoveLogic(srcPos, dstPos);
         }
 
-        nex.mTotalTimerScript.setup(1, time_turn);
+        nex.mTotalTimerScript.setup(1, time_game);
         nex.mTotalTimerScript.startTimer();
         cur.mTotalTimerScript.stopTimer();
 
