@@ -92,6 +92,8 @@ public class CotuongBoardController : BaseBoardController
             {
                 isMainPlayerTurn = false;
             }
+            btnDraw.SetActive(Mine.Status != PlayerStatus.VIEWING);
+            btnLoser.SetActive(Mine.Status != PlayerStatus.VIEWING);
         }
 
         if (SubStatus == CoTuongStatus.START_GAME)
@@ -294,6 +296,8 @@ public class CotuongBoardController : BaseBoardController
                         p.setLocation(final_backup_old_positions[i]);
                     }
                 }
+                turnBackLogic(id_pieces.Length);
+                foreach (Piece taken in mPieces.Where(x => !x.isDead && !x.View.activeSelf)) taken.render();
                 return;
             }
         }
