@@ -51,8 +51,16 @@ public class Commands
                 Find(rest).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
                 break;
             case "input":
-                Find(words[1]).GetComponent<UIInput>().value = words.Length > 2 ? words[2] : "";
-                break;
+                {
+                    // A UIInput takes the typed text; a UIPopupList the picked item.
+                    GameObject go = Find(words[1]);
+                    string text = words.Length > 2 ? words[2] : "";
+                    if (go.GetComponent<UIInput>() != null)
+                        go.GetComponent<UIInput>().value = text;
+                    else
+                        go.GetComponent<UIPopupList>().value = text;
+                    break;
+                }
             case "toggle":
                 {
                     UIToggle toggle = Find(rest).GetComponent<UIToggle>();
@@ -154,6 +162,8 @@ public class Commands
                 output.WriteLine(path + "  input \"" + input.value + "\"");
             else if (c is UIToggle toggle)
                 output.WriteLine(path + "  toggle " + (toggle.value ? "on" : "off"));
+            else if (c is UIPopupList list)
+                output.WriteLine(path + "  list \"" + list.value + "\" [" + string.Join(", ", list.items) + "]");
             else if (c is UIButton button)
                 output.WriteLine(path + "  button " + (button.isEnabled ? "enabled" : "disabled"));
         }
