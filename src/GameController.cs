@@ -311,10 +311,12 @@ public class GameController : MonoBehaviour
 		return VersionConfig;
 	}
 
-	// 432 {1 string version config json}.
+	// 432 {1 string version config json}; its ListExchangeData [{amount, zen}] is the cash-out table.
 	public static void onLoadSdkDataConfigs (OperationResponse operation_response)
 	{
 		VersionConfig = JSON.Parse ((string)operation_response [(byte)1]);
+		if (VersionConfig ["ListExchangeData"] != null)
+			Instance.PopupCOT.LoadExchangeData (LitJson.JsonMapper.ToObject<ExchangeItem[]> (VersionConfig ["ListExchangeData"].ToString ()));
 	}
 
 	// 209 {1 int[] game codes, 2 int[] room types, 3 int[][] bet values}, one row per game and room.
@@ -372,6 +374,7 @@ public class GameController : MonoBehaviour
 		onLoading (true);
 		MessageSender.MGameListRequest ();
 		MiniGameManager.GetMiniGameListRequest ();
+		Assets.Kp.Shop.ShopClient.GetInstance ().CheckSubscription ();
 
 		setScreen (ScreenCode.LIST_GAMES);
 		PanelGeneral.lblUsername.text = Mine.DisplayName;

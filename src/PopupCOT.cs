@@ -93,7 +93,8 @@ public class PopupCOT : MonoBehaviour
 
 
         this.iEarnZen.value=this.TXT_EARN_MONEY;
-        this.pank.value=TXT_REF;
+        this.pank.value=TXT_PANK;
+        this.iRef.value=TXT_REF;
         this.iName.value=TXT_NAME;
         this.iNumberPank.value=TXT_NUMBER_PANK;
         this.gameObject.SetActive(false);
@@ -226,11 +227,11 @@ public class PopupCOT : MonoBehaviour
 
             case "Thẻ Vinaphone":
 
-                type = 2;
+                type = 3;
                 break;
             case "Thẻ Mobiphone":
 
-                type = 3;
+                type = 2;
                 break;
 
         }
@@ -240,7 +241,7 @@ public class PopupCOT : MonoBehaviour
     
     public int ConvertValue(string value)
     {
-        int val = int.Parse(Regex.Replace(value,@"\,",string.Empty));
+        int val = int.Parse(Regex.Replace(value,@"[\,\.]",string.Empty));
         return val;
     }
 
@@ -257,7 +258,7 @@ public class PopupCOT : MonoBehaviour
         }
         try
         {
-            if (string.IsNullOrEmpty(iZenTranfer.value) || long.Parse(iZenTranfer.value) < Minimum)
+            if (string.IsNullOrEmpty(iZenTranfer.value) || !long.TryParse(iZenTranfer.value, out long zen) || zen < Minimum)
             {
                 GameController.showToast("Tiền chuyển Zen ít nhất là 50.000");
                 return;
