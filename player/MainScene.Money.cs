@@ -41,6 +41,13 @@ public static partial class MainScene
         game.PopupGift.PrefabOnlineGiftItem = Replace(game.PopupGift.PrefabOnlineGiftItem, onlineGiftItem);
         PopupEvent popupEvent = game.PopupEvent;
         popupEvent.HistoryItemPrefab = Replace(popupEvent.HistoryItemPrefab, giftEventHistoryItem);
+        // Its three pages: the gift box, the guide, the history list.
+        foreach (Component part in new Component[] { popupEvent.GiftIcon, popupEvent.GiftOpen, popupEvent.GiftCountLb })
+            part.transform.SetParent(popupEvent.GiftGroup.transform, false);
+        popupEvent.TitleLb.transform.SetParent(popupEvent.GuideGroup.transform, false);
+        popupEvent.GuideLb.transform.SetParent(popupEvent.GuideGroup.transform, false);
+        popupEvent.HistoryScrollview.transform.SetParent(popupEvent.HistoryGroup.transform, false);
+        popupEvent.HistoryGrid.transform.SetParent(popupEvent.HistoryScrollview.transform, false);
         popupEvent.GiftIcon.spriteName = "qua1";
         popupEvent.GiftOpen.gameObject.SetActive(false);
     }

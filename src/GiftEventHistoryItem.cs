@@ -12,6 +12,6 @@ public class GiftEventHistoryItem : MonoBehaviour {
         if (stt % 2 != 0) Bg.spriteName = string.Empty;
         else Bg.spriteName = "nen-chat";
         TimeLb.text = time;
-        ValueLb.text = AppUtils.FormatMoney(value, true) + (typeMoney == TypeMoney.Gold ? " Gold" : "Zen");
+        ValueLb.text = AppUtils.FormatMoney(value, true) + (typeMoney == TypeMoney.Gold ? " Gold" : " Zen");
     }
 }
