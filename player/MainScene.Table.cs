@@ -19,6 +19,7 @@ public static partial class MainScene
         ResourceControllers.prefabTlmnPlayer = tlmnPlayer;
         ResourceControllers.prefabCardItem = cardItem;
         ResourceControllers.prefabInviteToPlayItem = inviteItem;
+        BaCayData(game);
         // The invite popup's two tabs (all players, friends) and their lists.
         PopupInviteToPlay invite = game.PopupInviteToPlay;
         foreach (string tab in new[] { "All", "Friends" })

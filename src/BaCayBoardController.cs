@@ -88,7 +88,7 @@ public class BaCayBoardController : BaseBoardController
 
             if (Mine.Status != PlayerStatus.VIEWING)
             {
-                CanPooled = true;
+                CanPooled = !list_player_pooled.Contains(Mine.Id);
 
                 if (list_player_pooled.Any(x => x == Mine.Id))
                     UpdateTextPooled("lblTotal", value_pooled, list_player_pooled.Count);
@@ -158,7 +158,7 @@ public class BaCayBoardController : BaseBoardController
         }
         if (SubStatus == BaCayStatus.CALCULATE_POOLED)
         {
-            Dictionary<int, long> result_pooled = (Dictionary<int, long>)operation_response[(byte)2];
+            Dictionary<int, long> result_pooled = (Dictionary<int, long>)operation_response[(byte)32];
 
             if (result_pooled.Count <= 0)
                 return;
@@ -166,7 +166,7 @@ public class BaCayBoardController : BaseBoardController
             int player_id = result_pooled.FirstOrDefault(x => x.Value == result_pooled.Values.Max()).Key;
 
             int[] win_rank_in_boards = (int[])operation_response[(byte)24];
-            long[] win_balances = (long[])operation_response[(byte)25];
+            long[] win_balances = (long[])operation_response[(byte)33];
 
             Vector3 end_position = getPlayerById(player_id).gameObject.transform.position;
 
@@ -228,7 +228,7 @@ public class BaCayBoardController : BaseBoardController
 
             if (Mine.Status != PlayerStatus.VIEWING)
             {
-                CanPooled = (player_id == Mine.Id) ? false : true;
+                if (player_id == Mine.Id) CanPooled = false;
 
             }
 

@@ -1,6 +1,7 @@
 // Stand-in for the game server (not available here); it has no game logic. It shows every operation the
 // client sends (NetworkingPeer.OpCustom) and delivers the replies and pushes the host gives it, and it reads
-// and writes the host's value syntax: {1: 5, 2: 5L, 3: 5b, 4: 1.5f, 5: true, 6: "text", 7: [1,2], 8: json{...}, 9: null}.
+// and writes the host's value syntax: {1: 5, 2: 5L, 3: 5b, 4: 1.5f, 5: true, 6: "text", 7: [1,2], 8: json{...}, 9: null,
+// 10: {8: 4000L}}.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -206,6 +207,8 @@ public static class GameServerStandIn
                 return StringValue();
             if (c == '[')
                 return ArrayValue();
+            if (c == '{')
+                return MapValue();
             if (c == '-' || char.IsDigit(c))
                 return Number();
             int start = pos;
@@ -306,20 +309,47 @@ public static class GameServerStandIn
                 while (Accept(','));
                 Expect(']');
             }
-            Type type = items.Count == 0 ? typeof(int) : null;
-            foreach (object item in items)
-            {
-                if (item == null || (type != null && type != item.GetType()))
-                {
-                    type = typeof(object);
-                    break;
-                }
-                type = item.GetType();
-            }
+            Type type = Kind(items, typeof(int));
             Array array = Array.CreateInstance(type, items.Count);
             for (int i = 0; i < items.Count; i++)
                 array.SetValue(items[i], i);
             return array;
+        }
+
+        // The one type of the items (empty: the given one), else object.
+        static Type Kind(List<object> items, Type empty)
+        {
+            Type type = items.Count == 0 ? empty : null;
+            foreach (object item in items)
+            {
+                if (item == null || (type != null && type != item.GetType()))
+                    return typeof(object);
+                type = item.GetType();
+            }
+            return type;
+        }
+
+        // {8: 4000L, 7: 0L}: a map typed by its entries as arrays are (here Dictionary<int,long>); {} is an
+        // empty Dictionary<int,long>.
+        IDictionary MapValue()
+        {
+            pos++;
+            List<object> keys = new List<object>(), values = new List<object>();
+            if (!Accept('}'))
+            {
+                do
+                {
+                    keys.Add(Value());
+                    Expect(':');
+                    values.Add(Value());
+                }
+                while (Accept(','));
+                Expect('}');
+            }
+            IDictionary map = (IDictionary)Activator.CreateInstance(typeof(Dictionary<,>).MakeGenericType(Kind(keys, typeof(int)), Kind(values, typeof(long))));
+            for (int i = 0; i < keys.Count; i++)
+                map[keys[i]] = values[i];
+            return map;
         }
 
         // json{...} or json[...]: the UTF-8 bytes of that JSON text.
