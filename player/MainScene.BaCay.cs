@@ -20,7 +20,8 @@ public static partial class MainScene
             seat.AvaPooled = Replace(seat.AvaPooled, Icon(bacayPlayer, "AvaPooled"));
             seat.AvaPooled.SetActive(false);
             seat.IconResultPooled = Replace(seat.IconResultPooled, Icon(bacayPlayer, "IconResultPooled"));
-            // The pool's coins: a stack of their own, as the seat's money stack.
+            // The bet's amount shows on its panel; the pool's coins are a stack of their own, as the seat's.
+            seat.MoneyEffect.lblValue.transform.SetParent(seat.MoneyEffect.PanelValue.transform, false);
             seat.MoneyPooledEffect = Object.Instantiate(seat.MoneyEffect, bacayPlayer.transform);
             seat.MoneyPooledEffect.name = "MoneyPooledEffect";
             // The three cards of the hand; each one's rotation tween ends at its place in the fan.
