@@ -70,6 +70,10 @@ public class BetSlot : MonoBehaviour
         RequestBase bet = request("bet");
         bet.Data["amount"] = amount.ToString();
         NetworkSender.SendResquest(bet);
+        // My chip, in the look of the chip button I chose, flies in from my seat.
+        Vector3? from = playerPosition(Mine.Id);
+        if (from.HasValue)
+            flyIn(from.Value, Mine.Id).GetComponent<UISprite>().spriteName = "chip" + CurrentChipType;
     }
 
     RequestBase request(string codeRun)
@@ -174,9 +178,15 @@ public class BetSlot : MonoBehaviour
 
     public void PlayerBet(Vector3 from, int uid, long amount)
     {
+        flyIn(from, uid);
+    }
+
+    GameObject flyIn(Vector3 from, int uid)
+    {
         GameObject chip = addChip(uid);
         chip.transform.position = from;
         fly(chip, transform.position, false);
+        return chip;
     }
 
     public void PlayerBuySlot(Vector3 from)

@@ -17,7 +17,7 @@ public static class NetworkSender
 
     public static bool IsJsonMessage(OperationResponse operation_response)
     {
-        return operation_response.Parameters.ContainsKey((byte)ParamterCode.JSON);
+        return operation_response.Parameters.ContainsKey((byte)ParamterCode.JSON) && operation_response[(byte)ParamterCode.JSON] is byte[];
     }
 
     public static ResponseBase GetResponse(OperationResponse operation_response)

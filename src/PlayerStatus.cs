@@ -4,5 +4,5 @@ public enum PlayerStatus
 	PLAYING,
 	FINISHED,
 	VIEWING,
-	NE
+	NE = NONE
 }

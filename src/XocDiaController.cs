@@ -156,7 +156,7 @@ public class XocDiaController: BaseBoardController {
 			foreach (var b in BetSlots) {
 				if (bp.Balance >= b.GetUserBetAmount()) {
 					if (b.IsLessThanMaxPerUser()) {
-						bp.Balance -= b.GetLastPlayerBetAmount();
+						bp.Balance -= b.GetUserBetAmount();
 						bp.setBalance (bp.Balance);
 						b.BetX2 ();
 					}
@@ -300,11 +300,11 @@ public class XocDiaController: BaseBoardController {
 						if (uid == Mine.Id) {
 							BetSlots [slotId].SetUserBet (userBet);
 							if (player != null) {
-								player.setBalance (userGold);
+								player.setBalance (userBalance);
 							}
 						} else if (player != null) {
 							BetSlots [slotId].PlayerBet (player.Avatar.transform.position, uid, amount);
-							player.setBalance (userGold);
+							player.setBalance (userBalance);
 						}
 						BetSlots [slotId].SetTotalBet (totalBet);
 					} catch (Exception e) {
@@ -318,7 +318,7 @@ public class XocDiaController: BaseBoardController {
 						BetSlots [slotId].SetTotalBet (totalBet);
 						var player = getPlayerById (uid);
 						if (player != null) {
-							player.setBalance (userGold);
+							player.setBalance (userBalance);
 						}
 					} catch (Exception e) {
 						Debug.LogError (e);
@@ -748,7 +748,7 @@ public class XocDiaController: BaseBoardController {
 
 			int uid = item ["uid"].AsInt;
 			var earn = long.Parse (item ["earn"]);
-			if (uid > -1 &&  earn > 0) {
+			if (uid > -1 &&  earn != 0) {
 				var player = getPlayerById (uid);
 				if (player != null) {
 					player.setResult (earn > 0 ? 0 : 1, earn);
