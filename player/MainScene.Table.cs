@@ -18,6 +18,7 @@ public static partial class MainScene
         }
         ResourceControllers.prefabTlmnPlayer = tlmnPlayer;
         CoTuongData(game);
+        XocDiaData(game);
         ResourceControllers.prefabCardItem = cardItem;
         ResourceControllers.prefabInviteToPlayItem = inviteItem;
         BaCayData(game);
