@@ -469,6 +469,29 @@ public class BaseBoardController : MonoBehaviour {
 	}
 
     public virtual void onTurn(OperationResponse operation_response) { }
+
+	/// <summary>
+	/// A special turn (TLMN, Sam): 2/3 the two players, 4/5 their balances, 6/7 their results; the
+	/// second pays the first.
+	/// </summary>
+	protected void onSpecialTurn(OperationResponse operation_response) {
+		int player1_id = (int)operation_response[2];
+		int player2_id = (int)operation_response[3];
+		long player1_balance = (long)operation_response[4];
+		long player2_balance = (long)operation_response[5];
+		long player1_result = (long)operation_response[6];
+		long player2_result = (long)operation_response[7];
+
+		BasePlayerController player1 = getPlayerById(player1_id);
+		BasePlayerController player2 = getPlayerById(player2_id);
+
+		player1.setBalance(player1_balance);
+		player2.setBalance(player2_balance);
+
+		StartCoroutine(player1.setResultSpecialTurn(player1_result));
+		player2.MoneyEffect.onPay(player1.gameObject.transform.position);
+		StartCoroutine(player2.setResultSpecialTurn(player2_result));
+	}
     public virtual void updateMoney(OperationResponse operation_response) {}
 
 	/// <summary>

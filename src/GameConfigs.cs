@@ -204,7 +204,7 @@ public class GameConfigs
         },
         { GameCode.SAM, new Vector3[] { new Vector3(0, 90, 0),     //0
                                         new Vector3(0, 90, 0),   //1
-                                        new Vector3(0, 90, 0)   ,  //2
+                                        new Vector3(0, -135, 0)   ,  //2
                                         new Vector3(0, -135, 0),
                                         new Vector3(0, 90, 0)  //4
                                       }
@@ -671,13 +671,14 @@ public class GameConfigs
     };
 
     /// <summary>
-    /// Four positions in a plain list not keyed by game, so every caller shares one set. The count
-    /// matches the four-seat games, and entries 0 and 3 are equal.
+    /// Five positions in a plain list not keyed by game, so every caller shares one set. The count
+    /// matches the five SAM seats, and entries 0, 3 and 4 are equal.
     /// </summary>
     public static List<Vector3> ListIconRegisterKnockPositions = new List<Vector3>() {
         new Vector3(60, 60, 0),
         new Vector3(-60, 60, 0),
         new Vector3(-110, -50, 0),
+        new Vector3(60, 60, 0),
         new Vector3(60, 60, 0),
     };
     /// <summary>

@@ -409,23 +409,7 @@ public class TlmnBoardController : BaseBoardController {
 			}
 		} else if (action == TlmnStatus.SPECIAL_TURN) {
 			TurnPlayer.stopTimer();
-
-			int player1_id = (int)operation_response[2];
-			int player2_id = (int)operation_response[3];
-			long player1_balance = (long)operation_response[4];
-			long player2_balance = (long)operation_response[5];
-			long player1_result = (long)operation_response[6];
-			long player2_result = (long)operation_response[7];
-
-			BasePlayerController player1 = getPlayerById(player1_id);
-			BasePlayerController player2 = getPlayerById(player2_id);
-
-			player1.setBalance(player1_balance);
-			player2.setBalance(player2_balance);
-
-			StartCoroutine(player1.setResultSpecialTurn(player1_result));
-			player2.MoneyEffect.onPay(player1.gameObject.transform.position);
-			StartCoroutine(player2.setResultSpecialTurn(player2_result));
+			onSpecialTurn(operation_response);
 		} else if (action == TlmnStatus.FINISHED) {
 			SubStatus = action;
 			this.doStartTurnTimer();
