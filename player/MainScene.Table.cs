@@ -19,6 +19,7 @@ public static partial class MainScene
         ResourceControllers.prefabTlmnPlayer = tlmnPlayer;
         CoTuongData(game);
         XocDiaData(game);
+        SamData(game);
         ResourceControllers.prefabCardItem = cardItem;
         ResourceControllers.prefabInviteToPlayItem = inviteItem;
         BaCayData(game);
