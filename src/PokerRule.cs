@@ -155,17 +155,14 @@ public class PokerRule
 				}
 				if (pokerCardType == PokerCardType.FLUSH)
 				{
-					// The flush result holds exactly five suited cards, so a straight among them
-					// alone means a straight flush.
-					List<CCard> cardsByType2 = getCardsByType(PokerCardType.STRAIGHT, cardsByType);
+					// The straight is sought among every card of the flush's suit, not only its five
+					// highest; found, it is the hand.
+					List<CCard> suited = list4.Where((CCard c) => c.Suit == cardsByType[0].Suit).ToList();
+					List<CCard> cardsByType2 = getCardsByType(PokerCardType.STRAIGHT, suited) ?? getCardsByType(PokerCardType.STRAIGHT_2, suited);
 					if (cardsByType2 != null && cardsByType2.Count > 0)
 					{
 						pokerValue.Type = PokerCardType.STRAIGHT_FLUSH;
-					}
-					cardsByType2 = getCardsByType(PokerCardType.STRAIGHT_2, cardsByType);
-					if (cardsByType2 != null && cardsByType2.Count > 0)
-					{
-						pokerValue.Type = PokerCardType.STRAIGHT_FLUSH;
+						pokerValue.BestCards = cardsByType2;
 					}
 				}
 				else if (pokerCardType == PokerCardType.STRAIGHT_2)

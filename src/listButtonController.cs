@@ -35,7 +35,10 @@ public class listButtonController : MonoBehaviour {
 	}
 
 	public void showBtAuto(){
-
+		auto_theo.gameObject.transform.localScale = Vector3.one;
+		auto_theo_moi_cuoc.gameObject.transform.localScale = Vector3.one;
+		auto_bo_bai.gameObject.transform.localScale = Vector3.one;
+		auto_xem_bai_bo_bai.gameObject.transform.localScale = Vector3.one;
 	}
 
 	public void hideBtAuto(){

@@ -170,10 +170,18 @@ public class UIPopupList : MonoBehaviour
 public class UIProgressBar : MonoBehaviour
 {
     [SerializeField] float mValue = 1;
+    public List<EventDelegate> onChange = new List<EventDelegate>();
 
-    public float value { get { return mValue; } set { mValue = Mathf.Clamp01(value); } }
+    public float value { get { return mValue; } set { Set(value); } }
 
-    public void Set(float value, bool notify = true) { this.value = value; }
+    // A change notifies onChange, as NGUI does.
+    public void Set(float value, bool notify = true)
+    {
+        float old = mValue;
+        mValue = Mathf.Clamp01(value);
+        if (notify && old != mValue)
+            EventDelegate.Execute(onChange);
+    }
 }
 
 public class UISlider : UIProgressBar { }
