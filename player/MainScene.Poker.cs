@@ -22,6 +22,8 @@ public static partial class MainScene
         EventDelegate.Set(bar.bt_tat_tay.onClick, board.onAllInClick);
         EventDelegate.Set(bar.bt_bo_bai.onClick, board.onFoldClick);
         EventDelegate.Set(bar.slider_them_cuoc.onChange, bar.onChangeValueSlider);
+        bar.tx_theo.transform.SetParent(bar.bt_theo.transform, false);
+        bar.tx_value_them_cuoc.transform.SetParent(bar.bt_them_cuoc.transform, false);
         // The pot's chips and sum; the buy-in popup, saved hidden, its slider and OK/Cancel.
         board.GroupChip.lbValue = Child<UILabel>(board.GroupChip.gameObject, "lbValue");
         PopupBuyIn buyIn = board.PopupBuyIn;

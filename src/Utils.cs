@@ -101,7 +101,7 @@ public class Utils
 
 	public static void effectChangeNumber (long from, long to, UILabel label)
 	{
-		label.StartCoroutine (changeNumber (from, to, label));
+		GameController.RunCoroutine (changeNumber (from, to, label));
 	}
 
 	private static IEnumerator changeNumber (long from, long to, UILabel label)
