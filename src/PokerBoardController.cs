@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using System.Linq;
 using ExitGames.Client.Photon;
 using UnityEngine;
 
@@ -20,7 +19,7 @@ public class PokerBoardController : BaseBoardController
 
     const int NUM_BOARD_CARDS = 5;
     const float BOARD_CARD_SPACE = 60f;
-    Vector3 PotPosition = new Vector3(0, 70, 0);
+    static readonly Vector3 PotPosition = new Vector3(0, 70, 0);
 
     [HideInInspector]
     public PokerStatus SubStatus { get; set; }
