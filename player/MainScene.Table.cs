@@ -20,6 +20,7 @@ public static partial class MainScene
         CoTuongData(game);
         XocDiaData(game);
         SamData(game);
+        PokerData(game);
         ResourceControllers.prefabCardItem = cardItem;
         ResourceControllers.prefabInviteToPlayItem = inviteItem;
         BaCayData(game);
