@@ -17,6 +17,7 @@ public static partial class MainScene
             Engine.Wire(inviteItem);
         }
         ResourceControllers.prefabTlmnPlayer = tlmnPlayer;
+        PhomData(game);
         ResourceControllers.prefabCardItem = cardItem;
         ResourceControllers.prefabInviteToPlayItem = inviteItem;
         // The invite popup's two tabs (all players, friends) and their lists.
