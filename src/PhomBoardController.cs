@@ -178,8 +178,8 @@ public class PhomBoardController : BaseBoardController {
 
             for (int i = 0; i < ListPlayerIds.Count; i++) {
                 var player = (PhomPlayerController)getPlayerByIndex(i);
-                var meld_card_value = killed_card_values[i];
-                var killed_card_values_i = gamble_card_values[i];
+                var meld_card_value = gamble_card_values[i];
+                var killed_card_values_i = killed_card_values[i];
                 var meld_card_datas = meld_card_values[i];
 
                 for (int j = 0; j < meld_card_value.Length; j++) {
@@ -748,8 +748,6 @@ public class PhomBoardController : BaseBoardController {
         btnShowMelds.SetActive(true);
 
         for (int i = 0; i < meld_card_values.Length; i++) {
-            var meld = new List<CCard>();
-
             for (int j = 0; j < meld_card_values[i].Length; j++) {
                 var card = TurnPlayer.ListCards.FirstOrDefault(c => c.Value == meld_card_values[i][j]);
 
@@ -757,10 +755,7 @@ public class PhomBoardController : BaseBoardController {
 
                 var card_item = TurnPlayer.ListCardItems[card.Index];
                 card_item.onSelectCard(true);
-                meld.Add(card);
             }
-
-            TurnPlayer.ListMelds.Add(meld);
         }
     }
 
@@ -792,8 +787,7 @@ public class PhomBoardController : BaseBoardController {
             return;
 
         var result = new List<int[]>();
-        if (TurnPlayer.ListMelds == null ||
-            TurnPlayer.ListMelds.Count == 0)
+        if (SubStatus != PhomStatus.SET_SHOW_MELD)
             return;
         for (int i = 0; i < melds.Count; i++) {
             var meld_card_list = new List<int>();
@@ -824,6 +818,7 @@ public class PhomBoardController : BaseBoardController {
                 turn_player.CardsUsedCount = turn_player.CardsGambleCount;
             int depth = 30 + 4 * meld_count;
             for (int i = 0; i < meld_card_values.Length; i++) {
+                var meld_cards = new List<CCard>();
                 for (int j = 0; j < meld_card_values[i].Length; j++) {
                     if (meld_card_values[i][j] < 0)
                         break;
@@ -839,6 +834,7 @@ public class PhomBoardController : BaseBoardController {
                         card_item.onMoveCard(card_item.transform.position, position, 0.25f);
 
                         turn_player.ListCards.Remove(card);
+                        meld_cards.Add(card);
                     } else {
                         var card = new CCard(GameId, meld_card_values[i][j], 0);
                         var card_item = turn_player.ListCardItems[turn_player.NumCard + turn_player.CardsUsedCount];
@@ -848,8 +844,10 @@ public class PhomBoardController : BaseBoardController {
 
                         card_item.transform.localScale = Vector3.one;
                         card_item.transform.position = position;
+                        meld_cards.Add(card);
                     }
                 }
+                turn_player.ListMelds.Add(meld_cards);
 
                 depth += 4;
             }

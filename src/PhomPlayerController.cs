@@ -129,10 +129,14 @@ public class PhomPlayerController : BasePlayerController
         lblCardPoint.text = PhomRule.getRemainCardsSum(cards) + " " + Config.GetText("TXT_POINT");
     }
 
-    // Eating a card shows the amount it won; eating the last card of a round ("ăn chốt") only
-    // changes that amount, which comes from the server.
+    // Eating a card shows the amount it won; eating the last card of a round shows "ăn chốt".
     public IEnumerator setResultKilledCard(long win_balance, bool killed_last_round_card)
     {
-        return setResultSpecialTurn(win_balance);
+        IEnumerator effect = setResultSpecialTurn(win_balance);
+        effect.MoveNext();
+        if (killed_last_round_card)
+            EndGameEffect.GetComponentInChildren<UILabel>().text = Localization.Get("PHOM_AN_CHOT");
+        yield return effect.Current;
+        effect.MoveNext();
     }
 }

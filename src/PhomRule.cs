@@ -79,94 +79,37 @@ public class PhomRule
 
         Utils.Sort(ref cards, card => card.Value, Utils.Dir.ASCENDING);
 
-        List<CCard> cloned_killed_cards = new List<CCard>();
-        cloned_killed_cards = cloneCards(killed_cards);
-
+        // Of the sets of disjoint melds that hold every killed card, one per meld at most, the one
+        // that leaves the least Value.
         List<List<CCard>> list_melds = new List<List<CCard>>();
-        list_melds = PhomRule.getMelds(cards, ref killed_cards);
-
+        foreach (CCard card in cards)
+            list_melds.AddRange(getAllMeldsHasCard(cards, card));
         List<List<CCard>> result_melds = new List<List<CCard>>();
-        List<List<CCard>> tmp_melds = new List<List<CCard>>();
-
-        List<CCard> cloned_cards = cloneCards(cards);
-
-        int min_sum = 10000000;
-
-        foreach (List<CCard> list_meld in list_melds)
-        {
-            IEnumerable<CCard> remain_cards = cloned_cards.Except(list_meld);
-
-            tmp_melds.Clear();
-            tmp_melds.Add(list_meld);
-            cloned_killed_cards = cloneCards(killed_cards);
-            foreach (CCard meld_card in list_meld)
-            {
-                CCard _card = cloned_killed_cards.Where(kc => kc.Value == meld_card.Value).FirstOrDefault();
-                if (_card != null)
-                {
-                    bool ret = cloned_killed_cards.Remove(_card);
-                }
-            }
-
-            List<List<CCard>> remain_melds = getMelds(remain_cards.ToList<CCard>(), ref cloned_killed_cards, true);
-
-            if (remain_melds.Count == 0)
-            {
-                int remain_sum = remain_cards.Sum(c => c.Value);
-                if (min_sum > remain_sum)
-                {
-                    min_sum = remain_sum;
-                    result_melds = tmp_melds.ToList<List<CCard>>();
-                }
-            }
-            else
-            {
-                foreach (List<CCard> remain_meld in remain_melds)
-                {
-                    IEnumerable<CCard> remain_cards1 = remain_cards.Except(remain_meld);
-
-                    if (tmp_melds.Count >= 2)
-                    {
-                        tmp_melds.RemoveRange(1, tmp_melds.Count - 1);
-                    }
-                    tmp_melds.Add(remain_meld);
-
-                    List<List<CCard>> remain_melds1 = getMelds(remain_cards1.ToList<CCard>(), ref cloned_killed_cards, true);
-
-                    if (remain_melds1.Count == 0)
-                    {
-                        int remain_sum = remain_cards1.Sum(c => c.Value);
-                        if (min_sum > remain_sum)
-                        {
-                            min_sum = remain_sum;
-                            result_melds = tmp_melds.ToList<List<CCard>>();
-                        }
-                    }
-                    else
-                    {
-                        foreach (List<CCard> remain_meld1 in remain_melds1)
-                        {
-                            IEnumerable<CCard> remain_cards2 = remain_cards1.Except(remain_meld1);
-
-                            if (tmp_melds.Count >= 3)
-                            {
-                                tmp_melds.RemoveAt(2);
-                            }
-                            tmp_melds.Add(remain_meld1);
-
-                            int remain_sum = remain_cards2.Sum(c => c.Value);
-                            if (min_sum > remain_sum)
-                            {
-                                min_sum = remain_sum;
-                                result_melds = tmp_melds.ToList<List<CCard>>();
-                            }
-                        }
-                    }
-                }
-            }
-        }
-
+        int min_sum = int.MaxValue;
+        findBestMelds(list_melds, 0, cards, killed_cards, new List<List<CCard>>(), ref result_melds, ref min_sum);
         return result_melds;
+    }
+
+    private static void findBestMelds(List<List<CCard>> list_melds, int from, List<CCard> remain_cards, List<CCard> killed_cards,
+        List<List<CCard>> melds, ref List<List<CCard>> result_melds, ref int min_sum)
+    {
+        int remain_sum = remain_cards.Sum(c => c.Value);
+        if (remain_sum < min_sum && killed_cards.All(kc => melds.Any(meld => getCardByValue(meld, kc.Value) != null)))
+        {
+            min_sum = remain_sum;
+            result_melds = melds.ToList();
+        }
+        for (int i = from; i < list_melds.Count; i++)
+        {
+            List<CCard> meld = list_melds[i];
+            if (meld.Any(c => getCardByValue(remain_cards, c.Value) == null) ||
+                meld.Count(c => getCardByValue(killed_cards, c.Value) != null) > 1)
+                continue;
+            melds.Add(meld);
+            findBestMelds(list_melds, i + 1, remain_cards.Where(c => getCardByValue(meld, c.Value) == null).ToList(),
+                killed_cards, melds, ref result_melds, ref min_sum);
+            melds.RemoveAt(melds.Count - 1);
+        }
     }
 
     public static List<List<CCard>> getMelds(List<CCard> cards, ref List<CCard> killed_cards, bool remove = false)
