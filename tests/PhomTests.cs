@@ -158,6 +158,7 @@ reply 206 {1: 11L, 2: 8, 3: BOARD, 4: 1000L, 12: MINE, 17: 4, 41: 2, 5: [8,7], 6
         Assert.Equal(PhomStatus.GAMBLE_CARD, Sent(1, 1));
         Assert.Equal(new[] { 28, 32, 36 }, Values(me.ListMelds.Single()));
         Assert.Equal(new[] { 48, 49, 50 }, Values(binh.ListMelds.Single()));
+        Assert.Equal(new Color32(100, 100, 100, 255), me.ListGambleCardItems[0].Background.color);
         Scene.Run("reply 210 {1: 8, 2: 8}");
         Assert.Equal("PHOM_MOM", Result(binh));
         Assert.Empty(Engine.Errors);
