@@ -21,6 +21,7 @@ public static partial class MainScene
         XocDiaData(game);
         SamData(game);
         PokerData(game);
+        PhomData(game);
         ResourceControllers.prefabCardItem = cardItem;
         ResourceControllers.prefabInviteToPlayItem = inviteItem;
         BaCayData(game);
