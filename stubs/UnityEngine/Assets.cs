@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine's assets, media and physics components (Texture, Material, Camera, AudioSource, AudioListener,
-// BoxCollider, TouchScreenKeyboard) as plain state holders (the Unity engine is not available here).
+// BoxCollider, TouchScreenKeyboard) as plain state holders (the Unity engine is not available here); an AudioSource
+// keeps and logs the clips it plays.
 namespace UnityEngine
 {
     public class Texture : Object { }
@@ -19,7 +20,9 @@ namespace UnityEngine
     {
         public float pitch = 1;
 
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
+        public readonly System.Collections.Generic.List<AudioClip> Played = new System.Collections.Generic.List<AudioClip>();
+
+        public void PlayOneShot(AudioClip clip, float volumeScale) { Played.Add(clip); System.Console.WriteLine("[Sound] " + clip.name); }
     }
 
     public static class AudioListener
