@@ -1,32 +1,78 @@
+using System.Collections;
 using UnityEngine;
+using SimpleJSON;
 
-// A tutorial shown one step after another; a click moves to the next step, the last one closes it.
+// A mini game's first-open tutorial: once per user and game, its steps shown one after another.
 public class LinearTutorial : MonoBehaviour
 {
-	public GameObject[] Steps;
+	public GameCode Game;
 
-	private int current;
+	public GameObject[] Tutorials;
+
+	public GameObject CancelTut;
+
+	bool running;
+	Coroutine routine;
+
+	void OnDisable ()
+	{
+		stop ();
+	}
+
+	public void Cancel ()
+	{
+		JSONNode tutCount = JSON.Parse (PlayerPrefs.GetString ("@TutCount", "{}"));
+		JSONClass count = tutCount [Mine.Id.ToString ()].AsObject;
+		count [Game.ToString ()] = new JSONData (1);
+		tutCount [Mine.Id.ToString ()] = count;
+		PlayerPrefs.SetString ("@TutCount", tutCount.ToString ());
+		stop ();
+		hideSteps ();
+		CancelTut.SetActive (false);
+	}
 
 	public void StartTutorial ()
 	{
-		gameObject.SetActive (true);
-		showStep (0);
+		if (running || !Tutorial.CanPlayTutorial (Game)) {
+			hideSteps ();
+			return;
+		}
+		CancelTut.SetActive (true);
+		Tutorial.IncTutorialCount (Game);
+		running = true;
+		routine = StartCoroutine (RunningTutorial ());
 	}
 
-	void OnClick ()
+	IEnumerator RunningTutorial ()
 	{
-		if (current + 1 < Steps.Length) {
-			showStep (current + 1);
-		} else {
-			gameObject.SetActive (false);
+		yield return new WaitForSeconds (2f);
+		hideSteps ();
+		yield return 0;
+		for (int i = 0; i < Tutorials.Length; i++) {
+			Tutorials [i].SetActive (true);
+			TweenAlpha.Begin (Tutorials [i], 0.25f, 1f);
+			yield return new WaitForSeconds (5f);
+			TweenAlpha.Begin (Tutorials [i], 0.25f, 0f);
+			yield return new WaitForSeconds (0.5f);
+			Tutorials [i].SetActive (false);
+		}
+		CancelTut.SetActive (false);
+		running = false;
+	}
+
+	void stop ()
+	{
+		if (routine != null) {
+			running = false;
+			StopCoroutine (routine);
+			routine = null;
 		}
 	}
 
-	private void showStep (int index)
+	void hideSteps ()
 	{
-		current = index;
-		for (int i = 0; i < Steps.Length; i++) {
-			Steps [i].SetActive (i == index);
+		for (int i = 0; i < Tutorials.Length; i++) {
+			Tutorials [i].SetActive (false);
 		}
 	}
 }

@@ -67,4 +67,45 @@ call GameController/PopupSettings onCloseClick";
         Assert.Equal(off ? new string[0] : all, SoundController.Instance.Source.Played.Select(c => c.name).Distinct());
         Assert.Empty(Engine.Errors);
     }
+
+    // The mini games' prefabs (their issues) hold the tutorial; here one is made as they hold it and joined as they do.
+    static LinearTutorial UpDownTutorial()
+    {
+        LinearTutorial tutorial = new GameObject("Tutorial").AddComponent<LinearTutorial>();
+        tutorial.Game = GameCode.UP_DOWN;
+        tutorial.Tutorials = new[] { new GameObject("Step0"), new GameObject("Step1") };
+        tutorial.CancelTut = new GameObject("CancelTut");
+        foreach (GameObject child in tutorial.Tutorials.Append(tutorial.CancelTut))
+            child.transform.SetParent(tutorial.transform, false);
+        tutorial.StartTutorial();
+        Scene.Run("wait 2.5");
+        return tutorial;
+    }
+
+    static bool[] Shown(LinearTutorial tutorial)
+    {
+        return tutorial.Tutorials.Append(tutorial.CancelTut).Select(o => o.activeSelf).ToArray();
+    }
+
+    [Fact]
+    public void AMiniGameTutorialPlaysAtTheFirstJoinOfEachUserOnlyAndCancelStopsIt()
+    {
+        Start();
+        LinearTutorial tutorial = UpDownTutorial();
+        Assert.Equal(new[] { true, false, true }, Shown(tutorial));
+        Scene.Run("wait 5.5");
+        Assert.Equal(new[] { false, true, true }, Shown(tutorial));
+        tutorial.Cancel();
+        Scene.Run("wait 6");
+        Assert.Equal(new[] { false, false, false }, Shown(tutorial));
+        Assert.Equal(@"{""7"":{""UP_DOWN"":1}}", PlayerPrefs.GetString("@TutCount"));
+        // The second join shows nothing; Binh (8) on this device still sees it.
+        tutorial.StartTutorial();
+        Scene.Run("wait 3");
+        Assert.Equal(new[] { false, false, false }, Shown(tutorial));
+        MainScene.Load();
+        Scene.Run(Login.Replace("1: 7, 2: \"an\"", "1: 8, 2: \"binh\""));
+        Assert.Equal(new[] { true, false, true }, Shown(UpDownTutorial()));
+        Assert.Empty(Engine.Errors);
+    }
 }
