@@ -33,6 +33,7 @@ public static partial class MainScene
         Prefabs();
         LobbyData(game);
         TableData(game);
+        DialogData(game);
         Engine.EndScene();
     }
 

@@ -204,8 +204,8 @@ public class GameController : MonoBehaviour
 		return new MonoBehaviour[] {
 			PopupConfirm, PopupConfirm2, PopupInfo, PopupSettings, PopupRankings, PopupUserInfos, PopupInviteToPlay,
 			PopupPlayerInfosInboard, PopupSlider, PopupCreateBoard, PopupFindBoard, PopupGift, PopupCOT, PopupJPHistory,
-			PopupAds, PopupSetName, PopupEvent
-		};
+			PopupAds, PopupSetName, PopupEvent, PanelGeneral.ShopPanel, GeneralBoardController.GetComponentInChildren<PopupBoardSetting> (true)
+		}.Where (popup => popup != null);
 	}
 
 	// True when some popup is open.

@@ -61,25 +61,6 @@ public class GeneralBoardController : MonoBehaviour
     /// </summary>
     private Tweener lastTween;
 
-    void Update()
-    {
-        // Escape counts as a back press only when none of these GameController popups is active,
-        // so the key never starts a leave request while one of them is showing.
-        if (Input.GetKeyDown(KeyCode.Escape))
-        {
-            if (!GameController.Instance.PopupPlayerInfosInboard.gameObject.activeSelf &&
-                !GameController.Instance.PopupSettings.gameObject.activeSelf &&
-                !GameController.Instance.PopupConfirm.gameObject.activeSelf &&
-                !GameController.Instance.PopupConfirm2.gameObject.activeSelf &&
-                !GameController.Instance.PopupInfo.gameObject.activeSelf &&
-                !GameController.Instance.PopupSlider.gameObject.activeSelf &&
-                !GameController.Instance.PopupInviteToPlay.gameObject.activeSelf)
-            {
-                onBackClick();
-            }
-        }
-    }
-
     void Awake()
     {
         instance = this;

@@ -14,39 +14,8 @@ public class KeyBackAndroid : MonoBehaviour {
             switch (GameController.CurrentScreen)
             {
                 case ScreenCode.IN_BOARD:
-                    if (GameController.CurrentBoard != null)
-                    {
-                        switch (GameController.CurrentBoard.Status)
-                        {
-                            case BoardStatus.WAITING:
-                                if (Mine.Status == PlayerStatus.VIEWING)
-                                {
-                                    MessageSender.MExitBoardRequest(false,false);
-                                }
-                                else
-                                {
-                                    var generalBoardController = GameController.Instance.GeneralBoardController;
-                                    MessageSender.MReady(false);
-                                    if (GameController.CurrentGameId != GameCode.POKER)
-                                    {
-                                        generalBoardController.btnReady.SetActive(true);
-                                    }
-                                    string msg = generalBoardController.waitToQuit ? Localization.Get("cancel_leave_board") : Config.GetText("TXT_QUEST_QUIT_BOARD");
-                                    GameController.showConfirm(false, msg, new EndCallback(delegate
-                                    {
-                                        MessageSender.MExitBoardRequest(true,false);
-                                    }));
-                                }
-                                break;
-                            default:
-                                MessageSender.MExitBoardRequest(false,false);
-                                break;
-                        }
-                    }
-                    else
-                    {
-                        MessageSender.MExitBoardRequest(false,false);
-                    }
+                    // The table's back button rules (GeneralBoardController): one action per press.
+                    GameController.Instance.GeneralBoardController.onBackClick();
                     break;
                 case ScreenCode.LIST_BOARDS:
                     GameController.Instance.setScreen(ScreenCode.LIST_GAMES);

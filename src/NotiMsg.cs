@@ -7,13 +7,13 @@ public class NotiMsg {
     private float timeCount;
     private float repeatCount;
 
-    public NotiMsg(string msg, float time, int repeat, int repeatInterval) {
+    public NotiMsg(string msg, float time, int repeat, int repeatInterval, float wait = 0) {
         this.Message = msg;
         this.Time = time;
         this.Repeat = repeat;
         this.RepeatInterval = repeatInterval;
         this.timeCount = time;
-        this.repeatCount = repeat;
+        this.repeatCount = wait;
 
     }
 

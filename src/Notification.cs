@@ -39,7 +39,7 @@ public class Notification : MonoBehaviour {
             DateTime time = Convert.ToDateTime((string) data["DisplayTime"]);
             double span = (time - DateTime.Now).TotalSeconds;
             if (span > 0) {
-                RepeatMessages.Add(new NotiMsg((string)data["Message"], data["DisplayDuration"].AsFloat, data["RepeatTimes"].AsInt, data["RepeatDuration"].AsInt));
+                RepeatMessages.Add(new NotiMsg((string)data["Message"], data["DisplayDuration"].AsFloat, data["RepeatTimes"].AsInt, data["RepeatDuration"].AsInt, (float)span));
                 return;
             }
         }

@@ -47,22 +47,22 @@ public class PopupConfirm : MonoBehaviour
 
     public void onAcceptClick()
     {
+        this.hide();
         if (ActionWhenOk != null)
         {
             ActionWhenOk();
         }
-        this.hide();
 
         MessageSender.MUpdateAlowInvitePlay(Mine.AlowInvitePlay);
     }
 
     public void onCancelClick()
     {
+        this.hide();
         if (ActionWhenCancel != null)
         {
             ActionWhenCancel();
         }
-        this.hide();
 
         MessageSender.MUpdateAlowInvitePlay(Mine.AlowInvitePlay);
     }

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+// The main scene's app-wide dialogs: what the wiring cannot know.
+public static partial class MainScene
+{
+    static void DialogData(GameController game)
+    {
+        // The second confirm is a popup of its own (the wiring gave both fields the one it made).
+        GameObject confirm2 = Object.Instantiate(game.PopupConfirm.gameObject, game.transform);
+        confirm2.name = "PopupConfirm2";
+        game.PopupConfirm2 = confirm2.GetComponent<PopupConfirm>();
+        // The loading overlay's watchdog runs while it shows.
+        game.PanelPopupLoading.gameObject.AddComponent<LoadingTimeOut>();
+        // The shop opens over the lobby.
+        game.PanelGeneral.ShopPanel.gameObject.SetActive(false);
+    }
+}
