@@ -35,6 +35,7 @@ public static partial class MainScene
         MoneyData(game);
         TableData(game);
         SoundData();
+        DialogData(game);
         Engine.EndScene();
     }
 
