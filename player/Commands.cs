@@ -48,6 +48,8 @@ public class Commands
                 Call(Find(words[1]), words.Length > 2 ? words[2] : "");
                 break;
             case "click":
+                // As UICamera: the pressed object is selected (OnSelect), then clicked.
+                Find(rest).SendMessage("OnSelect", true, SendMessageOptions.DontRequireReceiver);
                 Find(rest).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
                 break;
             case "input":

@@ -34,6 +34,7 @@ public static partial class MainScene
         LobbyData(game);
         TableData(game);
         Engine.EndScene();
+        MiniData();
     }
 
     // ResourceControllers' fields: the prefabs the game instantiates (assets: made once).

@@ -218,13 +218,13 @@ public class ChiTietPhien : MonoBehaviour
     {
         // An echoed bet type of NONE marks a fresh round, so the view is reset before filling; TAI
         // and XIU replies are pages that append.
-        var curen_bet_type = (BetType)(int)data[14];
+        var curen_bet_type = data != null ? (BetType)(int)data[14] : BetType.NONE;
         var loadwhenselectfilterbettype = curen_bet_type == BetType.NONE;
         if (loadwhenselectfilterbettype)
         {
             ResetChiTietPhien();
         }
-        if (data != null || data != null)
+        if (data != null)
         {
             // Reply layout: [0] round id, [1] to [3] dice, [4] date text, [5] money type, [6] and
             // [7] valueTongDatTai and valueTongDatxui, [8] and [9] valueTongHoanTai and

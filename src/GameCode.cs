@@ -12,8 +12,8 @@ public enum GameCode
 	XOC_DIA = 7,
 	CO_TUONG = 8,
 	SLOT_MACHINE = 9,
-	TOM_CUA_CA = 10,
-	TAI_XIU = 11,
+	TOM_CUA_CA = 11,
+	TAI_XIU = 10,
 	MINI_POKER = 12,
 	UP_DOWN = 13
 }

@@ -134,6 +134,11 @@ public class MiniGameManager : MonoBehaviour
                 Debug.LogWarningFormat("Don't understand subOperationCode {0}", subOperationCode);
                 return;
             }
+            if (subOperationCode == (int)SUB_OP.GAME_LIST)
+            {
+                OnSMiniGameListResponse((object[][])operationResponse[1]);
+                return;
+            }
             if (gameCode > 0)
             {
                 IGame game;

@@ -27,7 +27,10 @@ public class PanelListMiniInGame : MonoBehaviour
 			GameCode code = (GameCode)game.Code;
 			GameObject go = NGUITools.AddChild (Grid.gameObject, GameItemObj);
 			go.GetComponent<GameItem> ().init (game, delegate {
-				MiniGameManager.JoinGameRequest (code);
+				if (game.Enable)
+					MiniGameManager.JoinGameRequest (code);
+				else
+					GameController.showToast (Config.GetText ("TXT_GAME_IN_DEVERLOPING"));
 			}, true);
 			go.transform.localScale = Vector3.zero;
 			TweenScale.Begin (go, POP_TIME, Vector3.one);

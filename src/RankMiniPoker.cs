@@ -24,7 +24,7 @@ public class RankMiniPoker : MonoBehaviour {
         }
     }
 
-    public void onRankingButtonClick(TypeMoney type) {
+    public virtual void onRankingButtonClick(TypeMoney type) {
         MiniGameManager.SendMessage(new Dictionary<byte, object>()
         {
             { (byte)102, MiniPokerController.Instance.Code },

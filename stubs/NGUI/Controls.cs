@@ -149,6 +149,10 @@ public class UIInput : MonoBehaviour
 
     public bool isSelected { get { return mSelected; } set { mSelected = value; } }
 
+    // UICamera selects the input under a click (OnSelect) and RemoveFocus drops it.
+    void OnSelect(bool selected) { mSelected = selected; }
+    public void RemoveFocus() { mSelected = false; }
+
     void Update()
     {
         if (mSelected && Input.GetKeyDown(KeyCode.Return))

@@ -1,0 +1,41 @@
+using System.Linq;
+using Photon.LoadBalancing.ObneLio.BaseMiniGame.Games;
+using UnityEngine;
+using Xunit;
+
+// The mini-game list, routing and join (issue 14), through the scene as the player builds it.
+public class MiniGameTests
+{
+    const string Login = @"wait 0.5
+reply 432 {1: ""{\""MuaZen\"": true, \""TimeReady\"": 10}""}
+reply 209 {1: [3,3], 2: [0,1], 3: [[100,200],[500,1000]]}
+reply 427 {}
+input inputUsername alice01
+input inputPassword secret1
+click GameController/PanelLogin/btnLogin
+reply 201 {1: 7, 2: ""alice01"", 3: ""Alice"", 4: 12000L, 5: 50L, 6: 3, 7: ""hi"", 8: ""HN"", 9: ""090"", 10: ""2020-01-01"", 11: true, 12: 2}";
+    public const string List = @"op 101 {103: 201, 1: [[10, ""TaiXiu"", ""True"", ""1""], [11, ""TomCuaCa"", ""True"", ""2""], [99, ""X"", ""True"", ""3""], [10, ""TaiXiu"", ""False"", ""1""], [9, ""Slot"", ""False"", ""4""]]}";
+
+    public static void Start()
+    {
+        PlayerPrefs.DeleteAll();
+        PanelLogin.isReload = false;
+        MainScene.Load();
+        Scene.Run(Login);
+    }
+
+    [Fact]
+    public void TheListRegistersTaiXiuOnceAndShowsItsTileAndIcon()
+    {
+        Start();
+        Scene.Run(List + "\ncall MiniGameManager onMiniGameClick");
+        IGame game = Assert.Single(MiniGameManager.Instance.Games.Values);
+        Assert.Equal(10, game.Code);
+        Assert.True(game.Enable);
+        Assert.Single(MiniGameManager.Instance.MiniGameObject.MiniGameBoards);
+        Assert.Equal("icon_game_tai_xiu", Commands.Find("pnMiniGame/Grid/game1").GetComponent<GameItem>().BackGround.spriteName);
+        Scene.Run("call PanelGeneral onOpenPnMG");
+        Assert.Equal("Tài xỉu", Commands.Find("GameController/PanelListMiniInGame").GetComponentInChildren<GameItem>().GameName.text);
+        Assert.Empty(Engine.Errors);
+    }
+}
