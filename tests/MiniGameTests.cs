@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Photon.LoadBalancing.ObneLio.BaseMiniGame.Games;
 using UnityEngine;
@@ -36,6 +37,49 @@ reply 201 {1: 7, 2: ""alice01"", 3: ""Alice"", 4: 12000L, 5: 50L, 6: 3, 7: ""hi"
         Assert.Equal("icon_game_tai_xiu", Commands.Find("pnMiniGame/Grid/game1").GetComponent<GameItem>().BackGround.spriteName);
         Scene.Run("call PanelGeneral onOpenPnMG");
         Assert.Equal("Tài xỉu", Commands.Find("GameController/PanelListMiniInGame").GetComponentInChildren<GameItem>().GameName.text);
+        Assert.Empty(Engine.Errors);
+    }
+
+    public static Dictionary<byte, object> LastMini()
+    {
+        return GameServerStandIn.Sent.Last(op => op.Key == 101).Value;
+    }
+
+    public static string Toast()
+    {
+        return Scene.Shown("GameController/PopupToast") ? Commands.Find("GameController/PopupToast/lblContent").GetComponent<UILabel>().text : null;
+    }
+
+    [Fact]
+    public void ATileJoinsWithLoadingAndClosesTheIcons()
+    {
+        Start();
+        Scene.Run(List + "\ncall PanelGeneral onOpenPnMG\nclick GameController/PanelListMiniInGame/Grid/GameItem");
+        Assert.Equal(new Dictionary<byte, object> { { 102, 10 }, { 103, (int)SUB_OP.TO_GAME } }, LastMini());
+        Assert.True(Scene.Shown("GameController/PanelPopupLoading"));
+        Assert.False(Scene.Shown("GameController/PanelListMiniInGame"));
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void ADisabledGameToastsFromTheTileAndTheIcon()
+    {
+        Start();
+        Scene.Run(List.Replace("\"True\", \"1\"", "\"False\", \"1\"") + "\ncall MiniGameManager onMiniGameClick\nclick pnMiniGame/Grid/game1");
+        Assert.Equal("TXT_GAME_IN_DEVERLOPING", Toast());
+        Scene.Run("call PanelGeneral onOpenPnMG\nclick GameController/PanelListMiniInGame/Grid/GameItem");
+        Assert.DoesNotContain(GameServerStandIn.Sent, op => op.Key == 101 && op.Value.ContainsKey(102));
+    }
+
+    [Theory]
+    [InlineData("op 101 {102: 10, 103: 0}")]
+    [InlineData("op 101 {102: 42, 103: 401}")]
+    public void RoutingDropsABadSubOpAndAnUnknownGameClearsLoading(string op)
+    {
+        Start();
+        Scene.Run(List + "\ncall PanelGeneral onOpenPnMG\nclick GameController/PanelListMiniInGame/Grid/GameItem\n" + op);
+        Assert.Equal(op.Contains("42"), !Scene.Shown("GameController/PanelPopupLoading"));
+        Assert.False(Scene.Shown("TaiXiu(Clone)"));
         Assert.Empty(Engine.Errors);
     }
 }
