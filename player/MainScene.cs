@@ -32,6 +32,7 @@ public static partial class MainScene
             child.gameObject.SetActive(false);
         Prefabs();
         LobbyData(game);
+        SocialData(game);
         TableData(game);
         Engine.EndScene();
     }
