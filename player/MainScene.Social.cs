@@ -31,6 +31,8 @@ public static partial class MainScene
         foreach (Component part in new Component[] { lobby.pnChatAll, lobby.pnChatLobby, lobby.btnChatAll, lobby.btnLobby })
             part.transform.SetParent(lobby.objChatWindow.transform, false);
         lobby.btnChatAll.group = lobby.btnLobby.group = 3;
+        lobby.btnChatAll.gameObject.AddComponent<UIToggledObjects>().activate.Add(lobby.pnChatAll.gameObject);
+        lobby.btnLobby.gameObject.AddComponent<UIToggledObjects>().activate.Add(lobby.pnChatLobby.gameObject);
         foreach (string text in new[] { "Chào cả nhà", "Nhanh lên nào", "Chơi hay quá" })
         {
             QuickChatButton button = Child<QuickChatButton>(lobby.objChatWindow, "QuickChat" + lobby.ListQuickChat.Count);

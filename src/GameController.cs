@@ -197,6 +197,8 @@ public class GameController : MonoBehaviour
 				CurrentBoard.gameObject.SetActive (true);
 			break;
 		}
+		if (PanelGeneral.gameObject.activeSelf && CountMail > 0)
+			PanelGeneral.showMark (CountMail);
 	}
 
 	private IEnumerable<MonoBehaviour> Popups ()
@@ -228,6 +230,7 @@ public class GameController : MonoBehaviour
 	public void hideMarkNewMail ()
 	{
 		PanelGeneral.hideMark ();
+		PopupUserInfos.hideMark ();
 	}
 
 	public void onOpenPopupReply (int friend_id, string display_name)
@@ -579,7 +582,7 @@ public class GameController : MonoBehaviour
 		if (type == 1) {
 			PopupUserInfos.onSaveDataMail (new List<CMail> { LitJson.JsonMapper.ToObject<CMail> (json) });
 			CountMail++;
-			PanelGeneral.showMark (CountMail);
+			showMarks ();
 		} else {
 			showToast (LitJson.JsonMapper.ToObject<CMail> (json).Content);
 		}
@@ -589,8 +592,16 @@ public class GameController : MonoBehaviour
 	public void onReceiveNewMailBox (OperationResponse operation_response)
 	{
 		CountMail = (int)operation_response [(byte)1];
-		PanelGeneral.showMark (CountMail);
-		PopupUserInfos.showMark (CountMail);
+		showMarks ();
+	}
+
+	// The badges find their label only while shown; the lobby's is shown from CountMail on return.
+	private void showMarks ()
+	{
+		if (PanelGeneral.gameObject.activeInHierarchy)
+			PanelGeneral.showMark (CountMail);
+		if (PopupUserInfos.gameObject.activeInHierarchy)
+			PopupUserInfos.showMark (CountMail);
 	}
 
 	// 415 {1 string[] keys, 2 int[] friend ids, 3 string[] display names, 4 string[] contents,

@@ -33,6 +33,7 @@ public class MessageItem : MonoBehaviour
         lblContent.text = AppUtils.formatContent(mail.Content, 50);
         Key = mail.Key;
         FriendId = mail.IdFriend;
+        FriendName = mail.DisplayName;
         CallBack = callback;
         GoReply.SetActive(false);
         GoAccept.SetActive(false);

@@ -274,7 +274,7 @@ public class PopupUserInfos : MonoBehaviour
 
     public void next()
     {
-        UIToggle toggle = ListTogle.FirstOrDefault(x => x.isActiveAndEnabled);
+        UIToggle toggle = ListTogle.FirstOrDefault(x => x.value);
         if (toggle == null) return;
 
         int index = ListTogle.IndexOf(toggle);
@@ -302,7 +302,7 @@ public class PopupUserInfos : MonoBehaviour
 
     public void previous()
     {
-        UIToggle toggle = ListTogle.FirstOrDefault(x => x.isActiveAndEnabled);
+        UIToggle toggle = ListTogle.FirstOrDefault(x => x.value);
         if (toggle == null) return;
         int index = ListTogle.IndexOf(toggle);
 
@@ -368,7 +368,7 @@ public class PopupUserInfos : MonoBehaviour
                 if (mail.Key != string.Empty)
                 {
                     _mail.Content = mail.Content;
-                    MessageItem _messAgeItem = ListMails.FirstOrDefault(x => x.Key == mail.Key);
+                    MessageItem _messAgeItem = ListMails == null ? null : ListMails.FirstOrDefault(x => x.Key == mail.Key);
                     if (_messAgeItem != null)
                     {
                         _messAgeItem.updateContent(mail.Content);
@@ -463,7 +463,7 @@ public class PopupUserInfos : MonoBehaviour
     {
         MarkNewMail.gameObject.SetActive(false);
         GameController.Instance.CountMail = 0;
-        MarkNewMail.GetComponentInChildren<UILabel>().text = "0";
+        MarkNewMail.GetComponentInChildren<UILabel>(true).text = "0";
     }
 
     public void removeItemListMail(int id)

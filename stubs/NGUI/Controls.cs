@@ -124,6 +124,25 @@ public class UIToggle : MonoBehaviour
     }
 }
 
+// NGUI's UIToggledObjects: while the toggle on its object is on, its activate objects show and its
+// deactivate objects hide (a tab's panel).
+public class UIToggledObjects : MonoBehaviour
+{
+    public List<GameObject> activate = new List<GameObject>();
+    public List<GameObject> deactivate = new List<GameObject>();
+
+    void Awake() { EventDelegate.Add(GetComponent<UIToggle>().onChange, Toggle); }
+
+    public void Toggle()
+    {
+        bool on = GetComponent<UIToggle>().value;
+        foreach (GameObject go in activate)
+            go.SetActive(on);
+        foreach (GameObject go in deactivate)
+            go.SetActive(!on);
+    }
+}
+
 public class UIInput : MonoBehaviour
 {
     public UILabel label;
