@@ -76,9 +76,11 @@ public static partial class MainScene
         Scroll(infos.scrChargeZen, infos.gridChargeZen, infos.ListTabContents[4]);
         Scroll(infos.scrChargeGold, infos.gridChargeGold, infos.ListTabContents[4]);
         Scroll(infos.scrChageCard, infos.gridChageCard, infos.ListTabContents[4]);
+        UIScrollView[] lists = { infos.scrChargeZen, infos.scrChargeGold, infos.scrChageCard };
         foreach (string kind in new[] { "Zen", "Gold", "Card" })
         {
             UIToggle toggle = Child<UIToggle>(infos.ListTabContents[4], "tog" + kind);
+            toggle.gameObject.AddComponent<UIToggledObjects>().activate.Add(lists[infos.ListTogle.Count].gameObject);
             toggle.group = 4;
             toggle.startsActive = kind == "Zen";
             infos.ListTogle.Add(toggle);

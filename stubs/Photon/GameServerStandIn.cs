@@ -211,7 +211,14 @@ public static class GameServerStandIn
             int start = pos;
             while (pos < s.Length && char.IsLetter(s[pos]))
                 pos++;
-            switch (s.Substring(start, pos - start))
+            string word = s.Substring(start, pos - start);
+            // int[], long[], string[]...: an empty array of that type.
+            if (EmptyArrays.ContainsKey(word) && string.CompareOrdinal(s, pos, "[]", 0, 2) == 0)
+            {
+                pos += 2;
+                return Array.CreateInstance(EmptyArrays[word], 0);
+            }
+            switch (word)
             {
                 case "null": return null;
                 case "true": return true;
@@ -224,6 +231,12 @@ public static class GameServerStandIn
             pos = start;
             throw Error("unknown value");
         }
+
+        static readonly Dictionary<string, Type> EmptyArrays = new Dictionary<string, Type>
+        {
+            { "int", typeof(int) }, { "long", typeof(long) }, { "byte", typeof(byte) }, { "float", typeof(float) },
+            { "bool", typeof(bool) }, { "string", typeof(string) }
+        };
 
         string StringValue()
         {
