@@ -218,6 +218,8 @@ public class GameController : MonoBehaviour
 
 	public void closeAllPopup ()
 	{
+		if (PopupSettings.gameObject.activeSelf)
+			PopupSettings.onCloseClick ();
 		foreach (MonoBehaviour popup in Popups ())
 			popup.gameObject.SetActive (false);
 	}
@@ -663,6 +665,7 @@ public class GameController : MonoBehaviour
 		CAds[] ads = new CAds[ids.Length];
 		for (int i = 0; i < ids.Length; i++)
 			ads [i] = new CAds { EventID = ids [i], Title = titles [i], Detail = details [i], Link = links [i], LinkImage = images [i] };
+		onLoadComplete ();
 		PopupAds.show (ads);
 	}
 

@@ -61,7 +61,8 @@ public class PopupAds : MonoBehaviour
 			return;
 		}
 		if (list_ads != null) {
-			CountAds = list_ads.Length;
+			CountAds = System.Array.FindAll (list_ads, ad => !string.IsNullOrEmpty (ad.LinkImage)).Length;
+			LoadingAds.SetActive (CountAds > 0);
 		}
 		this.gameObject.SetActive (true);
 		if (ListAds == null)

@@ -9,9 +9,9 @@ public class PopupSetName : MonoBehaviour
     {
         if (AppUtils.ValidateUsername(txtSetName.value))
         {
-            GameController.onLoading(true);
             if (!Utils.FilterBadWord(txtSetName.value))
             {
+                GameController.onLoading(true);
                 MessageSender.MSetName(txtSetName.value);
             }
             else

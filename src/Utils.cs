@@ -119,9 +119,10 @@ public class Utils
 		return BadWords.Any (word => Regex.IsMatch (text, BadWordPattern (word), RegexOptions.IgnoreCase));
 	}
 
+	// A name is one run of letters, digits and _: a listed word anywhere in it.
 	public static bool FilterBadWord (string text)
 	{
-		return DetectBadWord (text);
+		return BadWords.Any (word => text.IndexOf (word, StringComparison.OrdinalIgnoreCase) >= 0);
 	}
 
 	public static string CheckBadWord (string text)
