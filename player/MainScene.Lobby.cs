@@ -35,6 +35,7 @@ public static partial class MainScene
         // The top-message ticker runs over every screen.
         game.Notification.gameObject.SetActive(true);
         game.Notification.transform.localPosition = new Vector3(0f, 110f, 0f);
+        SocialData(game);
     }
 
     // An inspector field that holds a prefab: the wiring's placeholder child goes.

@@ -32,7 +32,6 @@ public static partial class MainScene
             child.gameObject.SetActive(false);
         Prefabs();
         LobbyData(game);
-        SocialData(game);
         TableData(game);
         Engine.EndScene();
     }
