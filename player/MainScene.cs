@@ -34,6 +34,7 @@ public static partial class MainScene
         LobbyData(game);
         MoneyData(game);
         TableData(game);
+        MiniPokerData(Object.FindObjectOfType<MiniGameManager>());
         Engine.EndScene();
     }
 

@@ -4,7 +4,8 @@
  * balance. Replies: 450 join ([1] int money type, [2] long pool, [3] long round), 451 spin result
  * ([1] int[5] cards, [2] int TypeMiniPoker, [3] long prize, [4] long pool, [5] long Zen, [6] long
  * Gold, [7] long round, [8] long jackpot won, optional), 452 pool update ([1] int money type, [2]
- * long pool), 454 refused spin ([1] text), 462 history and 463 ranking ([2] rows).
+ * long pool), 453 currency switched ([1] long pool, [2] int money type, [3] long balance), 454
+ * refused spin ([1] text), 462 history and 463 ranking ([2] rows).
  */
 using System.Collections.Generic;
 using ExitGames.Client.Photon;
@@ -33,9 +34,11 @@ public class MiniPokerController : MonoBehaviour, IGame
     public int Sort { get; set; }
     public string Icon { get; set; }
 
+    // Saved shown, the board hides until its join (450), as the slot machine does.
     void Awake()
     {
         Instance = this;
+        gameObject.SetActive(false);
     }
 
     public void setStatus(statusRoll status)
@@ -73,6 +76,19 @@ public class MiniPokerController : MonoBehaviour, IGame
         });
     }
 
+    // The currency button: switches Zen and Gold (453) when no spin or auto run is on.
+    public void btChangeTypeMoney()
+    {
+        if (status != statusRoll.none)
+            return;
+        MiniGameManager.SendMessage(new Dictionary<byte, object>()
+        {
+            { (byte)102, Code },
+            { (byte)103, MiniPokerTag.M_TYPE_MONEY },
+            { (byte)1, curentTypeMoney }
+        });
+    }
+
     public void OnEvent(EventData photonEvent)
     {
     }
@@ -89,6 +105,7 @@ public class MiniPokerController : MonoBehaviour, IGame
                         game.OnCloseGame();
                 }
                 gameObject.SetActive(true);
+                view = MiniPokerManager.Instance;
                 gameObject.transform.localPosition = Vector3.zero;
                 status = statusRoll.none;
                 setTypeMoney((TypeMoney)(int)operationResponse[(byte)1]);
@@ -116,7 +133,17 @@ public class MiniPokerController : MonoBehaviour, IGame
                 status = statusRoll.none;
                 view.startQuay = false;
                 view.btQuay.enabled = true;
+                view.setBetEnabled(true);
                 GameController.showToast((string)operationResponse[(byte)1]);
+                break;
+            case MiniPokerTag.S_CHANGE_TYPE_MONEY:
+                TypeMoney type = (TypeMoney)(int)operationResponse[(byte)2];
+                if (type == TypeMoney.Gold)
+                    Mine.Gold = (long)operationResponse[(byte)3];
+                else
+                    Mine.Zen = (long)operationResponse[(byte)3];
+                view.txTongQuy.text = AppUtils.FormatMoney((long)operationResponse[(byte)1]);
+                setTypeMoney(type);
                 break;
             case MiniPokerTag.S_HISTORY:
                 view.onInfoResponse(operationResponse);

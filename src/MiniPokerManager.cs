@@ -48,6 +48,10 @@ public class MiniPokerManager : MonoBehaviour
     public List<Coroutine> quayListCard { get; set; }
     public Coroutine moveResultCard { get; set; }
     public UISprite sprBgRoll;
+    // The history list: one itemHistory row per round of reply 462.
+    public UIGrid gridHistory;
+    public GameObject itemHistory;
+    private List<itemHistoryMiniPoker> listItemHistory = new List<itemHistoryMiniPoker>();
     // Use this for initialization
     void Awake()
     {
@@ -132,6 +136,7 @@ public class MiniPokerManager : MonoBehaviour
     }
     public void resetMiniPoker() {
         MiniPokerController.Instance.setStatus(MiniPokerController.statusRoll.none);
+        count = 0;
         for (int row = 0; row < listCardView.Count; row++)
         {
             for (int item = 0; item < listCardView[row].Length; item++)
@@ -247,20 +252,12 @@ public class MiniPokerManager : MonoBehaviour
                     if (objAuto.gameObject.GetComponent<UIToggle>().value)
                     {
                         MiniPokerController.Instance.setStatus(MiniPokerController.statusRoll.isRollAndAuto);
-                        for (int i = 0; i < this.listBtSelectMoney.Length; i++)
-                        {
-                            this.listBtSelectMoney[i].enabled = false;
-                            this.listBtSelectMoney[i].GetComponent<UIToggle>().enabled = false;
-                        }
+                        setBetEnabled(false);
                     }
                     else
                     {
                         MiniPokerController.Instance.setStatus(MiniPokerController.statusRoll.none);
-                        for (int i = 0; i < this.listBtSelectMoney.Length; i++)
-                        {
-                            this.listBtSelectMoney[i].enabled = true;
-                            this.listBtSelectMoney[i].GetComponent<UIToggle>().enabled = true;
-                        }
+                        setBetEnabled(true);
                     }
                     count = 0;
                     ShowResult(type,valueThuong,TongQuy);
@@ -295,6 +292,15 @@ public class MiniPokerManager : MonoBehaviour
             {
                 stop = true;
             }
+        }
+    }
+    // The bet toggles: locked during an auto run.
+    public void setBetEnabled(bool on)
+    {
+        for (int i = 0; i < this.listBtSelectMoney.Length; i++)
+        {
+            this.listBtSelectMoney[i].enabled = on;
+            this.listBtSelectMoney[i].GetComponent<UIToggle>().enabled = on;
         }
     }
     public void onChangeStatusAuto()
@@ -371,6 +377,15 @@ public class MiniPokerManager : MonoBehaviour
         if (operationResponse.Parameters.ContainsKey((byte)2))
         {
             object[][] data = (object[][])operationResponse[(byte)2];
+            for (int i = 0; i < data.Length; i++)
+            {
+                if (listItemHistory.Count <= i)
+                    listItemHistory.Add(NGUITools.AddChild(gridHistory.gameObject, itemHistory).GetComponent<itemHistoryMiniPoker>());
+                listItemHistory[i].loadData(data[i]);
+            }
+            for (int i = data.Length; i < listItemHistory.Count; i++)
+                listItemHistory[i].gameObject.SetActive(false);
+            gridHistory.Reposition();
         }
         GameController.onLoadComplete();
     }
