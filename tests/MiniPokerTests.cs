@@ -154,9 +154,9 @@ public class MiniPokerTests
     {
         Open("toggle objAuto\nclick btQuay\n" + Result + "}\nwait 7\n" + Result + "}\nwait 3.5\ncall GameController/PopupCOT CheckMiniGameAuto\ntoggle objAuto");
         Assert.False(Scene.Shown("MiniPoker"));
-        Scene.Run(Join + "\n" + Joined + "\nclick btQuay\n" + Result.Replace("9000L", "7777L") + "}\nwait 3.5");
+        Scene.Run(Join + "\n" + Joined + "\nclick btQuay\n" + Result.Replace("9000L", "7777L") + "}\nwait 4");
         Assert.NotEqual(7777L, Mine.Zen);
-        Scene.Run("wait 1.5");
+        Scene.Run("wait 1");
         Assert.Equal(7777L, Mine.Zen);
         Assert.Empty(Engine.Errors);
     }
