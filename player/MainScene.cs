@@ -36,6 +36,7 @@ public static partial class MainScene
         TableData(game);
         MiniPokerData(Object.FindObjectOfType<MiniGameManager>());
         Engine.EndScene();
+        MiniData();
     }
 
     // ResourceControllers' fields: the prefabs the game instantiates (assets: made once).
