@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Photon.LoadBalancing.ObneLio.BaseMiniGame.Games;
 using UnityEngine;
 
 // The main scene's Mini Poker data: the board prefab (five reels of three cards, the bet toggles,
@@ -8,22 +7,12 @@ public static partial class MainScene
 {
     static GameObject miniPoker;
 
-    static void MiniPokerData(MiniGameManager manager)
+    // After the mini-game data: the list makes the board from this prefab.
+    static void MiniPokerData()
     {
         if (miniPoker == null)
             miniPoker = MiniPokerPrefab();
-        manager.MiniPokerPrefab = miniPoker;
-        // Until the mini-game list registers it: the board under the mini-game panel, as the list would.
-        manager.MiniGameObject = Child<PanelMiniGame>(manager.gameObject, "PanelMiniGame");
-        Engine.Wire(manager.MiniGameObject.gameObject);
-        manager.MiniGameObject.Mask.gameObject.SetActive(false);
-        manager.MiniPokerObject = Object.Instantiate(miniPoker, manager.MiniGameObject.transform);
-        manager.MiniPokerObject.name = "MiniPoker";
-        manager.MiniGameObject.addChild(manager.MiniPokerObject.GetComponent<UIPanel>());
-        IGame item = manager.MiniPokerObject.GetComponent<IGame>();
-        item.Code = (int)GameCode.MINI_POKER;
-        item.Enable = true;
-        manager.Games.Add(item.Code, item);
+        GameObject.Find("MiniGameManager").GetComponent<MiniGameManager>().MiniPokerPrefab = miniPoker;
     }
 
     static GameObject MiniPokerPrefab()
@@ -56,15 +45,13 @@ public static partial class MainScene
             toggle.startsActive = i == 0;
         }
         view.objAuto = Child<UIToggle>(prefab, "objAuto").gameObject;
-        view.itemPlusMoney = Engine.CreatePrefab("textPlusMoney");
-        view.itemPlusMoney.AddComponent<UILabel>();
-        view.itemPlusMoney.AddComponent<ItemPlusMoney>();
+        view.itemPlusMoney = plusMoney;
         view.itemHistory = HistoryRowPrefab();
         view.tutorial = Child<LinearTutorial>(prefab, "tutorial");
         view.tutorial.Steps = new[] { Icon(view.tutorial.gameObject, "Tutorial0") };
         Engine.Wire(prefab);
         RankMiniPoker rank = game.rank;
-        rank.RankingItemPrefab = Replace(rank.RankingItemPrefab, Prefab<RankingItem>("RankingItem"));
+        rank.RankingItemPrefab = Replace(rank.RankingItemPrefab, rankingItem);
         // The buttons as the scene wires them to their handlers.
         EventDelegate.Set(view.btQuay.onClick, game.btQuay);
         EventDelegate.Set(view.btTypeMoney.onClick, game.btChangeTypeMoney);

@@ -34,9 +34,9 @@ public static partial class MainScene
         LobbyData(game);
         MoneyData(game);
         TableData(game);
-        MiniPokerData(Object.FindObjectOfType<MiniGameManager>());
         Engine.EndScene();
         MiniData();
+        MiniPokerData();
     }
 
     // ResourceControllers' fields: the prefabs the game instantiates (assets: made once).

@@ -6,6 +6,7 @@ using Xunit;
 // The Mini Poker jobs (issue 17), through the scene as the player builds it.
 public class MiniPokerTests
 {
+    const string List = "op 101 {103: 201, 1: [[12, \"MiniPoker\", \"True\", \"4\"]]}";
     const string Join = "call MiniGameManager JoinGameRequest MINI_POKER";
     const string Joined = "op 101 {102: 12, 103: 450, 1: 2, 2: 1500000L, 3: 77L}";
     const string Result = "op 101 {102: 12, 103: 451, 1: [0,13,26,39,51], 2: 3, 3: 5000L, 4: 1600000L, 5: 9000L, 6: 100L, 7: 78L";
@@ -13,7 +14,7 @@ public class MiniPokerTests
     static void Open(string script = "")
     {
         MainScene.Load();
-        Scene.Run("wait 0.5\n" + Join + "\n" + Joined + "\nwait 0.1\n" + script);
+        Scene.Run("wait 0.5\n" + List + "\n" + Join + "\n" + Joined + "\nwait 0.1\n" + script);
     }
 
     static List<Dictionary<byte, object>> Sent(int subOp)
@@ -35,11 +36,12 @@ public class MiniPokerTests
     public void JoinShowsTheBoardAndComingBackSendsNothing()
     {
         MainScene.Load();
-        Assert.False(Scene.Shown("MiniPoker"));
-        Scene.Run("wait 0.5\n" + Join + "\n" + Joined);
+        Scene.Run("wait 0.5\n" + List);
+        Assert.False(Scene.Shown("MiniPoker(Clone)"));
+        Scene.Run(Join + "\n" + Joined);
         Assert.Single(Sent(200));
-        Assert.True(Scene.Shown("MiniPoker") && Scene.Shown("PanelMiniGame/Mask"));
-        Assert.Equal(50, Get<UIPanel>("MiniPoker").depth);
+        Assert.True(Scene.Shown("MiniPoker(Clone)") && Scene.Shown("MiniGameObject/Mask"));
+        Assert.Equal(50, Get<UIPanel>("MiniPoker(Clone)").depth);
         Assert.Equal("phien_77", Text("txPhien"));
         Assert.Equal("1,5M", Text("txTongQuy"));
         Assert.Equal("zen1", Get<UISprite>("sprBtTypeMoney").spriteName);
@@ -61,7 +63,7 @@ public class MiniPokerTests
         int[] cards = { 0, 13, 26, 39, 51 };
         for (int i = 0; i < 5; i++)
         {
-            UISprite middle = Commands.Find("MiniPoker/Reel" + i).GetComponentsInChildren<UISprite>().Single(s => s.bottomAnchor.absolute == 0);
+            UISprite middle = Commands.Find("MiniPoker(Clone)/Reel" + i).GetComponentsInChildren<UISprite>().Single(s => s.bottomAnchor.absolute == 0);
             Assert.Equal(MiniPokerManager.Instance.listNameCard[cards[i]], middle.spriteName);
         }
         Assert.Equal("+5.000", Text("textPlusMoney1"));
@@ -137,15 +139,15 @@ public class MiniPokerTests
     [Fact]
     public void CloseHidesTheBoardOrInAutoMovesItOffScreen()
     {
-        Open("call MiniPoker btCloseMiniPoker");
-        Assert.False(Scene.Shown("MiniPoker") || Scene.Shown("PanelMiniGame/Mask"));
-        Open("toggle objAuto\nclick btQuay\n" + Result + "}\nwait 5\ncall MiniPoker btCloseMiniPoker\nwait 2");
-        Assert.True(Scene.Shown("MiniPoker"));
-        Assert.Equal(10000f, Commands.Find("MiniPoker").transform.localPosition.x);
+        Open("call MiniPoker(Clone) btCloseMiniPoker");
+        Assert.False(Scene.Shown("MiniPoker(Clone)") || Scene.Shown("MiniGameObject/Mask"));
+        Open("toggle objAuto\nclick btQuay\n" + Result + "}\nwait 5\ncall MiniPoker(Clone) btCloseMiniPoker\nwait 2");
+        Assert.True(Scene.Shown("MiniPoker(Clone)"));
+        Assert.Equal(10000f, Commands.Find("MiniPoker(Clone)").transform.localPosition.x);
         Assert.Equal(2, Sent(460).Count);
         Scene.Run(Join);
         Assert.Single(Sent(200));
-        Assert.Equal(0f, Commands.Find("MiniPoker").transform.localPosition.x);
+        Assert.Equal(0f, Commands.Find("MiniPoker(Clone)").transform.localPosition.x);
         Assert.Empty(Engine.Errors);
     }
 
@@ -153,7 +155,7 @@ public class MiniPokerTests
     public void AfterAStopMidSpinTheNextResultWaitsForFiveReels()
     {
         Open("toggle objAuto\nclick btQuay\n" + Result + "}\nwait 7\n" + Result + "}\nwait 3.5\ncall GameController/PopupCOT CheckMiniGameAuto\ntoggle objAuto");
-        Assert.False(Scene.Shown("MiniPoker"));
+        Assert.False(Scene.Shown("MiniPoker(Clone)"));
         Scene.Run(Join + "\n" + Joined + "\nclick btQuay\n" + Result.Replace("9000L", "7777L") + "}\nwait 4");
         Assert.NotEqual(7777L, Mine.Zen);
         Scene.Run("wait 1");
