@@ -48,7 +48,7 @@ public static partial class MainScene
         view.itemPlusMoney = plusMoney;
         view.itemHistory = HistoryRowPrefab();
         view.tutorial = Child<LinearTutorial>(prefab, "tutorial");
-        view.tutorial.Steps = new[] { Icon(view.tutorial.gameObject, "Tutorial0") };
+        MiniTutorial(view.tutorial, GameCode.MINI_POKER);
         Engine.Wire(prefab);
         RankMiniPoker rank = game.rank;
         rank.RankingItemPrefab = Replace(rank.RankingItemPrefab, rankingItem);
@@ -58,7 +58,7 @@ public static partial class MainScene
         EventDelegate.Set(view.btnInformation.onClick, view.onInfoButtonClick);
         EventDelegate.Set(rank.TabZen.onClick, rank.TabZenClick);
         EventDelegate.Set(rank.TabGold.onClick, rank.TabGoldClick);
-        foreach (GameObject hidden in new[] { rank.gameObject, view.objTutorial, view.tutorial.gameObject })
+        foreach (GameObject hidden in new[] { rank.gameObject, view.objTutorial })
             hidden.SetActive(false);
         return prefab;
     }
