@@ -68,22 +68,11 @@ call GameController/PopupSettings onCloseClick";
         Assert.Empty(Engine.Errors);
     }
 
-    // The mini games' prefabs (their issues) hold the tutorial; here one is made as they hold it and joined as they do.
-    static LinearTutorial UpDownTutorial()
-    {
-        LinearTutorial tutorial = new GameObject("Tutorial").AddComponent<LinearTutorial>();
-        tutorial.Game = GameCode.UP_DOWN;
-        tutorial.Tutorials = new[] { new GameObject("Step0"), new GameObject("Step1") };
-        tutorial.CancelTut = new GameObject("CancelTut");
-        foreach (GameObject child in tutorial.Tutorials.Append(tutorial.CancelTut))
-            child.transform.SetParent(tutorial.transform, false);
-        tutorial.StartTutorial();
-        Scene.Run("wait 2.5");
-        return tutorial;
-    }
+    const string MiniPoker = "op 101 {103: 201, 1: [[12, \"MiniPoker\", \"True\", \"4\"]]}\ncall MiniGameManager JoinGameRequest MINI_POKER\nop 101 {102: 12, 103: 450, 1: 2, 2: 1500000L, 3: 77L}\nwait 2.5";
 
-    static bool[] Shown(LinearTutorial tutorial)
+    static bool[] Shown()
     {
+        LinearTutorial tutorial = MiniPokerManager.Instance.tutorial;
         return tutorial.Tutorials.Append(tutorial.CancelTut).Select(o => o.activeSelf).ToArray();
     }
 
@@ -91,21 +80,20 @@ call GameController/PopupSettings onCloseClick";
     public void AMiniGameTutorialPlaysAtTheFirstJoinOfEachUserOnlyAndCancelStopsIt()
     {
         Start();
-        LinearTutorial tutorial = UpDownTutorial();
-        Assert.Equal(new[] { true, false, true }, Shown(tutorial));
+        Scene.Run(MiniPoker);
+        Assert.Equal(new[] { true, false, true }, Shown());
         Scene.Run("wait 5.5");
-        Assert.Equal(new[] { false, true, true }, Shown(tutorial));
-        tutorial.Cancel();
-        Scene.Run("wait 6");
-        Assert.Equal(new[] { false, false, false }, Shown(tutorial));
-        Assert.Equal(@"{""7"":{""UP_DOWN"":1}}", PlayerPrefs.GetString("@TutCount"));
-        // The second join shows nothing; Binh (8) on this device still sees it.
-        tutorial.StartTutorial();
-        Scene.Run("wait 3");
-        Assert.Equal(new[] { false, false, false }, Shown(tutorial));
+        Assert.Equal(new[] { false, true, true }, Shown());
+        Scene.Run("click tutorial/CancelTut\nwait 6");
+        Assert.Equal(new[] { false, false, false }, Shown());
+        Assert.Equal(@"{""7"":{""MINI_POKER"":1}}", PlayerPrefs.GetString("@TutCount"));
+        // The next opening shows nothing; Binh (8) on this device still sees it.
+        Scene.Run("call MiniPoker(Clone) btCloseMiniPoker\n" + MiniPoker.Substring(MiniPoker.IndexOf('\n') + 1));
+        Assert.Equal(2, GameServerStandIn.Sent.Count(op => op.Key == 101 && (int)op.Value[103] == 200));
+        Assert.Equal(new[] { false, false, false }, Shown());
         MainScene.Load();
-        Scene.Run(Login.Replace("1: 7, 2: \"an\"", "1: 8, 2: \"binh\""));
-        Assert.Equal(new[] { true, false, true }, Shown(UpDownTutorial()));
+        Scene.Run(Login.Replace("1: 7, 2: \"an\"", "1: 8, 2: \"binh\"") + "\n" + MiniPoker);
+        Assert.Equal(new[] { true, false, true }, Shown());
         Assert.Empty(Engine.Errors);
     }
 }
