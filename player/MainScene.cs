@@ -35,6 +35,7 @@ public static partial class MainScene
         MoneyData(game);
         TableData(game);
         Engine.EndScene();
+        SlotData();
     }
 
     // ResourceControllers' fields: the prefabs the game instantiates (assets: made once).

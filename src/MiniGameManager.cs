@@ -261,7 +261,7 @@ public class MiniGameManager : MonoBehaviour
                 }
             }
             SlotMachine.Instance.gameObject.transform.localPosition = new Vector3(0, 0, 0);
-            SlotMachine.Instance.cameraEffectLine.enabled = true;
+            SlotMachine.Instance.cameraEffectLine.gameObject.SetActive(true);
             Instance.MiniGameObject.showMark();
 
             return;

@@ -52,16 +52,15 @@ public class MiniSlotMachineManager : MonoBehaviour
     {
         joinMiniSlotMachine(operationResponse);
         for (int i = 0; i < ListBox.Count; i++)
-        {
-            ListBox[i].posBox = i;
             ListBox[i].sprValueThuong.text = string.Empty;
-        }
     }
 
     public void joinMiniSlotMachine(OperationResponse operationResponse)
     {
         SlotMachine.Instance.objGameMain.SetActive(false);
         gameObject.SetActive(true);
+        for (int i = 0; i < ListBox.Count; i++)
+            ListBox[i].posBox = i;
         showState(operationResponse);
     }
 

@@ -156,7 +156,7 @@ public class PopupCOT : MonoBehaviour
             SlotMachine.Instance.reset();
             SlotMachine.Instance.btSpin.GetComponent<UILabel>().text = Localization.Get("spin");
 
-            SlotMachine.Instance.cameraEffectLine.enabled = true;
+            SlotMachine.Instance.cameraEffectLine.gameObject.SetActive(true);
            
             SlotMachine.Instance.gameObject.transform.localPosition = Vector3.zero;
             SlotMachine.Instance.gameObject.SetActive(false);

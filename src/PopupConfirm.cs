@@ -39,9 +39,9 @@ public class PopupConfirm : MonoBehaviour
         }
     }
 
-    public IEnumerable WaitClose(float time)
+    public IEnumerator WaitClose(float time)
     {
-        yield return time;
+        yield return new WaitForSeconds(time);
         this.onCancelClick();
     }
 

@@ -1403,13 +1403,13 @@ using ExitGames.Client.Photon;
                         ClearHighlight();
                     }
                     // When free spins have just ended, the total from key 21 appears in a popup
-                    // with WaitClose(3), and auto play resumes after one second.
+                    // that closes itself after 3 s, and auto play resumes after one second.
                     if (statusEndFreeRoll == true)
                     {
                         string txFreeSpinEnd = "SlotMachine " + Localization.Get("free_spin_result") +
                                                totalWinEndFree.ToString() + " " + NameTypeMoney.Get(typeMoneyRoll);
                         GameController.Instance.PopupConfirm2.show(true, txFreeSpinEnd, this.btOkPopUpEndFreeRoll);
-                        GameController.Instance.PopupConfirm2.WaitClose(3);
+                        GameController.Instance.PopupConfirm2.StartCoroutine(GameController.Instance.PopupConfirm2.WaitClose(3));
                         statusEndFreeRoll = false;
                         if (isAuto)
                         {
@@ -1440,7 +1440,7 @@ using ExitGames.Client.Photon;
                 string txFreeSpinEnd = "SlotMachine " + Localization.Get("free_spin_result") +
                                        totalWinEndFree.ToString() + " " + NameTypeMoney.Get(typeMoneyRoll);
                 GameController.Instance.PopupConfirm2.show(true, txFreeSpinEnd, this.btOkPopUpEndFreeRoll);
-                GameController.Instance.PopupConfirm2.WaitClose(3);
+                GameController.Instance.PopupConfirm2.StartCoroutine(GameController.Instance.PopupConfirm2.WaitClose(3));
                 statusEndFreeRoll = false;
                 if (isAuto)
                 {
