@@ -116,20 +116,20 @@ public class MiniGameManager : MonoBehaviour
         try
         {
 			// A missing GAME_ID leaves the code at 0, and such a message is dropped quietly after
-			// the sub-operation check. A missing or non-positive SUB_OP logs a warning and
-			// returns.
+			// the sub-operation check. A missing or negative SUB_OP logs a warning and returns
+			// (0 is a game's error reply).
 			var gameCode = 0;
 			object objGameCode;
 			if (operationResponse.Parameters.TryGetValue((byte)PARAM.GAME_ID, out objGameCode))
 			{
 			    gameCode = (int)objGameCode;
 			}
-            var subOperationCode = 0;
+            var subOperationCode = -1;
 			if (operationResponse.Parameters.TryGetValue((byte)PARAM.SUB_OP, out objGameCode))
 			{
 			    subOperationCode = (int)objGameCode;
 			}
-            if (subOperationCode <= 0)
+            if (subOperationCode < 0)
             {
                 Debug.LogWarningFormat("Don't understand subOperationCode {0}", subOperationCode);
                 return;
