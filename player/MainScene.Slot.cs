@@ -2,8 +2,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 // The main scene's slot machine: MiniGameManager.SlotMachinePrefab (the board, its reel tile, the
-// floating win label, the history row, the bonus boxes and the ranking), registered as the
-// mini-game list registers it.
+// floating win label, the history row, the bonus boxes and the ranking); the mini-game list
+// makes and registers it.
 public static partial class MainScene
 {
     static GameObject slotMachine, slotTile, slotPlusMoney, slotHistoryItem;
@@ -30,8 +30,6 @@ public static partial class MainScene
         }
         MiniGameManager manager = MiniGameManager.Instance;
         manager.SlotMachinePrefab = Replace(manager.SlotMachinePrefab, slotMachine);
-        manager.SlotMachineObject = Replace(manager.SlotMachineObject, null);
-        manager.InitMiniGameObject(slotMachine, GameCode.SLOT_MACHINE, "SlotMachine", true, ref manager.SlotMachineObject, 0);
     }
 
     static GameObject SlotPrefab()

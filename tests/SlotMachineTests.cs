@@ -30,6 +30,7 @@ input inputUsername alice01
 input inputPassword secret1
 click GameController/PanelLogin/btnLogin
 reply 201 {1: 7, 2: ""alice01"", 3: ""Alice"", 4: 12000L, 5: 50L, 6: 3, 7: ""hi"", 8: ""HN"", 9: ""090"", 10: ""2020-01-01"", 11: true, 12: 2}
+op 101 {103: 201, 1: [[9, ""SlotMachine"", ""True"", ""4""]]}
 call MiniGameManager JoinGameRequest SLOT_MACHINE
 " + join + "\nwait 0.2");
         return SlotMachine.Instance;
