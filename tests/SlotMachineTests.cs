@@ -10,10 +10,10 @@ public class SlotMachineTests
     const string Join = "op 101 {102: 9, 103: 301, 1: 2, 2: false, 3: 77L, 4: 0, 5: 5000000L, 6: 900L, 7: 20000L, 8: 50L, 24: 0, 25: 20}";
 
     // A spin result: reels, win, free spins, winning lines; the other keys as the server sends them.
-    static string Result(long win = 3000, int free = 0, string lines = "[0, 1]", string more = "17: false")
+    static string Result(long win = 3000, int free = 0, string lines = "[0, 1]", string more = "17: false", string end = "false")
     {
         return "op 101 {102: 9, 103: 1, 1: [[1,2,3],[1,2,3],[1,2,3],[4,5,6],[7,8,9]], 2: " + win + "L, 3: " + free + ", 4: 2, 5: 78L, 6: " + lines +
-            ", 7: [1, 2], 8: [3, 3], 9: 900L, 10: 5100000L, 11: 11000L, 12: 50L, 13: 14000L, 14: 50L, 15: 0, 16: 20, 21: 8000L, 22: false, " + more + "}";
+            ", 7: [1, 2], 8: [3, 3], 9: 900L, 10: 5100000L, 11: 11000L, 12: 50L, 13: 14000L, 14: 50L, 15: 0, 16: 20, 21: 8000L, 22: " + end + ", " + more + "}";
     }
 
     static SlotMachine Open(string join = Join)
@@ -97,6 +97,114 @@ call MiniGameManager JoinGameRequest SLOT_MACHINE
         Assert.False(SlotMachine.locked);
         Scene.Run($"op 101 {{102: 9, 103: 501, 1: \"stop\"}}");
         Assert.False(slot.isRolling);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void AutoRunStopsAfterItsCountOrOnRoll()
+    {
+        SlotMachine slot = Open();
+        Scene.Run($"call {S} Auto25\ncall {S} Roll");
+        Assert.Equal("stop", slot.btSpin.GetComponent<UILabel>().text);
+        for (int i = 0; i < 26; i++)
+            Scene.Run(Result(0, 0, "[]") + "\nwait 4");
+        Assert.Equal(25, Sent(1).Count);
+        Assert.Equal("spin", slot.btSpin.GetComponent<UILabel>().text);
+        Scene.Run($"call {S} AutoBonus\ncall {S} Roll\n" + Result(0, 0, "[]") + $"\ncall {S} Roll\nwait 4");
+        Assert.Equal(26, Sent(1).Count);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void FreeSpinsLockTheBetAndTheirPopupClosesItself()
+    {
+        SlotMachine slot = Open(Join.Replace("4: 0,", "4: 3,").Replace("7: 20000L", "7: 0L"));
+        Assert.False(slot.btPlusBet.enabled);
+        Scene.Run($"call {S} Roll\n" + Result(0, 0, "[]", end: "true") + "\nwait 3.5");
+        Assert.Single(Sent(1));
+        PopupConfirm popup = GameController.Instance.PopupConfirm2;
+        Assert.True(popup.gameObject.activeSelf);
+        Assert.StartsWith("SlotMachine free_spin_result8000", popup.lblContent.text);
+        Scene.Run("wait 3.5");
+        Assert.False(popup.gameObject.activeSelf);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void BonusGameOpensBoxesAndGivesTheReelsBack()
+    {
+        SlotMachine slot = Open();
+        Scene.Run($"call {S} Roll\n" + Result(0, 0, "[]", "17: true, 18: 2, 19: 0L, 20: 0L") + "\nwait 4");
+        Assert.Contains("can_play_mini_game", GameController.Instance.PopupConfirm2.lblContent.text);
+        Scene.Run("call " + Engine.Path(GameController.Instance.PopupConfirm2.gameObject) + " onAcceptClick");
+        Assert.False(slot.btSpin.enabled);
+        Assert.Single(Sent(490));
+        Scene.Run($"op 101 {{102: 9, 103: 490, 18: 2, 19: 0L}}\nclick {S}/objMiniSlotMachine/Box2");
+        Assert.False(Scene.Shown(S + "/objGameMain"));
+        Assert.Equal(2, Sent(491)[0][1]);
+        Scene.Run($"op 101 {{102: 9, 103: 491, 1: 2, 2: 500L, 18: 1, 19: 500L}}\nop 101 {{102: 9, 103: 491, 1: 4, 2: 700L, 18: 0, 19: 1200L}}");
+        Assert.Equal("500", Commands.Find(S + "/objMiniSlotMachine/Box2/sprValueThuong").GetComponent<UILabel>().text);
+        Scene.Run("wait 2.5");
+        Assert.True(Scene.Shown(S + "/objGameMain") && !Scene.Shown(S + "/objMiniSlotMachine"));
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void ARejoinMidBonusNumbersTheBoxes()
+    {
+        Open("op 101 {102: 9, 103: 301, 2: true, 3: 77L, 18: 1, 19: 500L}");
+        Scene.Run($"click {S}/objMiniSlotMachine/Box3");
+        Assert.Equal(3, Sent(491)[0][1]);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void CurrencyChangeAndPool()
+    {
+        SlotMachine slot = Open();
+        Scene.Run($"call {S} Roll\ncall {S} btChangeTypeMoney");
+        Assert.Equal("cannot_act_while_spin", Toast());
+        Scene.Run(Result() + $"\nwait 4\ncall {S} btChangeTypeMoney\nop 101 {{102: 9, 103: 500, 1: 900L, 2: 1, 3: 777L}}");
+        Assert.Equal(TypeMoney.Zen, Sent(500).Single()[1]);
+        Assert.Equal("gold", slot.sprTypeMoney.spriteName);
+        Assert.Equal(777, Mine.Gold);
+        Assert.Equal("777", slot.MoneyLb.text);
+        Scene.Run("op 101 {102: 9, 103: 502, 1: 5L, 2: 1L, 3: 2}");
+        Assert.Equal("900", slot.txQuyThuong.text);
+        Scene.Run("op 101 {102: 9, 103: 502, 1: 950L, 2: 1L, 3: 1}");
+        Assert.Equal("950", slot.txQuyThuong.text);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void HistoryAndRankingRows()
+    {
+        SlotMachine slot = Open();
+        Scene.Run("op 101 {102: 9, 103: 512, 2: [[1L, \"10:00\", 2000L, 0L], [2L, \"10:01\", 2000L, 3000L]]}");
+        Assert.True(slot.history.activeSelf);
+        Assert.Equal(new[] { false, true }, slot.listItemHistory.Select(r => r.GetComponent<UISprite>().enabled));
+        Assert.Equal("3.000", slot.listItemHistory[1].txWin.text.Replace(",", "."));
+        Scene.Run($"call {S}/slotRanking show");
+        Assert.False(slot.cameraEffectLine.gameObject.activeSelf);
+        Assert.Equal(TypeMoney.Zen, Sent(513).Single()[1]);
+        Scene.Run("op 101 {102: 9, 103: 513, 2: [[1, \"bob\", 500L], [2, \"ann\", 300L]]}");
+        Assert.Equal(new[] { "bob", "ann" }, slot.slotRanking.Grid.GetComponentsInChildren<RankingItem>().Select(r => r.Name.text));
+        Scene.Run("key Escape");
+        Assert.True(slot.cameraEffectLine.gameObject.activeSelf && !slot.slotRanking.gameObject.activeSelf);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void BackInAnAutoRunTheLinesAreHighlightedAgain()
+    {
+        SlotMachine slot = Open();
+        Scene.Run($"call {S} Auto25\ncall {S} Roll\ncall {S} btCloseSlotMachine\n" + Result() + "\nwait 4");
+        Assert.Equal(10000, slot.transform.localPosition.x);
+        Assert.Empty(slot.highlightLine.path);
+        Scene.Run("call MiniGameManager JoinGameRequest SLOT_MACHINE\n" + Result() + "\nwait 4");
+        Assert.Single(Sent(200));
+        Assert.Equal(0, slot.transform.localPosition.x);
+        Assert.NotEmpty(slot.highlightLine.path);
         Assert.Empty(Engine.Errors);
     }
 }
