@@ -39,6 +39,7 @@ public static partial class MainScene
         Engine.EndScene();
         MiniData();
         MiniPokerData();
+        SlotData();
     }
 
     // ResourceControllers' fields: the prefabs the game instantiates (assets: made once).
