@@ -33,6 +33,7 @@ public static partial class MainScene
         Prefabs();
         LobbyData(game);
         MoneyData(game);
+        UpDownData();
         TableData(game);
         Engine.EndScene();
     }

@@ -377,8 +377,8 @@ public class UpDownBoard : MonoBehaviour,IGame
 			BetDownBtn.isEnabled = true;
 		}
 		
-		Aces.TurnA (ACount);
 		Aces.TurnWin (ACount >= 3);
+		Aces.TurnA (ACount);
 		
 		allowAction = true;
 		
