@@ -63,6 +63,10 @@ public static partial class MainScene
             board.PopUpHistory = Child<UpDownHistory>(upDown, "PopUpHistory");
             board.PopUpHistory.HistoryItemPrefab = upDownPopUpHistoryItem;
             Engine.Wire(upDown);
+            EventDelegate.Add(board.PopUpRanking.TabZen.onClick, board.PopUpRanking.TabZenClick);
+            EventDelegate.Add(board.PopUpRanking.TabGold.onClick, board.PopUpRanking.TabGoldClick);
+            EventDelegate.Add(board.PopUpHistory.TabZen.onClick, board.PopUpHistory.TabZenClick);
+            EventDelegate.Add(board.PopUpHistory.TabGold.onClick, board.PopUpHistory.TabGoldClick);
             board.WinLb.gameObject.SetActive(false);
             board.PopUpRanking.gameObject.SetActive(false);
             board.PopUpHistory.gameObject.SetActive(false);

@@ -242,6 +242,7 @@ public class UpDownBoard : MonoBehaviour,IGame
 					restart ();
 				} else {
 					GameController.showToast (Localization.Get ("match_end"));
+					restart ();
 				}
 				break;
 			case "changeMoney":
