@@ -76,7 +76,8 @@ public static partial class MainScene
         }
         MiniGameManager manager = Object.FindObjectOfType<MiniGameManager>();
         manager.UpDownPrefab = upDown;
-        // TEMP until issue 14
+        // Until the mini-game list (issue 14) does it: a mini-game panel with its mask, and the game
+        // registered there as the list reply would (the manager's OnEnable sets Instance early).
         manager.OnEnable();
         manager.MiniGameObject = Child<PanelMiniGame>(Object.FindObjectOfType<GameController>().gameObject, "PanelMiniGame");
         manager.MiniGameObject.Mask = Child<UIPanel>(manager.MiniGameObject.gameObject, "Mask");
