@@ -7,7 +7,7 @@ public static partial class MainScene
 {
     static GameObject upDown, upDownHistoryItem, upDownPopUpHistoryItem;
 
-    static void UpDownData()
+    static void UpDownData(MiniGameManager mini)
     {
         if (upDown == null)
         {
@@ -74,15 +74,6 @@ public static partial class MainScene
             board.objTutorial.SetActive(false);
             upDown.SetActive(false);
         }
-        MiniGameManager manager = Object.FindObjectOfType<MiniGameManager>();
-        manager.UpDownPrefab = upDown;
-        // Until the mini-game list (issue 14) does it: a mini-game panel with its mask, and the game
-        // registered there as the list reply would (the manager's OnEnable sets Instance early).
-        manager.OnEnable();
-        manager.MiniGameObject = Child<PanelMiniGame>(Object.FindObjectOfType<GameController>().gameObject, "PanelMiniGame");
-        manager.MiniGameObject.Mask = Child<UIPanel>(manager.MiniGameObject.gameObject, "Mask");
-        manager.MiniGameObject.Mask.gameObject.SetActive(false);
-        manager.MiniGameObject.MiniGameBoards = new System.Collections.Generic.List<UIPanel>();
-        MiniGameManager.Instance.InitMiniGameObject(upDown, GameCode.UP_DOWN, "UpDown", true, ref manager.UpDownObject, 5);
+        mini.UpDownPrefab = Replace(mini.UpDownPrefab, upDown);
     }
 }

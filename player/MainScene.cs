@@ -33,9 +33,9 @@ public static partial class MainScene
         Prefabs();
         LobbyData(game);
         MoneyData(game);
-        UpDownData();
         TableData(game);
         Engine.EndScene();
+        MiniData();
     }
 
     // ResourceControllers' fields: the prefabs the game instantiates (assets: made once).

@@ -18,17 +18,26 @@ wait 0.2";
     const string Table = @"reply 203 {1: 2, 2: [11L], 3: [""B""], 4: [1000L], 5: [4], 6: [1]}
 reply 206 {1: 11L, 2: 8, 3: 0, 4: 1000L, 12: 2, 17: 4, 41: 2, 5: [8,7], 6: [""binh"",""an""], 42: [""Binh"",""An""], 7: [20000L,50000L], 8: [0,1], 9: [2,2], 11: [true,false], 13: [1,2], 14: [3,4], 15: [""2019"",""2020""], 16: ["""",""""], 19: [""HN"",""HCM""], 20: [5,3], 40: [0L,0L], 43: [20000L,50000L], 44: [10L,100L], 21: 0}
 wait 0.2";
+    const string List = @"op 101 {103: 201, 1: [[10, ""TaiXiu"", ""True"", ""1""], [13, ""UpDown"", ""True"", ""2""]]}";
+    const string TaiXiu = @"call MiniGameManager onMiniGameClick
+click pnMiniGame/Grid/game1
+op 101 {102: 10, 103: 400, 1: 30, 2: 77L, 3: 2L, 4: 3L, 5: 0L, 6: 0L, 7: 1L, 8: 0L, 9: 0L, 10: 0L, 12: 12000L, 13: 50L, 14: 1, 15: 100L, 16: 1L, 23: 0}
+wait 0.5
+";
     const string Join = @"""codeRun"":""joinGame"",""ok"":true,""moneyType"":2,""prize"":""500000"",""card"":{""cardNumber"":7,""cardType"":1},""session"":""1234"",""balance"":""50000""";
     const string Round = @"""card"":{""cardNumber"":CARD,""cardType"":2},""playing"":true,""session"":""1235"",""balance"":""40000"",""prize"":""510000"",""ACount"":1,""winUp"":""11000"",""winDown"":""10500"",""time"":30,""currentBet"":""10000"",""history"":[{""cardNumber"":CARD,""cardType"":2}]";
 
     static UpDownBoard Board { get { return MiniGameManager.Instance.UpDownObject.GetComponent<UpDownBoard>(); } }
 
-    static UpDownBoard Open(string more = @",""playing"":false", bool table = false)
+    static UpDownBoard Open(string more = @",""playing"":false", bool table = false, string taiXiu = "")
     {
         PlayerPrefs.DeleteAll();
         GameController.CurrentRoomId = RoomType.BINH_DAN;
         MainScene.Load();
-        Scene.Run(Login + (table ? "\n" + Table : ""));
+        // At a table, the game's own list of mini games (with Up/Down alone), else the lobby's.
+        Scene.Run(Login + "\n" + (table ? Table + "\n" + List.Replace(@"[10, ""TaiXiu"", ""True"", ""1""], ", "") + "\ncall PanelGeneral onOpenPnMG\nclick GameController/PanelListMiniInGame/Grid/GameItem"
+            : List + "\n" + taiXiu + "call MiniGameManager onMiniGameClick\nclick pnMiniGame/Grid/game2"));
+        Assert.Equal(200, GameServerStandIn.Sent.Last().Value[103]);
         Push("{" + Join + more + "}");
         Scene.Run("wait 0.5");
         return Board;
@@ -66,9 +75,11 @@ wait 0.2";
     }
 
     [Fact]
-    public void OpeningShowsTheIdleBoardWithItsRoundBalancePrizeIconsAndCard()
+    public void OpeningClosesTaiXiuAndShowsTheIdleBoardWithItsRoundBalancePrizeIconsAndCard()
     {
-        UpDownBoard board = Open();
+        UpDownBoard board = Open(taiXiu: TaiXiu);
+        Assert.Equal(446, GameServerStandIn.Sent.Last(op => op.Key == 101 && (int)op.Value[102] == 10).Value[103]);
+        Assert.False(MiniGameManager.Instance.TaiXiuObject.activeSelf);
         Assert.True(board.gameObject.activeInHierarchy);
         Assert.True(MiniGameManager.Instance.MiniGameObject.Mask.gameObject.activeSelf);
         Assert.Equal("Phiên: 1234", board.SessionLb.text);
