@@ -21,7 +21,7 @@ public static partial class MainScene
         Drop(ref mini.SlotMachinePrefab);
         Drop(ref mini.TomCuaCaPrefabs);
         Drop(ref mini.MiniPokerPrefab);
-        Drop(ref mini.UpDownPrefab);
+        UpDownData(mini);
         if (taiXiu == null)
             taiXiu = TaiXiuPrefab();
         mini.TaiXiuPrefab = Replace(mini.TaiXiuPrefab, taiXiu);

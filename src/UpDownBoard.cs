@@ -242,6 +242,7 @@ public class UpDownBoard : MonoBehaviour,IGame
 					restart ();
 				} else {
 					GameController.showToast (Localization.Get ("match_end"));
+					restart ();
 				}
 				break;
 			case "changeMoney":
@@ -377,8 +378,8 @@ public class UpDownBoard : MonoBehaviour,IGame
 			BetDownBtn.isEnabled = true;
 		}
 		
-		Aces.TurnA (ACount);
 		Aces.TurnWin (ACount >= 3);
+		Aces.TurnA (ACount);
 		
 		allowAction = true;
 		
