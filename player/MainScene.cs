@@ -37,6 +37,7 @@ public static partial class MainScene
         SoundData();
         DialogData(game);
         Engine.EndScene();
+        MiniData();
     }
 
     // ResourceControllers' fields: the prefabs the game instantiates (assets: made once).
