@@ -4,7 +4,7 @@ using UnityEngine;
 // prefabs come with their issues; until then the list skips them).
 public static partial class MainScene
 {
-    static GameObject taiXiu, taiXiuMarker, taiXiuBetRow, taiXiuHistoryRow, rankingItem, plusMoney;
+    static GameObject taiXiu, taiXiuMarker, taiXiuBetRow, taiXiuHistoryRow, plusMoney;
 
     // After the scene's wiring, which would fill the games' fields the list must find empty.
     static void MiniData()
@@ -35,7 +35,6 @@ public static partial class MainScene
         taiXiuBetRow = Prefab<ItemChiTietPhien>("ItemChiTietPhien");
         taiXiuBetRow.AddComponent<UISprite>();
         taiXiuHistoryRow = Prefab<itemHistoryPlayer>("itemHistoryPlayer");
-        rankingItem = Prefab<RankingItem>("RankingItem");
         plusMoney = Prefab<ItemPlusMoney>("itemPlusMoney");
         plusMoney.AddComponent<UILabel>();
         GameObject prefab = Engine.CreatePrefab("TaiXiu");
