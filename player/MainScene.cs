@@ -38,6 +38,7 @@ public static partial class MainScene
         DialogData(game);
         Engine.EndScene();
         MiniData();
+        TomCuaCaData();
     }
 
     // ResourceControllers' fields: the prefabs the game instantiates (assets: made once).
