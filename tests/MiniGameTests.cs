@@ -30,10 +30,11 @@ reply 201 {1: 7, 2: ""alice01"", 3: ""Alice"", 4: 12000L, 5: 50L, 6: 3, 7: ""hi"
     {
         Start();
         Scene.Run(List + "\ncall MiniGameManager onMiniGameClick");
-        IGame game = Assert.Single(MiniGameManager.Instance.Games.Values);
+        Assert.Equal(2, MiniGameManager.Instance.Games.Count); // Tai Xiu once, and Tom Cua Ca (issue 16)
+        IGame game = MiniGameManager.GetGame(10);
         Assert.Equal(10, game.Code);
         Assert.True(game.Enable);
-        Assert.Single(MiniGameManager.Instance.MiniGameObject.MiniGameBoards);
+        Assert.Equal(2, MiniGameManager.Instance.MiniGameObject.MiniGameBoards.Count);
         Assert.Equal("icon_game_tai_xiu", Commands.Find("pnMiniGame/Grid/game1").GetComponent<GameItem>().BackGround.spriteName);
         Scene.Run("call PanelGeneral onOpenPnMG");
         Assert.Equal("Tài xỉu", Commands.Find("GameController/PanelListMiniInGame").GetComponentInChildren<GameItem>().GameName.text);
