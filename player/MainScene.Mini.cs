@@ -69,7 +69,7 @@ public static partial class MainScene
         board.taiXiuRanking.RankingItemPrefab = rankingItem;
         Engine.Wire(prefab);
         view.btDatCuoc.isEnabled = false;
-        foreach (GameObject popup in new[] { detail.gameObject, board.historyPlayerTx.gameObject, board.taiXiuRanking.gameObject, view.tutorial.gameObject })
+        foreach (GameObject popup in new[] { detail.gameObject, board.historyPlayerTx.gameObject, board.taiXiuRanking.gameObject })
             popup.SetActive(false);
         prefab.SetActive(false);
         return prefab;
