@@ -69,6 +69,7 @@ public static partial class MainScene
         board.taiXiuRanking.RankingItemPrefab = rankingItem;
         Engine.Wire(prefab);
         view.btDatCuoc.isEnabled = false;
+        MiniTutorial(view.tutorial, GameCode.TAI_XIU);
         foreach (GameObject popup in new[] { detail.gameObject, board.historyPlayerTx.gameObject, board.taiXiuRanking.gameObject })
             popup.SetActive(false);
         prefab.SetActive(false);

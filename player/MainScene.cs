@@ -38,6 +38,8 @@ public static partial class MainScene
         DialogData(game);
         Engine.EndScene();
         MiniData();
+        MiniPokerData();
+        SlotData();
         TomCuaCaData();
     }
 
