@@ -40,6 +40,7 @@ public static partial class MainScene
         MiniData();
         MiniPokerData();
         SlotData();
+        TomCuaCaData();
     }
 
     // ResourceControllers' fields: the prefabs the game instantiates (assets: made once).
