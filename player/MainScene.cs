@@ -36,6 +36,7 @@ public static partial class MainScene
         TableData(game);
         SoundData();
         DialogData(game);
+        JackpotData(game);
         Engine.EndScene();
     }
 

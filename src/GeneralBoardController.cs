@@ -331,9 +331,8 @@ public class GeneralBoardController : MonoBehaviour
     }
     public void OnJackPotClick()
     {
-        // Passing GameCode.NONE here, instead of a mini-game code as OnJackPotMiniGameClick does,
-        // is the only difference between the two jackpot entry points.
-        GameController.Instance.PopupJPHistory.Game = GameCode.NONE;
+        // All games (GameCode.ALL), where OnJackPotMiniGameClick passes a mini-game code.
+        GameController.Instance.PopupJPHistory.Game = GameCode.ALL;
         GameController.Instance.PopupJPHistory.gameObject.SetActive(true);
     }
 
