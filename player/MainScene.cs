@@ -38,6 +38,8 @@ public static partial class MainScene
         DialogData(game);
         JackpotData(game);
         Engine.EndScene();
+        MiniData();
+        SlotData();
     }
 
     // ResourceControllers' fields: the prefabs the game instantiates (assets: made once).
