@@ -81,6 +81,7 @@ public static partial class MainScene
         foreach (Box box in mini.ListBox)
             box.sprEffect.gameObject.SetActive(false);
         slot.slotRanking.RankingItemPrefab = Replace(slot.slotRanking.RankingItemPrefab, rankingItem);
+        slot.historyJackPot.JPItemPrefab = Replace(slot.historyJackPot.JPItemPrefab, jpItem);
         foreach (GameObject hidden in new[] { slot.history, slot.slotRanking.gameObject, slot.objMiniSlotMachine, slot.tutorial.gameObject, slot.historyJackPot.gameObject, slot.highlightLine.gameObject })
             hidden.SetActive(false);
         return prefab;

@@ -18,12 +18,14 @@ reply 204 {1: [2,3], 2: [""tlmn"",""tlmn2""], 3: [""Tiến lên"",""Tiến lên 
     {
         PlayerPrefs.DeleteAll();
         MainScene.Load();
+        // The mini games' tutorials (their Game left NONE in the boards) seen already: the boards save them hidden.
+        PlayerPrefs.SetString("@TutCount", "{\"7\": {\"NONE\": 1}}");
         Scene.Run(Login + script);
     }
 
     static List<JPItem> Rows(string grid)
     {
-        return Commands.Find(grid).GetComponentsInChildren<JPItem>().ToList();
+        return Commands.Find(grid).GetComponentsInChildren<JPItem>(true).ToList();
     }
 
     static Dictionary<byte, object> LastSent(int tag)
@@ -60,6 +62,35 @@ reply 204 {1: [2,3], 2: [""tlmn"",""tlmn2""], 3: [""Tiến lên"",""Tiến lên 
         Assert.Equal(new[] { true, false }, rows.Select(r => r.gameObject.activeSelf));
         Scene.Run("call GameController/PopupJPHistory onCloseClick");
         Assert.False(Scene.Shown("GameController/PopupJPHistory"));
+        Assert.Empty(Engine.Errors);
+    }
+
+    // The slot machine opened from the lobby's list, before any table.
+    const string Slot = @"op 101 {103: 201, 1: [[9, ""SlotMachine"", ""True"", ""4""], [13, ""UpDown"", ""True"", ""2""]]}
+call MiniGameManager JoinGameRequest SLOT_MACHINE
+op 101 {102: 9, 103: 301, 1: 2, 2: false, 3: 77L, 4: 0, 5: 5000000L, 6: 900L, 7: 20000L, 8: 50L, 24: 0, 25: 20}
+wait 0.2";
+
+    [Fact]
+    public void TheMiniGamesButtonsAskForTheirOwnJackpotsFromTheLobby()
+    {
+        Lobby(Slot + "\ncall SlotMachine(Clone) ShowJpHistory");
+        Assert.Equal(new object[] { 2, 9 }, new[] { LastSent(426)[1], LastSent(426)[2] });
+        Scene.Run("call GameController/PopupJPHistory onCloseClick\ncall MiniGameManager onMiniGameClick\nclick pnMiniGame/Grid/game2\nwait 0.5\ncall UpDown(Clone) ShowJpHistory");
+        Assert.Equal(13, LastSent(426)[2]);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void TheSlotsJackpotListShowsNumberedRows()
+    {
+        Lobby(Slot + "\n" + @"op 101 {102: 9, 103: 514, 2: [[""10:00"", ""x"", 5000L], [""11:00"", ""y"", 7000L]]}");
+        string list = "SlotMachine(Clone)/historyJackPot";
+        Assert.True(Scene.Shown(list));
+        Assert.Equal(new[] { "1 x 5K", "2 y 7K" }, Rows(list).Select(r => r.STT.text + " " + r.Name.text + " " + r.Balance.text));
+        Assert.False(Scene.Shown("GameController/PanelPopupLoading"));
+        Scene.Run(@"op 101 {102: 9, 103: 514, 2: [[""12:00"", ""z"", 5L]]}");
+        Assert.Equal(new[] { true, false }, Rows(list).Select(r => r.gameObject.activeSelf));
         Assert.Empty(Engine.Errors);
     }
 }
