@@ -6,7 +6,7 @@ using UnityEngine;
 // makes and registers it.
 public static partial class MainScene
 {
-    static GameObject slotMachine, slotTile, slotPlusMoney, slotHistoryItem;
+    static GameObject slotMachine, slotTile, slotHistoryItem;
 
     static void SlotData()
     {
@@ -19,9 +19,6 @@ public static partial class MainScene
             Drop(ref tile.slotMachine);
             Drop(ref tile.lineScript);
             tile.Choice.SetActive(false);
-            slotPlusMoney = Engine.CreatePrefab("textPlusMoney");
-            slotPlusMoney.AddComponent<UILabel>();
-            slotPlusMoney.AddComponent<ItemPlusMoney>();
             slotHistoryItem = Engine.CreatePrefab("itemHistory");
             slotHistoryItem.AddComponent<UISprite>();
             slotHistoryItem.AddComponent<itemHistory>();
@@ -64,7 +61,7 @@ public static partial class MainScene
         slot.listCellsItem = new GameObject("listCellsItem");
         slot.listCellsItem.transform.SetParent(slot.objGameMain.transform, false);
         slot.cellItemPrefab = slotTile;
-        slot.itemPlusMoney = slotPlusMoney;
+        slot.itemPlusMoney = plusMoney;
         slot.itemHistory = slotHistoryItem;
         slot.history = new GameObject("history");
         slot.history.transform.SetParent(prefab.transform, false);

@@ -207,7 +207,7 @@ public class GameController : MonoBehaviour
 			PopupConfirm, PopupConfirm2, PopupInfo, PopupSettings, PopupRankings, PopupUserInfos, PopupInviteToPlay,
 			PopupPlayerInfosInboard, PopupSlider, PopupCreateBoard, PopupFindBoard, PopupGift, PopupCOT, PopupJPHistory,
 			PopupAds, PopupSetName, PopupEvent, PanelGeneral.ShopPanel, GeneralBoardController.GetComponentInChildren<PopupBoardSetting> (true)
-		}.Where (popup => popup != null);
+		};
 	}
 
 	// True when some popup is open.

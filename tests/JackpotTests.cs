@@ -6,19 +6,11 @@ using Xunit;
 // The jackpot jobs (issue 19), through the scene as the player builds it: logged in, in the lobby.
 public class JackpotTests
 {
-    const string Login = @"wait 0.5
-reply 432 {1: ""{\""TimeReady\"": \""10\""}""}
-reply 209 {1: [2], 2: [0], 3: [[1,2]]}
-reply 427 {}
-reply 201 {1: 7, 2: ""an"", 3: ""An"", 4: 50000L, 5: 100L, 6: 3, 7: ""hi"", 8: ""HN"", 9: ""09"", 10: ""2020"", 11: true, 12: 0}
-reply 204 {1: [2,3], 2: [""tlmn"",""tlmn2""], 3: [""Tiến lên"",""Tiến lên đấu trường""], 4: [""TL"",""TLDT""], 5: [4,4], 6: [true,true], 7: [1,2]}
-";
-
     static void Lobby(string script = "")
     {
         PlayerPrefs.DeleteAll();
         MainScene.Load();
-        Scene.Run(Login + script);
+        Scene.Run(TableTests.Login + script);
     }
 
     static List<JPItem> Rows(string grid)

@@ -6,7 +6,7 @@ using Xunit;
 // The table jobs with TLMN (issue 4), through the scene as the player builds it: I am An (7).
 public class TableTests
 {
-    const string Login = @"wait 0.5
+    public const string Login = @"wait 0.5
 reply 432 {1: ""{\""TimeReady\"": \""10\""}""}
 reply 209 {1: [2], 2: [0], 3: [[1,2]]}
 reply 427 {}
