@@ -27,14 +27,14 @@ public static partial class MainScene
         // The pot's chips and sum; the buy-in popup, saved hidden, its slider and OK/Cancel.
         board.GroupChip.lbValue = Child<UILabel>(board.GroupChip.gameObject, "lbValue");
         PopupBuyIn buyIn = board.PopupBuyIn;
-        // The wiring gave the table's slider popup the buy-in's slider: the popup is one of its own.
+        EventDelegate.Set(buyIn.Slider.Slider.onChange, buyIn.Slider.onSliderChange);
+        // The wiring gave the table's slider popup the buy-in's slider: the popup is one of its own, its onChange copied with it.
         if (game.PopupSlider == buyIn.Slider)
         {
             game.PopupSlider = Object.Instantiate(buyIn.Slider.gameObject, game.transform).GetComponent<CSlider>();
             game.PopupSlider.name = "PopupSlider";
             game.PopupSlider.gameObject.SetActive(false);
         }
-        EventDelegate.Set(buyIn.Slider.Slider.onChange, buyIn.Slider.onSliderChange);
         buyIn.gameObject.SetActive(false);
         // The tutorial: three intro pages, the hints and the cancel button, all hidden.
         PokerTutorial tutorial = board.Tutorial;

@@ -107,11 +107,13 @@ wait 0.2";
         Scene.Run(Pooling + "\n" + Betting);
         Assert.True(board.btnBet.activeSelf);
         Assert.Equal("1.000", Text(board.ListPlayers[0], "MoneyEffect/PanelValue/lblValue"));
-        Scene.Run(Call + "onBetClick\ncall GameController/PopupSlider/Slider Set 1 true\ncall GameController/PopupSlider onSliderChange\ncall GameController/PopupSlider onAcceptClick");
-        Assert.Equal(new object[] { 7000L, BaCayStatus.CHANGE_BET }, new[] { Turns.Last()[1], Turns.Last()[21] });
-        Scene.Run("reply 210 {1: 4, 2: 7, 3: 8000L, 4: 0L}");
-        Assert.Equal("8.000", Text(board.ListPlayers[0], "MoneyEffect/PanelValue/lblValue"));
-        Assert.False(board.btnBet.activeSelf);
+        Scene.Run(Call + "onBetClick\ncall GameController/PopupSlider/Slider set_value 0.5");
+        Assert.Equal("4.000", Commands.Find("GameController/PopupSlider/lblValue").GetComponent<UILabel>().text);
+        Scene.Run("call GameController/PopupSlider onAcceptClick");
+        Assert.Equal(new object[] { 4000L, BaCayStatus.CHANGE_BET }, new[] { Turns.Last()[1], Turns.Last()[21] });
+        Scene.Run("reply 210 {1: 4, 2: 7, 3: 5000L, 4: 0L}");
+        Assert.Equal("5.000", Text(board.ListPlayers[0], "MoneyEffect/PanelValue/lblValue"));
+        Assert.True(board.btnBet.activeSelf);
         Assert.Empty(Engine.Errors);
     }
 
