@@ -378,6 +378,7 @@ public class PhomBoardController : BaseBoardController {
                 GameConfigs.CardOnBoardOffset * (PrevTurnPlayer.ListGambleCards.Count - 1);
             btnNewCard.SetActive(true);
         } else if (status == PhomStatus.SET_GAMBLE_CARD) {
+            SubStatus = status;
             btnGambleCards.gameObject.SetActive(true);
         } else if (status == PhomStatus.GAMBLE_CARD) {
             SubStatus = status;

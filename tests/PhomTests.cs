@@ -178,6 +178,18 @@ reply 206 {1: 11L, 2: 8, 3: BOARD, 4: 1000L, 12: MINE, 17: 4, 41: 2, 5: [8,7], 6
         Assert.Empty(Engine.Errors);
     }
 
+    [Theory]
+    [InlineData("onCancelSendCardsClick")]
+    [InlineData("onSendCardClick\nreply 210 {1: 10, 2: [[16, 8, 0]]}")]
+    public void AfterTheSendStepTheTappedCardIsDiscarded(string send)
+    {
+        // 5 spades offered to Binh's three fives; I keep J diamonds.
+        Sit(1, "21: 4, 22: 7, 29: false, 23: 9, 31: 15, 24: [16, 42], 25: [[-1], [-1]], 26: [[39], [49]], 27: [[[17, 18, 19]], [[]]], 28: [8, -1], 30: [[16, 8, 0]]");
+        Scene.Run("call " + B + " " + send + "\nreply 210 {1: 3}\nclick " + C + "1\ncall " + B + " onGambleCardsClick");
+        Assert.Equal(new object[] { PhomStatus.GAMBLE_CARD, 42 }, new[] { Sent(0, 1), Sent(0, 2) });
+        Assert.Empty(Engine.Errors);
+    }
+
     [Fact]
     public void TheFinishPlacesOpensHandsAndTheEndPays()
     {
