@@ -65,6 +65,11 @@ public class CotuongBoardController : BaseBoardController
     public override void onBoardInfosResponse(OperationResponse operation_response)
     {
         base.onBoardInfosResponse(operation_response);
+        // A table left before the end's 10 s passed still holds that game's pieces and buttons.
+        clearAllPiece();
+        mPieces = null;
+        btnDraw.SetActive(false);
+        btnLoser.SetActive(false);
 
         int count_player1 = ListPlayers.Count;
         for (int i = 0; i < count_player1; i++)

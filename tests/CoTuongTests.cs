@@ -196,6 +196,21 @@ wait 0.2";
         Assert.Empty(Engine.Errors);
     }
 
+    // Left 2 s after an end, then a waiting table, or a playing one whose last move (Binh's canon) took my knight.
+    [Theory]
+    [InlineData(0, 2, "2", 0, false)]
+    [InlineData(1, 1, "1, 21: 7, 22: 10, 24: 164, 25: 52", 31, true)]
+    public void AJoinSoonAfterLeavingAnEndedGameShowsOnlyTheNewTablesBoard(int status, int mine, string sub, int pieces, bool buttons)
+    {
+        CotuongBoardController board = Start(8);
+        Scene.Run("reply 210 {1: 8, 2: 7, 3: 164, 4: 167, 24: 600}\nreply 216 {1: [1, 0], 2: [19000L, 51000L], 3: [-1000L, 1000L], 4: [0L, 0L]}\nwait 2"
+            + "\ncall GameController/GeneralBoardController onBackClick\nreply 203 {1: 8, 2: [11L], 3: [\"B\"], 4: [1000L], 5: [2], 6: [1]}\n"
+            + Table.Replace("BOARD", status.ToString()).Replace("MINE", mine.ToString()).Replace("SUB", sub));
+        Assert.Equal(pieces, Commands.Find(Board + "/ListPieces").GetComponentsInChildren<UISprite>().Length);
+        Assert.Equal(new[] { buttons, buttons }, new[] { board.btnDraw.activeSelf, board.btnLoser.activeSelf });
+        Assert.Empty(Engine.Errors);
+    }
+
     // Rules on positions set by setBoard, me red at the bottom; both generals placed off each other's file.
     [Theory]
     [InlineData("0:4,9", 4, 9, 4, 8, true)]
