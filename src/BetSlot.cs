@@ -207,6 +207,16 @@ public class BetSlot : MonoBehaviour
             removeChips(uid, playerPosition(uid));
     }
 
+    // A refused bet: the chip that flew in on my tap goes back to my seat.
+    public void ReturnRefusedChip()
+    {
+        List<GameObject> list;
+        if (!chips.TryGetValue(Mine.Id, out list))
+            return;
+        fly(list[list.Count - 1], playerPosition(Mine.Id).Value, true);
+        list.RemoveAt(list.Count - 1);
+    }
+
     public void SendAllChipToPlayer(Vector3 to)
     {
         foreach (int uid in new List<int>(chips.Keys))

@@ -314,6 +314,7 @@ public class XocDiaController: BaseBoardController {
 					try {
 						if (uid == Mine.Id) {
 							BetSlots [slotId].SetUserBet (userBet);
+							BetSlots [slotId].ReturnRefusedChip ();
 						}
 						BetSlots [slotId].SetTotalBet (totalBet);
 						var player = getPlayerById (uid);
@@ -568,6 +569,7 @@ public class XocDiaController: BaseBoardController {
 					var userBalance = long.Parse (res.Data ["userBalance"]);
 					if (uid == Mine.Id) {
 						BetSlots [slotId].SetUserBet (userBet);
+						BetSlots [slotId].ReturnRefusedChip ();
 					}
 					BetSlots [slotId].SetTotalBet (totalBet);
 					var player = getPlayerById (uid);

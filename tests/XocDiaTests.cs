@@ -177,6 +177,16 @@ wait 0.2";
         Assert.Empty(Engine.Errors);
     }
 
+    [Fact]
+    public void ARefusedBetsChipGoesBack()
+    {
+        XocDiaController board = Sit();
+        Scene.Run("click GameController/XocDiaController/BetSlot0");
+        Reply(MyBet.Replace("true", "false").Replace("2000", "1000").Replace("4000", "3000") + "\nwait 1");
+        Assert.Equal(2, board.BetSlots[0].transform.Cast<Transform>().Count(t => t.name == "Chip"));
+        Assert.Empty(Engine.Errors);
+    }
+
     [Theory]
     // x2 bets this round's 1000 again; re-bet last round's 2000 (my bet when the bets closed).
     [InlineData("BetX2", "", 1000, 49000)]
