@@ -132,7 +132,7 @@ public class BetSlot : MonoBehaviour
 
     public long GetLastPlayerBetAmount()
     {
-        return lastPlayerBet;
+        return slotEnable ? lastPlayerBet : 0;
     }
 
     public void SavePlayerBetAmount()

@@ -208,6 +208,21 @@ wait 0.2";
         Assert.Equal(method == "BetX2", board.DatX2Btn.isEnabled);
     }
 
+    // Last round 1000 on square 0 and 2000 on square 3; no dealer now, so square 3 is closed.
+    [Fact]
+    public void ReBetChargesOnlyWhatItBets()
+    {
+        Sit();
+        Reply(MyBet.Replace("\"slotId\":0", "\"slotId\":3"));
+        State(6, ",\"dealer\":-1");
+        State(15);
+        State(4);
+        State(5);
+        Scene.Run("call GameController/XocDiaController ReBet");
+        Assert.Equal(new[] { "0" }, Sent().Where(s => (string)s["codeRun"] == "bet").Select(s => (string)s["slotId"]));
+        Assert.Equal(48000L, Me.Balance);
+    }
+
     [Fact]
     public void IRegisterAsDealerBecomeItAndCancel()
     {
