@@ -205,6 +205,8 @@ public class BetSlot : MonoBehaviour
     {
         foreach (int uid in new List<int>(chips.Keys))
             removeChips(uid, playerPosition(uid));
+        SetTotalBet(0);
+        SetUserBet(0);
     }
 
     // A refused bet: the chip that flew in on my tap goes back to my seat.

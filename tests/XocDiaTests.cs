@@ -273,6 +273,17 @@ wait 0.2";
     }
 
     [Fact]
+    public void ARefundedSquareIsLeftEmpty()
+    {
+        XocDiaController board = Sit(8);
+        State(9, ",\"refundSlot\":[{\"slotId\":0}],\"moneyUpdate\":[{\"uid\":7,\"userBalance\":51000}]");
+        Scene.Run("wait 1");
+        Assert.Equal(new[] { "0", "" }, new[] { board.BetSlots[0].lblTotalBet.text, board.BetSlots[0].lblUserBet.text });
+        Assert.DoesNotContain(board.BetSlots[0].transform.Cast<Transform>(), t => t.name == "Chip");
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
     public void TheResultsSettleOpenLightAndPayWinnersAndLosers()
     {
         XocDiaController board = Sit();
