@@ -132,7 +132,7 @@ public class BetSlot : MonoBehaviour
 
     public long GetLastPlayerBetAmount()
     {
-        return lastPlayerBet;
+        return slotEnable ? lastPlayerBet : 0;
     }
 
     public void SavePlayerBetAmount()
@@ -205,6 +205,18 @@ public class BetSlot : MonoBehaviour
     {
         foreach (int uid in new List<int>(chips.Keys))
             removeChips(uid, playerPosition(uid));
+        SetTotalBet(0);
+        SetUserBet(0);
+    }
+
+    // A refused bet: the chip that flew in on my tap goes back to my seat.
+    public void ReturnRefusedChip()
+    {
+        List<GameObject> list;
+        if (!chips.TryGetValue(Mine.Id, out list))
+            return;
+        fly(list[list.Count - 1], playerPosition(Mine.Id).Value, true);
+        list.RemoveAt(list.Count - 1);
     }
 
     public void SendAllChipToPlayer(Vector3 to)

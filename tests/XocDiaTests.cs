@@ -177,6 +177,16 @@ wait 0.2";
         Assert.Empty(Engine.Errors);
     }
 
+    [Fact]
+    public void ARefusedBetsChipGoesBack()
+    {
+        XocDiaController board = Sit();
+        Scene.Run("click GameController/XocDiaController/BetSlot0");
+        Reply(MyBet.Replace("true", "false").Replace("2000", "1000").Replace("4000", "3000") + "\nwait 1");
+        Assert.Equal(2, board.BetSlots[0].transform.Cast<Transform>().Count(t => t.name == "Chip"));
+        Assert.Empty(Engine.Errors);
+    }
+
     [Theory]
     // x2 bets this round's 1000 again; re-bet last round's 2000 (my bet when the bets closed).
     [InlineData("BetX2", "", 1000, 49000)]
@@ -196,6 +206,21 @@ wait 0.2";
         Assert.Equal(balance, Me.Balance);
         Scene.Run("wait 0.6");
         Assert.Equal(method == "BetX2", board.DatX2Btn.isEnabled);
+    }
+
+    // Last round 1000 on square 0 and 2000 on square 3; no dealer now, so square 3 is closed.
+    [Fact]
+    public void ReBetChargesOnlyWhatItBets()
+    {
+        Sit();
+        Reply(MyBet.Replace("\"slotId\":0", "\"slotId\":3"));
+        State(6, ",\"dealer\":-1");
+        State(15);
+        State(4);
+        State(5);
+        Scene.Run("call GameController/XocDiaController ReBet");
+        Assert.Equal(new[] { "0" }, Sent().Where(s => (string)s["codeRun"] == "bet").Select(s => (string)s["slotId"]));
+        Assert.Equal(48000L, Me.Balance);
     }
 
     [Fact]
@@ -244,6 +269,17 @@ wait 0.2";
         Scene.Run("wait 1");
         Assert.DoesNotContain(board.BetSlots[0].transform.Cast<Transform>(), t => t.name == "Chip");
         Assert.Equal(23000L, Binh.Balance);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void ARefundedSquareIsLeftEmpty()
+    {
+        XocDiaController board = Sit(8);
+        State(9, ",\"refundSlot\":[{\"slotId\":0}],\"moneyUpdate\":[{\"uid\":7,\"userBalance\":51000}]");
+        Scene.Run("wait 1");
+        Assert.Equal(new[] { "0", "" }, new[] { board.BetSlots[0].lblTotalBet.text, board.BetSlots[0].lblUserBet.text });
+        Assert.DoesNotContain(board.BetSlots[0].transform.Cast<Transform>(), t => t.name == "Chip");
         Assert.Empty(Engine.Errors);
     }
 
