@@ -52,6 +52,8 @@ public class PanelGeneral : MonoBehaviour
     {
         Mine.OnZenChange += OnZenChange;
         Mine.OnGoldChange += OnGoldChange;
+        OnZenChange();
+        OnGoldChange();
     }
 
     private void OnDisable()

@@ -198,6 +198,14 @@ wait 0.2";
     }
 
     [Fact]
+    public void TheLobbyShowsTheBalanceChangedAtTheTable()
+    {
+        Sit();
+        Scene.Run("reply 600 {1: 40000L, 2: 90L}\ncall GameController/GeneralBoardController onBackClick\nreply 221 {1: false}\nreply 203 {1: 6, 2: [11L], 3: [\"B\"], 4: [1000L], 5: [9], 6: [1]}");
+        Assert.Equal(new[] { "40.000", "90" }, new[] { GameController.Instance.PanelGeneral.lblBalanceZen.text, GameController.Instance.PanelGeneral.lblBalanceCoin.text });
+    }
+
+    [Fact]
     public void TheTutorialPlaysAtTheFirstSittingThenHintsAndCancelEndsIt()
     {
         Sit();
