@@ -600,7 +600,7 @@ public class GameController : MonoBehaviour
 		showMarks ();
 	}
 
-	// The badges find their label only while shown; the lobby's is shown from CountMail on return.
+	// The badges find their label only while shown; the lobby's is shown from CountMail on return, the profile's when it opens.
 	private void showMarks ()
 	{
 		if (PanelGeneral.gameObject.activeInHierarchy)

@@ -84,6 +84,7 @@ public class PopupUserInfos : MonoBehaviour
     public void show()
     {
         gameObject.SetActive(true);
+        if (GameController.Instance.CountMail > 0) showMark(GameController.Instance.CountMail);
 
         if (!Inited)
         {

@@ -124,6 +124,14 @@ wait 0.2";
     }
 
     [Fact]
+    public void TheProfileOpensWithTheCountThatCameWhileItWasClosed()
+    {
+        Start();
+        Scene.Run("reply 413 {1: 5}\ncall GameController/PanelGeneral onUserInfosClick");
+        Assert.Equal("5", Text(Infos + "MarkNewMail/lblCount"));
+    }
+
+    [Fact]
     public void FriendsTabListsRowsAndAClickOpensTheReply()
     {
         Start();
