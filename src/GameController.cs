@@ -588,6 +588,8 @@ public class GameController : MonoBehaviour
 			PopupUserInfos.onSaveDataMail (new List<CMail> { LitJson.JsonMapper.ToObject<CMail> (json) });
 			CountMail++;
 			showMarks ();
+			if (PopupUserInfos.gameObject.activeSelf)
+				PopupUserInfos.showListMails ();
 		} else {
 			showToast (LitJson.JsonMapper.ToObject<CMail> (json).Content);
 		}

@@ -132,6 +132,14 @@ wait 0.2";
     }
 
     [Fact]
+    public void ARequestRedrawsTheOpenMailList()
+    {
+        Start();
+        Scene.Run("call GameController/PanelGeneral onUserInfosClick\nclick tab3\nreply 411 {1: 1, 2: \"{\\\"Key\\\": \\\"k3\\\", \\\"IdFriend\\\": 10, \\\"DisplayName\\\": \\\"Dung\\\"}\"}");
+        Assert.Equal("Dung", Text("GridMailBox/ItemMessage/lblDisplay"));
+    }
+
+    [Fact]
     public void FriendsTabListsRowsAndAClickOpensTheReply()
     {
         Start();
