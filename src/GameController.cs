@@ -588,6 +588,8 @@ public class GameController : MonoBehaviour
 			PopupUserInfos.onSaveDataMail (new List<CMail> { LitJson.JsonMapper.ToObject<CMail> (json) });
 			CountMail++;
 			showMarks ();
+			if (PopupUserInfos.gameObject.activeSelf)
+				PopupUserInfos.showListMails ();
 		} else {
 			showToast (LitJson.JsonMapper.ToObject<CMail> (json).Content);
 		}
@@ -600,7 +602,7 @@ public class GameController : MonoBehaviour
 		showMarks ();
 	}
 
-	// The badges find their label only while shown; the lobby's is shown from CountMail on return.
+	// The badges find their label only while shown; the lobby's is shown from CountMail on return, the profile's when it opens.
 	private void showMarks ()
 	{
 		if (PanelGeneral.gameObject.activeInHierarchy)
