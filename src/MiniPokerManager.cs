@@ -136,6 +136,7 @@ public class MiniPokerManager : MonoBehaviour
     }
     public void resetMiniPoker() {
         MiniPokerController.Instance.setStatus(MiniPokerController.statusRoll.none);
+        setBetEnabled(true);
         count = 0;
         for (int row = 0; row < listCardView.Count; row++)
         {

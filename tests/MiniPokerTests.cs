@@ -152,6 +152,15 @@ public class MiniPokerTests
     }
 
     [Fact]
+    public void TheCashOutStopsAnAutoRunAndTheBetsAreFreeOnComingBack()
+    {
+        MoneyPopupTests.LogIn();
+        Scene.Run(List + "\n" + Join + "\n" + Joined + "\ntoggle objAuto\nclick btQuay\n" + Result + "}\nwait 5\ncall GameController/PanelGeneral earnMoneyClick\n" + Join + "\n" + Joined);
+        Assert.True(Get<UIButton>("btQuay").isEnabled && Get<UIButton>("btBet0").isEnabled);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
     public void AfterAStopMidSpinTheNextResultWaitsForFiveReels()
     {
         Open("toggle objAuto\nclick btQuay\n" + Result + "}\nwait 7\n" + Result + "}\nwait 3.5\ncall GameController/PopupCOT CheckMiniGameAuto\ntoggle objAuto");

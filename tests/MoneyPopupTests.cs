@@ -14,7 +14,7 @@ reply 427 {}";
     const string Games = @"reply 204 {1: [3, 5], 2: [""TLMN_NEW"", ""PHOM""], 3: [""Tiến lên"", ""Phỏm""], 4: [""TL"", ""P""], 5: [4, 4], 6: [true, false], 7: [1, 2]}";
     const string Entry = @"{\""UserID\"": 7, \""DateTime\"": \""18/12 10:00\"", \""MoneyType\"": \""Zen\"", \""Value\"": \""1000\"", \""GiftCount\"": 1}";
 
-    static void LogIn(long gold = 50, bool exchange = true)
+    public static void LogIn(long gold = 50, bool exchange = true)
     {
         PlayerPrefs.DeleteAll();
         PanelLogin.isReload = false;
