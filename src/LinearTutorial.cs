@@ -35,6 +35,7 @@ public class LinearTutorial : MonoBehaviour
 	{
 		if (running || !Tutorial.CanPlayTutorial (Game)) {
 			hideSteps ();
+			CancelTut.SetActive (running);
 			return;
 		}
 		CancelTut.SetActive (true);

@@ -70,9 +70,9 @@ call GameController/PopupSettings onCloseClick";
 
     const string MiniPoker = "op 101 {103: 201, 1: [[12, \"MiniPoker\", \"True\", \"4\"]]}\ncall MiniGameManager JoinGameRequest MINI_POKER\nop 101 {102: 12, 103: 450, 1: 2, 2: 1500000L, 3: 77L}\nwait 2.5";
 
-    static bool[] Shown()
+    static bool[] Shown(LinearTutorial tutorial = null)
     {
-        LinearTutorial tutorial = MiniPokerManager.Instance.tutorial;
+        tutorial = tutorial ?? MiniPokerManager.Instance.tutorial;
         return tutorial.Tutorials.Append(tutorial.CancelTut).Select(o => o.activeSelf).ToArray();
     }
 
@@ -94,6 +94,16 @@ call GameController/PopupSettings onCloseClick";
         MainScene.Load();
         Scene.Run(Login.Replace("1: 7, 2: \"an\"", "1: 8, 2: \"binh\"") + "\n" + MiniPoker);
         Assert.Equal(new[] { true, false, true }, Shown());
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void AMiniGameClosedMidTutorialShowsNothingOfItWhenReopened()
+    {
+        const string UpDown = "call MiniGameManager JoinGameRequest UP_DOWN\nop 101 {102: 13, 103: 1, 1: json{\"codeRun\":\"joinGame\",\"ok\":true,\"moneyType\":2,\"prize\":\"500000\",\"card\":{\"cardNumber\":7,\"cardType\":1},\"session\":\"1234\",\"balance\":\"50000\",\"playing\":false}}";
+        Start();
+        Scene.Run("op 101 {103: 201, 1: [[13, \"UpDown\", \"True\", \"2\"], [12, \"MiniPoker\", \"True\", \"4\"]]}\n" + UpDown + "\nwait 3\n" + MiniPoker.Substring(MiniPoker.IndexOf('\n') + 1) + "\n" + UpDown);
+        Assert.Equal(new[] { false, false, false }, Shown(MiniGameManager.Instance.UpDownObject.GetComponent<UpDownBoard>().Tutorial));
         Assert.Empty(Engine.Errors);
     }
 }
