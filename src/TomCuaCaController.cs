@@ -8,7 +8,8 @@
  * their replies carry DATA_USER_BET and the balances. GAMBLE pushes DATA_TOTAL_BET; START and
  * CHANGE_STATUS_BOARD carry the state and time; OPEN_BOWL carries DATA_SHAKE (int[3]),
  * DATA_LUCKY_NUMBER (int[] {cell, DUPLICATED|TRIPLE}, optional), DATA_WIN_BALANCE_ZEN/COIN
- * (long[6] per cell) and the balances. HISTORY and RANKING replies carry DATA_LIST_RESULT rows.
+ * (long[6] per cell) and the balances. HISTORY and RANKING replies carry DATA_LIST_RESULT rows;
+ * ERROR carries the server's text at key 1.
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -66,6 +67,9 @@ public class TomCuaCaController : MonoBehaviour, IGame
     {
         switch (subOperationCode)
         {
+            case TccTag.ERROR:
+                GameController.showToast((string)operationResponse[1]);
+                break;
             case TccTag.JOIN_GAME:
                 onJoinGame(operationResponse);
                 break;

@@ -100,6 +100,15 @@ public class TomCuaCaTests
     }
 
     [Fact]
+    public void AnErrorReplyToAConfirmShowsItsText()
+    {
+        Open();
+        Scene.Run($"click {B}CUA\nclick {B}btnXacNhan\nop 101 {{102: 11, 103: 0, 1: \"Hết thời gian đặt cược\"}}");
+        Assert.Equal("Hết thời gian đặt cược", MiniGameTests.Toast());
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
     public void OthersBetsUpdateTheTotals()
     {
         Open();
