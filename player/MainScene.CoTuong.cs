@@ -15,6 +15,7 @@ public static partial class MainScene
             Drop(ref seat.CardsArea2);
             seat.mTotalTimerScript = Child<TotalTimer>(cotuongPlayer, "TotalTimer");
             Engine.Wire(seat.mTotalTimerScript.gameObject);
+            seat.FillTimer.sprFill.spriteName = "sprFill";
             cotuongCanMove = Engine.CreatePrefab("CotuongCanMove");
             cotuongCanMove.AddComponent<UISprite>().spriteName = "can_move";
         }

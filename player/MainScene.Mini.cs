@@ -11,7 +11,7 @@ public static partial class MainScene
     {
         MiniGameManager mini = GameObject.Find("MiniGameManager").GetComponent<MiniGameManager>();
         // The boards' container (the wiring's MiniGameObject), with its mask; no screen hides it.
-        mini.MiniGameObject.Mask.gameObject.SetActive(false);
+        Art(mini.MiniGameObject.Mask.gameObject).SetActive(false);
         // The games' objects are made from the list; the prefabs not yet made stay empty.
         Drop(ref mini.SlotMachineObject);
         Drop(ref mini.TomCuaCaObject);

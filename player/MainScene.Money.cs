@@ -20,7 +20,11 @@ public static partial class MainScene
             GameObject button = onlineGiftItem.GetComponent<OnlineGiftItem>().btnRequestBonus.gameObject;
             Child<UISprite>(button, "Background");
             Child<UILabel>(button, "Label");
+            Art(onlineGiftItem.GetComponent<OnlineGiftItem>().checkImage);
         }
+        // The gift button's light and the gift-box event's mark.
+        Art(game.PanelGeneral.LightEffect).SetActive(false);
+        Art(game.MarkEvent);
         // The rankings' tabs show a sprite under the chosen one.
         PopupRankings rankings = game.PopupRankings;
         rankings.RankingItemPrefab = Replace(rankings.RankingItemPrefab, rankingItem);

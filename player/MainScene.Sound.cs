@@ -17,6 +17,9 @@ public static partial class MainScene
     {
         tutorial.Game = game;
         tutorial.Tutorials = new[] { Icon(tutorial.gameObject, "Tutorial0"), Icon(tutorial.gameObject, "Tutorial1") };
+        // Where the wiring ran first, its empty CancelTut gives way to the button.
+        if (tutorial.CancelTut != null)
+            Object.DestroyImmediate(tutorial.CancelTut);
         tutorial.CancelTut = Icon(tutorial.gameObject, "CancelTut");
         EventDelegate.Set(tutorial.CancelTut.AddComponent<UIButton>().onClick, tutorial.Cancel);
         foreach (GameObject step in tutorial.Tutorials)

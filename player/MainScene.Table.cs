@@ -141,6 +141,13 @@ public static partial class MainScene
         return sprite.gameObject;
     }
 
+    // Missing art on an object the wiring made: a placeholder sprite of its own name.
+    static GameObject Art(GameObject go)
+    {
+        go.AddComponent<UISprite>().spriteName = go.name;
+        return go;
+    }
+
     // A tween the code plays: saved stopped.
     static T Tween<T>(GameObject go) where T : UITweener
     {

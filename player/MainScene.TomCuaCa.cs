@@ -49,7 +49,9 @@ public static partial class MainScene
             board.tutorial.Game = GameCode.TOM_CUA_CA;
             board.tutorial.Tutorials = new GameObject[5];
             for (int i = 0; i < 5; i++)
-                board.tutorial.Tutorials[i] = Child<UISprite>(board.tutorial.gameObject, "Step" + i).gameObject;
+                board.tutorial.Tutorials[i] = Icon(board.tutorial.gameObject, "Step" + i);
+            board.tutorial.CancelTut = Icon(board.tutorial.gameObject, "CancelTut");
+            EventDelegate.Set(board.tutorial.CancelTut.AddComponent<UIButton>().onClick, board.tutorial.Cancel);
             board.tutorial.btnXacNhan = board.btnXacNhan;
             board.tutorial.btnDatLai = board.btnDatLai;
             board.tutorial.btnHuyCuoc = board.btnHuyCuoc;
@@ -66,7 +68,7 @@ public static partial class MainScene
             for (int i = 0; i < 3; i++)
                 board.Shake.Dices.Add(Icon(board.Shake.gameObject, "Dice" + i));
             foreach (TccCell cell in board.Cells)
-                cell.NewSprite.SetActive(false);
+                Art(cell.NewSprite).SetActive(false);
             foreach (GameObject hidden in new[] { board.Shake.gameObject, board.LuckyNumber.gameObject, board.History.gameObject, board.Ranking.gameObject, board.tutorial.CancelTut })
                 hidden.SetActive(false);
             foreach (GameObject step in board.tutorial.Tutorials)

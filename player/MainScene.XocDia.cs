@@ -30,8 +30,11 @@ public static partial class MainScene
             slot.SlotId = i;
             slot.ChipPrefab = xocDiaChip;
             Engine.Wire(slot.gameObject);
+            EventDelegate.Set(Art(slot.SellBtn).AddComponent<UIButton>().onClick, slot.onSellClick);
+            EventDelegate.Set(Art(slot.BuyBtn).AddComponent<UIButton>().onClick, slot.onBuyClick);
             slot.SellBtn.SetActive(false);
             slot.BuyBtn.SetActive(false);
+            Art(slot.WinEffect).SetActive(false);
         }
         board.CoinBtn = new CoinController[5];
         for (int i = 0; i < board.CoinBtn.Length; i++)

@@ -73,7 +73,7 @@ wait 0.2";
         if (action == 0)
         {
             Assert.True(Scene.Shown("GameController/PopupInfo/btnLink"));
-            Scene.Run("call GameController/PopupInfo onLinkClick");
+            Scene.Run("click GameController/PopupInfo/btnLink");
         }
         else
         {
