@@ -43,10 +43,7 @@ public static partial class MainScene
             tutorial.Tutorials[i] = Icon(tutorial.gameObject, "Tutorial" + i);
         foreach (GameObject hint in new[] { tutorial.TutorialBtAutoPlayCard, tutorial.TutorialBtPlayCard, tutorial.TutorialPlayerCard,
             tutorial.TutorialBoardCard, tutorial.TutorialInvitePlayer, tutorial.CancelTut })
-        {
-            hint.AddComponent<UISprite>().spriteName = hint.name;
-            hint.SetActive(false);
-        }
+            Art(hint).SetActive(false);
         EventDelegate.Set(tutorial.CancelTut.AddComponent<UIButton>().onClick, tutorial.Cancel);
     }
 
@@ -73,7 +70,7 @@ public static partial class MainScene
         EventDelegate.Set(seat.ChipEffect.ListChips[0].GetComponents<TweenPosition>()[1].onFinished, seat.ChipEffect.onMoveFinished);
         seat.lblCardType.transform.SetParent(seat.CardType.transform, false);
         foreach (GameObject icon in new[] { seat.iconDealer, seat.iconBB, seat.iconSB })
-            icon.AddComponent<UISprite>().spriteName = icon.name;
+            Art(icon);
         seat.itemPlusMoney.AddComponent<UILabel>();
         seat.itemPlusMoney.AddComponent<ItemPlusMoney>();
         seat.itemPlusMoney.SetActive(false);
