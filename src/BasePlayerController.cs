@@ -325,12 +325,12 @@ public class BasePlayerController : MonoBehaviour
 
     public void setChip(long chip)
     {
+        long old_chip = Chip;
+        Chip = chip;
         if (lblChip == null)
         {
             return;
         }
-        long old_chip = Chip;
-        Chip = chip;
         Utils.effectChangeNumber(old_chip, chip, lblChip);
     }
 
@@ -362,6 +362,7 @@ public class BasePlayerController : MonoBehaviour
     public virtual void setResult(int rank_in_board, long result_balance)
     {
         RankInBoard = rank_in_board;
+        ResultBalance = result_balance;
         TweenAlpha tween_alpha = lblResultBalance.gameObject.GetComponent<TweenAlpha>();
         tween_alpha.ResetToBeginning();
         tween_alpha.PlayForward();
@@ -410,6 +411,7 @@ public class BasePlayerController : MonoBehaviour
             EndGameEffect.GetComponentInChildren<UILabel>().text = Localization.Get("PHOM_THUA");
         }
 
+        ResultBalance = result_balance;
         TweenAlpha tween_alpha = lblResultBalance.gameObject.GetComponent<TweenAlpha>();
         tween_alpha.ResetToBeginning();
         tween_alpha.PlayForward();

@@ -260,6 +260,8 @@ reply 210 {1: 8, 2: 8, 3: 9, 4: 25000L, 5: 25000L, 6: 5000L, 7: -5000L}");
         Assert.True(board.lblCardType.gameObject.activeSelf);
         Assert.Equal("+5.000", binh.lblWinBalance.text);
         Assert.Equal("PHOM_THUA", Label(chi, "EndGameEffect/lblResult"));
+        // Each result's fade plays on the label it shows: Chi's first is a loss, the next a win.
+        Assert.True(chi.lblLoseBalance.GetComponent<TweenAlpha>().enabled);
         // Chi empties the hand first; the finish opens Binh's hand face up.
         Scene.Run(@"reply 210 {1: 7, 2: 9, 3: 0, 4: false}
 reply 210 {1: 9, 2: [[3, 7], [51, 0, 1, 20, 21, 30, 33, 40, 45, 48], []], 3: [], 4: [false, false, true], 5: [0, 1, 0]}
@@ -270,6 +272,7 @@ wait 0.5");
         // The end pays and the table waits again.
         Scene.Run("reply 216 {1: [1, 2, 0], 2: [24000L, 45000L, 31000L], 3: [-1000L, -5000L, 6000L], 4: [0L, 0L, 0L]}\nwait 0.5");
         Assert.Equal("+6.000", chi.lblWinBalance.text);
+        Assert.True(chi.lblWinBalance.GetComponent<TweenAlpha>().enabled);
         Assert.Equal(45000L, Mine.Zen);
         Scene.Run("wait 5");
         Assert.Equal(BoardStatus.WAITING, board.Status);
