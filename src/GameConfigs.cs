@@ -398,7 +398,7 @@ public class GameConfigs
         },
         { GameCode.PHOM, new int[] { 0, 2, 1, 3 }
         },
-        { GameCode.XOC_DIA, new int[] {0, 1, 3, 5, 7, 8, 10, 8, 6, 4, 2 }
+        { GameCode.XOC_DIA, new int[] {0, 1, 3, 5, 7, 9, 10, 8, 6, 4, 2 }
         },
         { GameCode.CO_TUONG, new int[] {0, 1 }
         },

@@ -213,7 +213,11 @@ public class PokerRule
 		{
 		case PokerCardType.HIGH_CARD:
 		{
-			// Needs at least one card and returns only the highest card by Value.
+			// Returns only the highest card by Value.
+			if (cards.Count < 1)
+			{
+				return null;
+			}
 			Utils.Sort<int, CCard>(ref cards, (CCard card) => card.Value, Utils.Dir.DECENDING);
 			list.Add(cards[0]);
 			return list;
