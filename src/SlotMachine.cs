@@ -852,11 +852,12 @@ using ExitGames.Client.Photon;
     }
 
     /// <summary>
-    /// Releases the spin lock and shows the error text from key 1.
+    /// Releases the spin lock, returns the controls to idle and shows the error text from key 1.
     /// </summary>
     protected virtual void ErrorResponseHandler(OperationResponse operationResponse)
     {
         locked = false;
+        reset();
         string errors = (string)operationResponse[1];
         GameController.showToast(errors);
     }
@@ -1536,11 +1537,14 @@ using ExitGames.Client.Photon;
     }
 
     /// <summary>
-    /// Removes win marks from every tile of every reel. It needs lineList, which InitArena fills.
+    /// Removes win marks from every tile of every reel. Before InitArena has filled lineList there
+    /// are no reels and so nothing to clear.
     /// </summary>
     public void ClearChoice()
     {
         ClearHighlight();
+        if (lineList == null)
+            return;
         foreach (Line line in lineList)
         {
             foreach (Tile item in line._items)

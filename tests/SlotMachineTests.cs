@@ -95,8 +95,23 @@ call MiniGameManager JoinGameRequest SLOT_MACHINE
         Scene.Run($"call {S} Roll\nop 101 {{102: 9, 103: 0, 1: \"busy\"}}");
         Assert.Equal("busy", Toast());
         Assert.False(SlotMachine.locked);
+        // The refused spin frees the controls: the bet can change and the next spin goes out.
+        Assert.True(slot.btPlusBet.enabled);
+        Scene.Run($"call {S} Roll");
+        Assert.Equal(3, Sent(1).Count);
         Scene.Run($"op 101 {{102: 9, 103: 501, 1: \"stop\"}}");
         Assert.False(slot.isRolling);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void AFirstJoinWithBonusAutoPlaySpinsAtOnce()
+    {
+        Open("");
+        SlotMachine.Instance.AutoPlayMiniSlotMachine = true;
+        Scene.Run(Join + "\nwait 0.2");
+        Assert.Single(Sent(1));
+        Assert.Equal("stop", SlotMachine.Instance.btSpin.GetComponent<UILabel>().text);
         Assert.Empty(Engine.Errors);
     }
 
