@@ -273,12 +273,13 @@ public class MiniGameManager : MonoBehaviour
         }
 
 
-        // Loading starts before the lookup; for an unknown code only an error is logged.
+        // Loading starts before the lookup; for an unknown code an error is logged and loading ends.
         GameController.onLoading(true);
         IGame game = GetGame((int)gameCode);
         if (game == null)
 {
             Debug.LogErrorFormat("Invalid minigame with code {0}", gameCode);
+            GameController.onLoadComplete();
         }
         else
 {

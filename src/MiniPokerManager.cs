@@ -359,7 +359,7 @@ public class MiniPokerManager : MonoBehaviour
                 dataList.Add(dataItem);
             }
         }
-        GameController.onLoading(true);
+        GameController.onLoadComplete();
     }
 
     public void onInfoButtonClick() {

@@ -70,6 +70,15 @@ reply 201 {1: 7, 2: ""alice01"", 3: ""Alice"", 4: 12000L, 5: 50L, 6: 3, 7: ""hi"
         Assert.DoesNotContain(GameServerStandIn.Sent, op => op.Key == 101 && op.Value.ContainsKey(102));
     }
 
+    [Fact]
+    public void JoiningAGameTheListLeftOutSendsNothingAndClearsLoading()
+    {
+        Start();
+        Scene.Run(List + "\ncall MiniGameManager JoinGameRequest MINI_POKER");
+        Assert.DoesNotContain(GameServerStandIn.Sent, op => op.Key == 101 && op.Value.ContainsKey(102));
+        Assert.False(Scene.Shown("GameController/PanelPopupLoading"));
+    }
+
     [Theory]
     [InlineData("op 101 {102: 10, 103: 0}")]
     [InlineData("op 101 {102: 42, 103: 401}")]
