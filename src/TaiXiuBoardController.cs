@@ -206,7 +206,6 @@ public class TaiXiuBoardController : MonoBehaviour, IGame
 								}
 						} else if (typeMoney == TypeMoney.Gold) {
 								BetGoldMax = Mine.Gold;
-								BetGoldMin = 1;
 								if (valuebet >= BetGoldMin && valuebet <= BetGoldMax) {
 												
 								} else {
@@ -237,7 +236,6 @@ public class TaiXiuBoardController : MonoBehaviour, IGame
 								}
 						} else if (typeMoney == TypeMoney.Gold) {
 								BetGoldMax = Mine.Gold;
-								BetGoldMin = 1;
 								if (valuebet >= BetGoldMin && valuebet <= BetGoldMax) {	
 												
 								} else {

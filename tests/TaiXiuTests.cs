@@ -70,11 +70,11 @@ public class TaiXiuTests
     [Theory]
     [InlineData(0, "50", "small_than_bet_min 100")]
     [InlineData(0, "20000", "zen_overflow")]
-    [InlineData(1, "0", "small_than_bet_min 1")]
+    [InlineData(1, "5", "small_than_bet_min 10")]
     [InlineData(1, "60", "gold_overflow")]
     public void ABetUnderTheMinimumOrOverTheBalanceToasts(int gold, string amount, string toast)
     {
-        Start(gold == 1 ? Open.Replace("23: 0", "23: 1") : Open);
+        Start(gold == 1 ? Open.Replace("23: 0", "23: 1").Replace("16: 1L", "16: 10L") : Open);
         Scene.Run($"click ValueBetXiu\ninput ValueBetXiu {amount}\nclick btDatCuoc");
         Assert.Equal(toast, MiniGameTests.Toast());
         Assert.DoesNotContain(GameServerStandIn.Sent, op => op.Key == 101 && op.Value[103] is int sub && sub == 445);
