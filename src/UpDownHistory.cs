@@ -39,10 +39,12 @@ public class UpDownHistory : MonoBehaviour
 		TypeMoney t = (TypeMoney)response.Data ["moneyType"].AsInt;
 		if (t == TypeMoney.Zen) {
 			topZenCache = response.Data ["data"].AsArray;
-			fetchData (topZenCache);
+			if (!TabZen.isEnabled)
+				fetchData (topZenCache);
 		} else {
 			topGoldCache = response.Data ["data"].AsArray;
-			fetchData (topGoldCache);
+			if (!TabGold.isEnabled)
+				fetchData (topGoldCache);
 		}
 	}
 	

@@ -275,7 +275,11 @@ wait 0.5
         UpDownBoard board = Open();
         board.OpenInfo();
         Assert.Equal("{\"codeRun\":\"getHistory\",\"moneyType\":2}", Sent().Single().ToString().Replace(" ", ""));
+        // The Gold tab is picked before the Zen reply comes: Zen's rows wait for the Zen tab.
+        Scene.Run("click PopUpHistory/TabGold");
         Push(@"{""codeRun"":""getHistory"",""moneyType"":2,""data"":[{""results"":""{\""cardNumber\"":12,\""cardType\"":3}"",""session"":1234,""time"":""10:00"",""betValue"":""1000"",""note"":""Lên"",""winValue"":""1050""}]}");
+        Assert.Null(board.PopUpHistory.GetComponentInChildren<UpDownPopUpHistoryItem>());
+        Scene.Run("click PopUpHistory/TabZen");
         UpDownPopUpHistoryItem row = board.PopUpHistory.GetComponentInChildren<UpDownPopUpHistoryItem>();
         Assert.Equal(new[] { "1234", "1.000", "Q", "tep", "1.050" }, new[] { row.lblSession.text, row.lblBet.text, row.Card.CardNumber.text, row.Card.CardType.spriteName, row.lblWin.text });
         Assert.Empty(Engine.Errors);
