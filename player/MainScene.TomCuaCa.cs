@@ -62,7 +62,8 @@ public static partial class MainScene
             EventDelegate.Add(Child<UIButton>(board.History.gameObject, "TabGold").onClick, board.History.onTabGoldClick);
             EventDelegate.Add(Child<UIButton>(board.Ranking.gameObject, "TabGold").onClick, board.Ranking.onTabGoldClick);
             GameObject bowl = board.Shake.Bowl;
-            Tween<TweenScale>(bowl);
+            // The shake swells the bowl.
+            Tween<TweenScale>(bowl).to = new Vector3(1.1f, 1.1f, 1f);
             Tween<TweenRotation>(bowl);
             Tween<TweenTransform>(bowl);
             for (int i = 0; i < 3; i++)

@@ -198,8 +198,11 @@ public class TccCell : MonoBehaviour
         Utils.PopulateOneDimension<long>(0, TempUserBetZen, 0);
         Utils.PopulateOneDimension<long>(0, TempUserBetGold, 0);
 
-        CurrentPlayer.TempBetZen = 0;
-        CurrentPlayer.TempBetGold = 0;
+        if (CurrentPlayer != null)
+        {
+            CurrentPlayer.TempBetZen = 0;
+            CurrentPlayer.TempBetGold = 0;
+        }
 
 
         lbUserBet.text = AppUtils.FormatMoney(CellMoneyType == TypeMoney.Zen ? UserBetZen[BoardNumber] : UserBetGold[BoardNumber]);

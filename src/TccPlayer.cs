@@ -48,6 +48,12 @@ public class TccPlayer : MonoBehaviour
         Mine.OnGoldChange += OnGoldChange;
     }
 
+    private void OnDestroy()
+    {
+        Mine.OnZenChange -= OnZenChange;
+        Mine.OnGoldChange -= OnGoldChange;
+    }
+
     public void Reset()
     {
         TempBetGold = 0;

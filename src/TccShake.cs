@@ -41,6 +41,7 @@ public class TccShake : MonoBehaviour
         Bowl.GetComponent<TweenTransform>().enabled = false;
         Bowl.GetComponent<TweenRotation>().enabled = false;
         Bowl.transform.position = CurrentBowlPosition;
+        Bowl.transform.localScale = CurrentBowlScale;
 
         gameObject.SetActive(false);
 

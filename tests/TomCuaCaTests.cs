@@ -130,6 +130,8 @@ public class TomCuaCaTests
         Assert.False(board.btnXacNhan.activeSelf);
         Scene.Run("wait 10\nop 101 {102: 11, 103: 6, 30: [1,1,4], 33: " + lucky + ", 31: [0L,400L,0L,0L,0L,0L], 35: [0L,0L,0L,0L,40000L,0L], 22: " + (coin ? "5000L" : "5400L") + ", 36: " + (coin ? "130000L" : "90000L") + "}\nwait 0.5");
         Assert.Equal("xx-cua-2", board.Shake.Dices[1].GetComponent<UISprite>().spriteName);
+        // The closed bowl got its scale back after the shake swelled it.
+        Assert.Equal(Vector3.one, board.Shake.Bowl.transform.localScale);
         Assert.True(board.Cells[1].NewSprite.activeSelf && board.Cells[4].NewSprite.activeSelf && !board.Cells[0].NewSprite.activeSelf);
         Assert.Equal(mark, board.LuckyNumber.Mark.spriteName);
         Assert.Equal(effect, board.Cells[coin ? 4 : 1].GetComponentInChildren<BetBalanceItem>().GetComponent<UILabel>().text);
