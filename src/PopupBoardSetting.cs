@@ -51,8 +51,13 @@ public class PopupBoardSetting : MonoBehaviour
     {
         if (GameController.CurrentBoard != null)
         {
+            int inputBoardBetValue;
+            if (!int.TryParse(inputBoardBet.value, out inputBoardBetValue))
+            {
+                GameController.showToast("Mức cược không hợp lệ");
+                return;
+            }
             this.gameObject.SetActive(false);
-            int inputBoardBetValue = int.Parse(inputBoardBet.value);
             int numberPlayerPopup = int.Parse(PopupListNumberPlayer.value);
 
             long old_bet = GameController.CurrentBoard.Bet;

@@ -157,7 +157,12 @@ wait 0.2";
         TlmnBoardController board = Sit();
         Scene.Run(@"reply 225 {1: 7}
 call GameController/GeneralBoardController/PopupBoardSetting show
-input GameController/GeneralBoardController/PopupBoardSetting/inputBoardBet 2000
+input GameController/GeneralBoardController/PopupBoardSetting/inputBoardBet 2k
+call GameController/GeneralBoardController/PopupBoardSetting onAcceptClick");
+        Assert.Empty(Scene.Sent(230));
+        Assert.Equal("Mức cược không hợp lệ", Commands.Find("GameController/PopupToast/lblContent").GetComponent<UILabel>().text);
+        Assert.True(Scene.Shown("GameController/GeneralBoardController/PopupBoardSetting"));
+        Scene.Run(@"input GameController/GeneralBoardController/PopupBoardSetting/inputBoardBet 2000
 call GameController/GeneralBoardController/PopupBoardSetting onAcceptClick
 call GameController/GeneralBoardController onReadyClick
 reply 230 {1: 0, 2: 2000L}
