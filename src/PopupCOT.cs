@@ -207,7 +207,7 @@ public class PopupCOT : MonoBehaviour
             }
             catch (System.Exception ex)
             {
-                
+                GameController.showToast("Vui lòng chọn loại thẻ, mệnh giá và số lượng");
             }
 
         }, null);

@@ -107,6 +107,15 @@ call ShopItem#1 CashIn");
     }
 
     [Fact]
+    public void CardOutWithoutACountToastsAndSendsNothing()
+    {
+        LogIn();
+        Scene.Run("call GameController/PanelGeneral earnMoneyClick\nclick btnCancel\ncall GameController/PanelGeneral earnMoneyClick\ninput pNameCard Thẻ Viettel\ninput pValue 20.000\nclick btnConfirm\ncall GameController/PopupConfirm onAcceptClick");
+        Assert.Empty(Scene.Sent(428));
+        Assert.Equal("Vui lòng chọn loại thẻ, mệnh giá và số lượng", Toast());
+    }
+
+    [Fact]
     public void WithoutAnExchangeTableCashOutToastsAndCloses()
     {
         LogIn(exchange: false);
