@@ -23,7 +23,7 @@ public class PopupSetName : MonoBehaviour
 
     void Update()
     {
-        if (Input.GetKey(KeyCode.Return))
+        if (Input.GetKeyDown(KeyCode.Return))
         {
             this.onConfirm();
         }
