@@ -38,6 +38,7 @@ public class PopupGift : MonoBehaviour
                 Destroy(i);
                 GridTime.RemoveChild(i.transform);
             }
+            OnlineGiftItems = null;
         }
 
         GameController.OnResponseOnlineDayBonus = null;
@@ -48,6 +49,7 @@ public class PopupGift : MonoBehaviour
                 Destroy(i);
                 GridDay.RemoveChild(i.transform);
             }
+            OnlineDayGiftItems = null;
         }
     }
 

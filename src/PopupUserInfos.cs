@@ -234,6 +234,7 @@ public class PopupUserInfos : MonoBehaviour
     public void onEarnMoneyTabClick()
     {
         GameController.onLoading(false);
+        if (gridEarnMoney.GetChildList().Count > 0) Utils.cleanAllChilds(gridEarnMoney.gameObject);
         List<string> key = new List<string>();
         List<long> balances = new List<long>();
         List<long> befores = new List<long>();
