@@ -102,6 +102,8 @@ public class PopupInviteToPlay : MonoBehaviour
             FriendScrollBar.SetActive(true);
         }
 
+        this.ListInviteIds.Clear();
+        this.btnCheckAll.SetActive(true);
         this.btnUncheckAll.SetActive(false);
 
         MessageSender.MGetPlayerToInvite((InviteToPlayType)index);

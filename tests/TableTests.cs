@@ -204,6 +204,21 @@ reply 226 {1: 0, 2: [20, 21], 3: [""Dung"", ""Em""], 4: [5000L, 6000L]}");
     }
 
     [Fact]
+    public void SwitchingTheInviteTabDropsTheSelectionAndShowsCheckAll()
+    {
+        Sit();
+        const string Friends = "click GameController/PopupInviteToPlay/tabFriends\nreply 226 {1: 1, 2: [21, 22], 3: [\"Em\", \"Giang\"], 4: [6000L, 7000L]}";
+        Scene.Run("click GameController/TlmnBoardController/ListPlayerArea/TlmnPlayer#1\nreply 226 {1: 0, 2: [20, 21], 3: [\"Dung\", \"Em\"], 4: [5000L, 6000L]}"
+            + "\ncall GameController/PopupInviteToPlay onCheckAllClick\n" + Friends
+            + "\ncall GameController/PopupInviteToPlay/listFriends/InviteToPlayItem#0 onCheckedClick");
+        PopupInviteToPlay invite = GameController.Instance.PopupInviteToPlay;
+        Assert.True(invite.btnCheckAll.activeSelf && !invite.btnUncheckAll.activeSelf);
+        Assert.True(Commands.Find("GameController/PopupInviteToPlay/listFriends/InviteToPlayItem#0").GetComponent<InviteToPlayItem>().iconChecked.activeSelf);
+        Scene.Run("call GameController/PopupInviteToPlay onInviteClick");
+        Assert.Equal(new[] { 21 }, Last(227, 1));
+    }
+
+    [Fact]
     public void ChatSendsAndShowsTheBubbleOnTheSpeakersSeat()
     {
         TlmnBoardController board = Sit();
