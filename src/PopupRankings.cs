@@ -1,9 +1,9 @@
 /*
  * Shows a leaderboard pop-up with two tabs, each listing players ranked by one balance. The first
  * visit to a tab asks the Ranking singleton for that list and stores an empty array to mark the
- * request as pending. GotResponse later stores the real array and draws it. fetchData fills a pool
- * of reused rows, and both caches are cleared on show and on close, so every opening fetches fresh
- * lists.
+ * request as pending. GotResponse later stores the real array and draws it if its tab is still the
+ * chosen one. fetchData fills a pool of reused rows, and both caches are cleared on show and on
+ * close, so every opening fetches fresh lists.
  */
 using UnityEngine;
 using System.Collections.Generic;
@@ -31,7 +31,10 @@ public class PopupRankings : MonoBehaviour {
 
     // Use this for initialization
     void Start() {
-        TabZenClick();
+        // A show before the first Start has already chosen a tab and asked for its list.
+        if (this.topZenCache == null && this.topGoldCache == null) {
+            TabZenClick();
+        }
 
         // The handler is cleared in OnDestroy so the singleton stops calling into a destroyed
         // popup.
@@ -57,11 +60,15 @@ public class PopupRankings : MonoBehaviour {
         switch (codeRun) {
             case "topZen":
                 this.topZenCache = response.Data["data"].AsArray;
-                fetchData(this.topZenCache);
+                if (!TabZen.isEnabled) {
+                    fetchData(this.topZenCache);
+                }
                 break;
             case "topGold":
                 this.topGoldCache = response.Data["data"].AsArray;
-                fetchData(this.topGoldCache);
+                if (!TabGold.isEnabled) {
+                    fetchData(this.topGoldCache);
+                }
                 break;
         }
     }

@@ -53,6 +53,22 @@ reply 402 {1: json{""codeRun"": ""topZen"", ""data"": [{""displayName"": ""Bob""
     }
 
     [Fact]
+    public void RankingsOpenOnTheAskedTabAndALateReplyKeepsToItsTab()
+    {
+        LogIn();
+        Scene.Run("call GameController/PopupRankings show 1\nwait 0.1");
+        Assert.Single(Scene.Sent(401));
+        Assert.Contains("topGold", Json(401));
+        Assert.False(Commands.Find("GameController/PopupRankings/TabGold").GetComponent<UIButton>().isEnabled);
+        Scene.Run("call GameController/PopupRankings TabZenClick\nreply 402 {1: json{\"codeRun\": \"topGold\", \"data\": [{\"displayName\": \"Dan\", \"balance\": \"900\"}]}}");
+        Assert.Equal(0, Commands.Find("GameController/PopupRankings/Grid").transform.childCount);
+        Scene.Run("reply 402 {1: json{\"codeRun\": \"topZen\", \"data\": [{\"displayName\": \"Bob\", \"balance\": \"50000\"}]}}\ncall GameController/PopupRankings TabGoldClick");
+        Assert.Equal("Dan", Text("GameController/PopupRankings/Grid/RankingItem/Name"));
+        Assert.Equal(2, Scene.Sent(401).Count);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
     public void ShopListsZenToGoldAndBuysAfterTheConfirm()
     {
         LogIn();
