@@ -57,7 +57,7 @@ public class PanelRegister : MonoBehaviour
 		var data = new Dictionary<byte,object>();
 		data[(byte)1] = login_type;
 		data[(byte)2] = inputUsername.value.Trim();
-		data[(byte)3] = (int)login_type==(int)LoginType.NORMAL?Utils.Md5(inputPassword.value + (string)data[(byte)2]):inputPassword.value;
+		data[(byte)3] = (int)login_type==(int)LoginType.NORMAL?Utils.Md5(inputPassword.value.Trim() + (string)data[(byte)2]):inputPassword.value;
 		data[(byte)4] = cpId;
 		data[(byte)5] = IMEI;
 		data[(byte)6] = OS;

@@ -50,17 +50,20 @@ reply 427 {}";
         Start();
         Scene.Run(@"click GameController/PanelLogin/btnRegister
 input inputUsername bobby1
-input inputPassword secret1
-input inputPasswordRepeat secret1
-key Return");
+input inputPasswordRepeat secret1");
+        Get<UIInput>("GameController/PanelRegister/inputPassword").value = " secret1";
+        Scene.Run("key Return");
         var sent = Assert.Single(Scene.Sent(202));
         Assert.Equal("bobby1", sent[2]);
         Assert.Equal(Utils.Md5("secret1bobby1"), sent[3]);
         Assert.Equal(Enumerable.Range(1, 9).Select(k => (byte)k), sent.Keys.Where(k => k != 100).OrderBy(k => k));
-        Scene.Run(LoginReply);
+        Scene.Run(LoginReply.Replace("alice01", "bobby1"));
         Assert.Equal(ScreenCode.LIST_GAMES, GameController.CurrentScreen);
         Assert.True(Scene.Shown("GameController/PanelGeneral"));
         Assert.Empty(Engine.Errors);
+        // The saved account logs in again with the password the server was given.
+        Scene.Run("reply 233 {}\nwait 6\nreply 427 {}");
+        Assert.Equal(sent[3], Assert.Single(Scene.Sent(201))[3]);
     }
 
     [Theory]
