@@ -220,6 +220,10 @@ public class GameController : MonoBehaviour
 	{
 		if (PopupSettings.gameObject.activeSelf)
 			PopupSettings.onCloseClick ();
+		if (PopupConfirm.gameObject.activeSelf)
+			PopupConfirm.onCancelClick ();
+		if (PopupConfirm2.gameObject.activeSelf)
+			PopupConfirm2.onCancelClick ();
 		foreach (MonoBehaviour popup in Popups ())
 			popup.gameObject.SetActive (false);
 	}

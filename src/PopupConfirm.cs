@@ -19,7 +19,7 @@ public class PopupConfirm : MonoBehaviour
     {
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-            gameObject.SetActive(false);
+            this.onCancelClick();
         }
     }
 
