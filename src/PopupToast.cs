@@ -15,6 +15,7 @@ public class PopupToast : MonoBehaviour
         int len = message.Length > MAX_LETTER ? MAX_LETTER : message.Length;
         this.Background.width = this.lblContent.width + 30;
 
+        this.CancelInvoke("hide");
         this.Invoke("hide", 2);
     }
 

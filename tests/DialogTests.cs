@@ -50,10 +50,22 @@ wait 0.2";
         Assert.Equal("Tin", Text("GameController/PopupInfo/lblTitle"));
         Scene.Run("reply 213 {1: \"Chào\"}\nreply 222 {1: \"Lỗi\"}");
         Assert.Equal("THÔNG BÁO", Text("GameController/PopupInfo/lblTitle"));
+        Scene.Run("wait 1.5\nreply 222 {1: \"Lỗi 2\"}\nwait 1");
         Assert.True(Scene.Shown("GameController/PopupToast"));
-        Scene.Run("wait 2.1");
+        Scene.Run("wait 1.1");
         Assert.False(Scene.Shown("GameController/PopupToast"));
         Assert.Empty(Engine.Errors);
+    }
+
+    // The back key on a question answers it as its cancel button does: the untick of invites is sent.
+    [Fact]
+    public void TheBackKeyCancelsAQuestion()
+    {
+        Start();
+        Scene.Run("reply 227 {1: 11L, 2: \"Binh\", 3: 2, 4: 1000L}\ncall " + Confirm + " onCheckedInvitePlay\nkey Escape");
+        Assert.False(Scene.Shown(Confirm));
+        Assert.Equal(false, Scene.Sent(237).Last()[1]);
+        Assert.Empty(Scene.Sent(206));
     }
 
     [Theory]
