@@ -191,7 +191,7 @@ public class NetworkManager : PunBehaviour
             }
         });
 
-        while (ip == null)
+        while (ip == null || types == null)
         {
             yield return 0;
         }
@@ -200,7 +200,7 @@ public class NetworkManager : PunBehaviour
         {
             if (ip.Length == 1)
             {
-                cb.Invoke(ip[0]);
+                cb.Invoke(warpV6 && types[0] == AddressFamily.InterNetworkV6 ? "[" + ip[0] + "]" : ip[0]);
             }
             else
             {
