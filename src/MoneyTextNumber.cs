@@ -30,6 +30,11 @@ public class MoneyTextNumber : MonoBehaviour
     {
         myNumber.text = AppUtils.FormatMoney(isZen ? Mine.Zen : Mine.Gold, true);
     }
+    void OnDestroy()
+    {
+        Mine.OnZenChange -= OnZenChange;
+        Mine.OnGoldChange -= OnGoldChange;
+    }
     void OnZenChange()
     {
         if (!isZen)
