@@ -104,6 +104,7 @@ public class CotuongBoardController : BaseBoardController
         if (SubStatus == CoTuongStatus.START_GAME)
         {
             // xac dinh mau cho client
+            nextId = (int)operation_response[(byte)21];
             if (nextId == Mine.Id)
             {
                 m_Color = 0;
@@ -142,6 +143,9 @@ public class CotuongBoardController : BaseBoardController
                     resetBoard();
                     clearCanMove();
                 }
+                // key 26: the board before that last move, seen as keys 24/25 are (setBoard's layout)
+                setBoard((int[])operation_response[(byte)26], true);
+                foreach (Piece piece in mPieces) piece.render();
                 Position.doMoveView(getPieceAt2(srcPos), srcPos, dstPos);
                 doMoveLogic(srcPos, dstPos);
             }
