@@ -115,7 +115,7 @@ public class TlmnBoardController : BaseBoardController {
 				TlmnPlayerController player = (TlmnPlayerController)getPlayerByIndex(i);
 				int player_id = player.Id;
 
-				player.CardsUsedCount = DEFAULT_NUMBER_CARD - remain_cards[i];
+				player.CardsUsedCount = 0;
 				player.RemainCard = remain_cards[i];
 				player.iconOneCard.SetActive(true);
 				player.GetComponentInChildren<UILabel>().text = remain_cards[i].ToString();
@@ -675,8 +675,7 @@ public class TlmnBoardController : BaseBoardController {
 				// move card to board
 				foreach (CCard card in BoardCards) {
 					// Other hands are anonymous, so the next unused item is taken in order. After
-					// plays of 3 and then 2 cards, CardsUsedCount is 5 and RemainCard becomes 13 -
-					// 5 = 8.
+					// plays of 3 and then 2 cards, CardsUsedCount is 5 and a hand of 13 has 8 left.
 					CardItemController cardItem = TurnCardItems[TurnPlayer.CardsUsedCount++];
 					cardItem.show(card.SpriteName, true);
 					cardItem.onMoveCard(cardItem.gameObject.transform.position, to_position, 0.25f);
@@ -684,7 +683,7 @@ public class TlmnBoardController : BaseBoardController {
 					cardItem.setDepth(this.BoardCardDepth++);
 					BoardCardItems.Add(cardItem);
 				}
-				TurnPlayer.RemainCard = DEFAULT_NUMBER_CARD - TurnPlayer.CardsUsedCount;
+				TurnPlayer.RemainCard -= BoardCards.Count;
 				TurnPlayer.setRemainCards(true);
 			}
 

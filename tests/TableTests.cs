@@ -78,6 +78,10 @@ wait 0.2";
         // Binh plays a pair: 9 - 2 cards left, from the restored count.
         Scene.Run("reply 210 {1: 3, 2: 8, 3: 20}\nreply 210 {1: 4, 2: 2, 3: [24, 25], 4: 7}");
         Assert.Equal("7", binh.lblRemainCards.text);
+        // The hand ends: Binh's 7 cards open face up where his face-down hand was, none left behind.
+        Scene.Run("reply 210 {1: 9, 2: [[2, 3, 6, 7, 10, 11, 14], [0, 1, 20, 21, 30, 33, 40, 45, 48, 51]], 3: [], 4: [false, false], 5: [0, 0]}\nwait 0.5");
+        Assert.Equal(7, binh.ListCardItems.Count(c => c.gameObject.activeSelf && c.Background.spriteName != "Back"));
+        Assert.DoesNotContain(binh.ListCardItems, c => c.gameObject.activeSelf && c.Background.spriteName == "Back");
         Assert.Empty(Engine.Errors);
     }
 
