@@ -47,8 +47,10 @@ public class UpDownRanking : MonoBehaviour
     public void GotResponse(ResponseBase response)
     {
         GameController.onLoadComplete();
-        cache[(TypeMoney)response.Data["moneyType"].AsInt] = response.Data["data"].AsArray;
-        fetchData(response.Data["data"].AsArray);
+        TypeMoney type = (TypeMoney)response.Data["moneyType"].AsInt;
+        cache[type] = response.Data["data"].AsArray;
+        if (!(type == TypeMoney.Zen ? TabZen : TabGold).isEnabled)
+            fetchData(response.Data["data"].AsArray);
     }
 
     void onTabHeaderClick(int index)

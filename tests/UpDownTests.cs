@@ -261,6 +261,8 @@ wait 0.5
         Scene.Run("click PopUpRanking/TabGold\nclick PopUpRanking/TabZen\nclick PopUpRanking/TabGold");
         Assert.Equal(new[] { 2, 1 }, Sent().Select(s => s["moneyType"].AsInt));
         Push(@"{""codeRun"":""getRanking"",""moneyType"":1,""data"":[{""displayName"":""Binh"",""balance"":""90000""}]}");
+        // The Zen reply that comes late keeps to its own tab.
+        Push(@"{""codeRun"":""getRanking"",""moneyType"":2,""data"":[{""displayName"":""An"",""balance"":""5000""}]}");
         RankingItem row = board.PopUpRanking.GetComponentInChildren<RankingItem>();
         Assert.Equal(new[] { "Binh", "90.000" }, new[] { row.Name.text, row.Balance.text });
         board.PopUpRanking.onCloseClick();
