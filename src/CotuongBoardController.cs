@@ -143,9 +143,6 @@ public class CotuongBoardController : BaseBoardController
                     resetBoard();
                     clearCanMove();
                 }
-                // key 26: the board before that last move, seen as keys 24/25 are (setBoard's layout)
-                setBoard((int[])operation_response[(byte)26], true);
-                foreach (Piece piece in mPieces) piece.render();
                 Position.doMoveView(getPieceAt2(srcPos), srcPos, dstPos);
                 doMoveLogic(srcPos, dstPos);
             }

@@ -53,25 +53,6 @@ wait 0.2";
         board.setBoard(data, false);
     }
 
-    // Keys 24-26 of a rejoin after these moves ("fx,fy>tx,ty", me red at the bottom), as Binh sees them: the last move and the board before it.
-    static string Played(params string[] moves)
-    {
-        int[] x = { 4, 3, 5, 2, 6, 1, 7, 0, 8, 1, 7, 0, 2, 4, 6, 8 }, y = { 9, 9, 9, 9, 9, 9, 9, 9, 9, 7, 7, 6, 6, 6, 6, 6 };
-        int[] at = Enumerable.Range(0, 32).Select(i => Sq(x[i % 16], i < 16 ? y[i] : 9 - y[i - 16])).ToArray(), head = Enumerable.Repeat(-1, 8).ToArray();
-        int[][] squares = moves.Select(m => m.Split(',', '>').Select(int.Parse).ToArray()).Select(v => new[] { Sq(v[0], v[1]), Sq(v[2], v[3]) }).ToArray();
-        foreach (int[] move in squares.SkipLast(1))
-        {
-            int piece = System.Array.IndexOf(at, move[0]), taken = System.Array.IndexOf(at, move[1]);
-            head = new[] { Position.rotate(move[0]), piece, Position.rotate(move[1]), taken }.Concat(head.Take(4)).ToArray();
-            if (taken >= 0) at[taken] = -1;
-            at[piece] = move[1];
-        }
-        int[] data = head.Concat(Enumerable.Repeat(-1, 256)).ToArray();
-        for (int i = 0; i < 32; i++)
-            if (at[i] >= 0) data[8 + Position.rotate(at[i])] = i;
-        return "24: " + Position.rotate(squares.Last()[0]) + ", 25: " + Position.rotate(squares.Last()[1]) + ", 26: [" + string.Join(",", data) + "]";
-    }
-
     [Fact]
     public void SittingShowsTwoSeatsAndAWaitingTableHasNoPieces()
     {
@@ -187,7 +168,7 @@ wait 0.2";
     [Fact]
     public void JoiningAPlayingTableRestoresThePiecesMyColourAndTheTurn()
     {
-        CotuongBoardController board = Sit(1, 1, 1, ", 21: 7, 22: 10, " + Played("7,2>4,2"));
+        CotuongBoardController board = Sit(1, 1, 1, ", 21: 7, 22: 10, 24: 164, 25: 167");
         Assert.Equal(CtConst.COLOR_RED, board.userColor);
         Assert.Equal(board.mPieces[26], board.getPieceAt(4, 2));
         Assert.True(board.btnDraw.activeSelf && board.btnLoser.activeSelf);
@@ -196,17 +177,15 @@ wait 0.2";
         Assert.Empty(Engine.Errors);
     }
 
-    // Before the first move (key 21 the first mover), and four moves in: my canon, Binh's knight twice, my knight between.
-    [Theory]
-    [InlineData(0, "", 1, 7, 4, 7)]
-    [InlineData(1, "1,7>4,7 7,0>6,2 1,9>2,7 6,2>4,1", 4, 7, 4, 3)]
-    public void JoiningAStartedTableLetsTheFirstMoverMoveOnTheBoardAsPlayed(int sub, string moves, int fx, int fy, int tx, int ty)
+    // Before the first move (key 21 the first mover): my canon moves.
+    [Fact]
+    public void JoiningAStartedTableLetsTheFirstMoverMove()
     {
-        CotuongBoardController board = Sit(1, 1, sub, ", 21: 7" + (sub == 0 ? "" : ", 22: 10, " + Played(moves.Split(' '))));
+        CotuongBoardController board = Sit(1, 1, 0, ", 21: 7");
         Assert.Equal(CtConst.COLOR_RED, board.userColor);
         Assert.Equal(32, board.mPieces.Count(p => p.View.activeSelf));
-        Scene.Run("wait 0.5\nclick red_canon0\ncall " + Board + "/Collider onClickPoint " + tx + " " + ty);
-        Assert.Equal(new object[] { Sq(fx, fy), Sq(tx, ty) }, new[] { Last()[2], Last()[3] });
+        Scene.Run("wait 0.5\nclick red_canon0\ncall " + Board + "/Collider onClickPoint 4 7");
+        Assert.Equal(new object[] { Sq(1, 7), Sq(4, 7) }, new[] { Last()[2], Last()[3] });
         Assert.Empty(Engine.Errors);
     }
 
@@ -231,11 +210,10 @@ wait 0.2";
 
     // Left 2 s after an end, then a waiting table, or a playing one whose last move (Binh's canon) took my knight.
     [Theory]
-    [InlineData(0, 2, "2", "", 0, false)]
-    [InlineData(1, 1, "1, 21: 7, 22: 10", "7,2>7,9", 31, true)]
-    public void AJoinSoonAfterLeavingAnEndedGameShowsOnlyTheNewTablesBoard(int status, int mine, string sub, string moves, int pieces, bool buttons)
+    [InlineData(0, 2, "2", 0, false)]
+    [InlineData(1, 1, "1, 21: 7, 22: 10, 24: 164, 25: 52", 31, true)]
+    public void AJoinSoonAfterLeavingAnEndedGameShowsOnlyTheNewTablesBoard(int status, int mine, string sub, int pieces, bool buttons)
     {
-        sub += moves == "" ? "" : ", " + Played(moves);
         CotuongBoardController board = Start(8);
         Scene.Run("reply 210 {1: 8, 2: 7, 3: 164, 4: 167, 24: 600}\nreply 216 {1: [1, 0], 2: [19000L, 51000L], 3: [-1000L, 1000L], 4: [0L, 0L]}\nwait 2"
             + "\ncall GameController/GeneralBoardController onBackClick\nreply 203 {1: 8, 2: [11L], 3: [\"B\"], 4: [1000L], 5: [2], 6: [1]}\n"
