@@ -55,10 +55,9 @@ public class PokerRule
 		list2.Add(PokerCardType.THREE_OF_KIND);
 		list2.Add(PokerCardType.ONE_PAIR);
 		list2.Add(PokerCardType.HIGH_CARD);
-		List<PokerCardType> list3 = list2;
 		// The loop stops once a category ranks below the Type already found, which relies on
 		// PokerCardType being ordered by strength.
-		foreach (PokerCardType pokerCardType in list3)
+		foreach (PokerCardType pokerCardType in list2)
 		{
 			if (pokerCardType < pokerValue.Type)
 			{
@@ -83,8 +82,7 @@ public class PokerRule
 				// 8-8-8 plus 4-4 becomes a full house.
 				foreach (CCard cCard in cardsByType)
 				{
-					CCard card2 = cCard;
-					CCard cCard3 = list4.FirstOrDefault((CCard c) => c.Value == card2.Value);
+					CCard cCard3 = list4.FirstOrDefault((CCard c) => c.Value == cCard.Value);
 					list4.Remove(cCard3);
 				}
 				if (list4 == null || list4.Count == 0)
@@ -130,8 +128,7 @@ public class PokerRule
 					}
 					foreach (CCard cCard4 in cardsByType)
 					{
-						CCard card3 = cCard4;
-						CCard cCard5 = list4.FirstOrDefault((CCard c) => c.Value == card3.Value);
+						CCard cCard5 = list4.FirstOrDefault((CCard c) => c.Value == cCard4.Value);
 						list4.Remove(cCard5);
 					}
 					if (list4 == null || list4.Count == 0)
@@ -176,8 +173,7 @@ public class PokerRule
 		// found by Value. Removing it stops it being added again as a kicker.
 		foreach (CCard cCard in pokerValue.BestCards)
 		{
-			CCard best_card = cCard;
-			CCard cCard6 = list.FirstOrDefault((CCard c) => c.Value == best_card.Value);
+			CCard cCard6 = list.FirstOrDefault((CCard c) => c.Value == cCard.Value);
 			list.Remove(cCard6);
 		}
 		// A high-to-low sort makes the top-up take the strongest kickers; a pair from seven cards
