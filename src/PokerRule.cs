@@ -16,13 +16,13 @@ public class PokerRule
 	/// </summary>
 	private static List<CCard> cloneCards(List<CCard> cards)
 	{
-		List<CCard> list = new List<CCard>();
-		foreach (CCard cCard in cards)
+		List<CCard> clones = new List<CCard>();
+		foreach (CCard card in cards)
 		{
-			CCard item = new CCard(GameCode.POKER, cCard.Value, cCard.Index);
-			list.Add(item);
+			CCard clone = new CCard(GameCode.POKER, card.Value, card.Index);
+			clones.Add(clone);
 		}
-		return list;
+		return clones;
 	}
 
 	/// <summary>
@@ -32,32 +32,32 @@ public class PokerRule
 	public static PokerValue getBestCardsValue(List<CCard> player_cards, List<CCard> board_cards)
 	{
 		PokerValue pokerValue = new PokerValue();
-		List<CCard> list = new List<CCard>();
+		List<CCard> pool = new List<CCard>();
 		if (player_cards != null)
 		{
-			foreach (CCard item in player_cards)
+			foreach (CCard card in player_cards)
 			{
-				list.Add(item);
+				pool.Add(card);
 			}
 		}
 		if (board_cards != null)
 		{
-			foreach (CCard item2 in board_cards)
+			foreach (CCard card in board_cards)
 			{
-				list.Add(item2);
+				pool.Add(card);
 			}
 		}
-		List<PokerCardType> list2 = new List<PokerCardType>();
-		list2.Add(PokerCardType.FOUR_OF_KIND);
-		list2.Add(PokerCardType.FLUSH);
-		list2.Add(PokerCardType.STRAIGHT);
-		list2.Add(PokerCardType.STRAIGHT_2);
-		list2.Add(PokerCardType.THREE_OF_KIND);
-		list2.Add(PokerCardType.ONE_PAIR);
-		list2.Add(PokerCardType.HIGH_CARD);
+		List<PokerCardType> types = new List<PokerCardType>();
+		types.Add(PokerCardType.FOUR_OF_KIND);
+		types.Add(PokerCardType.FLUSH);
+		types.Add(PokerCardType.STRAIGHT);
+		types.Add(PokerCardType.STRAIGHT_2);
+		types.Add(PokerCardType.THREE_OF_KIND);
+		types.Add(PokerCardType.ONE_PAIR);
+		types.Add(PokerCardType.HIGH_CARD);
 		// The loop stops once a category ranks below the Type already found, which relies on
 		// PokerCardType being ordered by strength.
-		foreach (PokerCardType pokerCardType in list2)
+		foreach (PokerCardType pokerCardType in types)
 		{
 			if (pokerCardType < pokerValue.Type)
 			{
@@ -65,101 +65,101 @@ public class PokerRule
 			}
 			// A fresh copy per category is needed because the triple and pair branches remove
 			// cards from it.
-			List<CCard> list4 = cloneCards(list);
+			List<CCard> cards = cloneCards(pool);
 			if (pokerCardType == PokerCardType.THREE_OF_KIND)
 			{
-				List<CCard> cardsByType = getCardsByType(pokerCardType, list4);
+				List<CCard> cardsByType = getCardsByType(pokerCardType, cards);
 				if (cardsByType == null || cardsByType.Count == 0)
 				{
 					continue;
 				}
 				pokerValue.Type = pokerCardType;
-				foreach (CCard item3 in cardsByType)
+				foreach (CCard card in cardsByType)
 				{
-					pokerValue.BestCards.Add(item3);
+					pokerValue.BestCards.Add(card);
 				}
 				// Removing the triple keeps the pair search from reusing its cards, so for example
 				// 8-8-8 plus 4-4 becomes a full house.
-				foreach (CCard cCard in cardsByType)
+				foreach (CCard card in cardsByType)
 				{
-					CCard cCard3 = list4.FirstOrDefault((CCard c) => c.Value == cCard.Value);
-					list4.Remove(cCard3);
+					CCard match = cards.FirstOrDefault((CCard c) => c.Value == card.Value);
+					cards.Remove(match);
 				}
-				if (list4 == null || list4.Count == 0)
+				if (cards == null || cards.Count == 0)
 				{
 					continue;
 				}
-				cardsByType = getCardsByType(PokerCardType.ONE_PAIR, list4);
+				cardsByType = getCardsByType(PokerCardType.ONE_PAIR, cards);
 				if (cardsByType == null || cardsByType.Count == 0)
 				{
 					continue;
 				}
 				pokerValue.Type = PokerCardType.FULL_HOUSE;
-				foreach (CCard item4 in cardsByType)
+				foreach (CCard card in cardsByType)
 				{
-					pokerValue.BestCards.Add(item4);
+					pokerValue.BestCards.Add(card);
 				}
 			}
 			else if (pokerCardType == PokerCardType.ONE_PAIR)
 			{
-				List<CCard> list5 = new List<CCard>();
-				bool flag = false;
+				List<CCard> pairCards = new List<CCard>();
+				bool done = false;
 				// Each pass removes the pair it found, so the next pass finds the next highest
 				// pair. Four collected cards end the loop as two pair.
-				while (!flag)
+				while (!done)
 				{
-					List<CCard> cardsByType = getCardsByType(pokerCardType, list4);
+					List<CCard> cardsByType = getCardsByType(pokerCardType, cards);
 					if (cardsByType == null || cardsByType.Count == 0)
 					{
-						flag = true;
+						done = true;
 						break;
 					}
 					pokerValue.Type = PokerCardType.ONE_PAIR;
-					list5.Add(cardsByType[0]);
-					list5.Add(cardsByType[1]);
-					foreach (CCard item5 in cardsByType)
+					pairCards.Add(cardsByType[0]);
+					pairCards.Add(cardsByType[1]);
+					foreach (CCard card in cardsByType)
 					{
-						pokerValue.BestCards.Add(item5);
+						pokerValue.BestCards.Add(card);
 					}
-					if (list5.Count == 4)
+					if (pairCards.Count == 4)
 					{
 						pokerValue.Type = PokerCardType.TWO_PAIR;
-						flag = true;
+						done = true;
 					}
-					foreach (CCard cCard4 in cardsByType)
+					foreach (CCard card in cardsByType)
 					{
-						CCard cCard5 = list4.FirstOrDefault((CCard c) => c.Value == cCard4.Value);
-						list4.Remove(cCard5);
+						CCard match = cards.FirstOrDefault((CCard c) => c.Value == card.Value);
+						cards.Remove(match);
 					}
-					if (list4 == null || list4.Count == 0)
+					if (cards == null || cards.Count == 0)
 					{
-						flag = true;
+						done = true;
 						break;
 					}
 				}
 			}
 			else
 			{
-				List<CCard> cardsByType = getCardsByType(pokerCardType, list4);
+				List<CCard> cardsByType = getCardsByType(pokerCardType, cards);
 				if (cardsByType == null || cardsByType.Count == 0)
 				{
 					continue;
 				}
 				pokerValue.Type = pokerCardType;
-				foreach (CCard item6 in cardsByType)
+				foreach (CCard card in cardsByType)
 				{
-					pokerValue.BestCards.Add(item6);
+					pokerValue.BestCards.Add(card);
 				}
 				if (pokerCardType == PokerCardType.FLUSH)
 				{
 					// The straight is sought among every card of the flush's suit, not only its five
 					// highest; found, it is the hand.
-					List<CCard> suited = list4.Where((CCard c) => c.Suit == cardsByType[0].Suit).ToList();
-					List<CCard> cardsByType2 = getCardsByType(PokerCardType.STRAIGHT, suited) ?? getCardsByType(PokerCardType.STRAIGHT_2, suited);
-					if (cardsByType2 != null && cardsByType2.Count > 0)
+					List<CCard> suited = cards.Where((CCard c) => c.Suit == cardsByType[0].Suit).ToList();
+					List<CCard> straightFlush = getCardsByType(PokerCardType.STRAIGHT, suited) ?? getCardsByType(PokerCardType.STRAIGHT_2, suited);
+					if (straightFlush != null && straightFlush.Count > 0)
 					{
 						pokerValue.Type = PokerCardType.STRAIGHT_FLUSH;
-						pokerValue.BestCards = cardsByType2;
+						pokerValue.BestCards = straightFlush;
 					}
 				}
 				else if (pokerCardType == PokerCardType.STRAIGHT_2)
@@ -171,19 +171,19 @@ public class PokerRule
 		}
 		// BestCards holds copies rather than the pooled objects, so the matching pooled card is
 		// found by Value. Removing it stops it being added again as a kicker.
-		foreach (CCard cCard in pokerValue.BestCards)
+		foreach (CCard card in pokerValue.BestCards)
 		{
-			CCard cCard6 = list.FirstOrDefault((CCard c) => c.Value == cCard.Value);
-			list.Remove(cCard6);
+			CCard match = pool.FirstOrDefault((CCard c) => c.Value == card.Value);
+			pool.Remove(match);
 		}
 		// A high-to-low sort makes the top-up take the strongest kickers; a pair from seven cards
 		// gets the three highest of the other five.
-		Utils.Sort<int, CCard>(ref list, (CCard card) => card.Value, Utils.Dir.DECENDING);
-		while (pokerValue.BestCards.Count < 5 && list.Count > 0)
+		Utils.Sort<int, CCard>(ref pool, (CCard card) => card.Value, Utils.Dir.DECENDING);
+		while (pokerValue.BestCards.Count < 5 && pool.Count > 0)
 		{
-			CCard cCard7 = list[0];
-			pokerValue.BestCards.Add(cCard7);
-			list.RemoveAt(0);
+			CCard kicker = pool[0];
+			pokerValue.BestCards.Add(kicker);
+			pool.RemoveAt(0);
 		}
 		return pokerValue;
 	}
