@@ -225,18 +225,18 @@ public class PokerRule
 				return null;
 			}
 			Utils.Sort<int, CCard>(ref cards, (CCard card) => card.Value, Utils.Dir.DECENDING);
-			int num = 0;
+			int i = 0;
 			// With the list sorted high to low, the first adjacent equal-rank pair found is the
 			// highest one.
-			while (num < cards.Count - 1)
+			while (i < cards.Count - 1)
 			{
-				if (cards[num].Rank != cards[num + 1].Rank)
+				if (cards[i].Rank != cards[i + 1].Rank)
 				{
-					num++;
+					i++;
 					continue;
 				}
-				list.Add(cards[num]);
-				list.Add(cards[num + 1]);
+				list.Add(cards[i]);
+				list.Add(cards[i + 1]);
 				return list;
 			}
 			return null;
@@ -248,17 +248,17 @@ public class PokerRule
 				return null;
 			}
 			Utils.Sort<int, CCard>(ref cards, (CCard card) => card.Value, Utils.Dir.DECENDING);
-			int num = 0;
-			while (num < cards.Count - 2)
+			int i = 0;
+			while (i < cards.Count - 2)
 			{
-				if (cards[num].Rank != cards[num + 2].Rank)
+				if (cards[i].Rank != cards[i + 2].Rank)
 				{
-					num++;
+					i++;
 					continue;
 				}
-				list.Add(cards[num]);
-				list.Add(cards[num + 1]);
-				list.Add(cards[num + 2]);
+				list.Add(cards[i]);
+				list.Add(cards[i + 1]);
+				list.Add(cards[i + 2]);
 				return list;
 			}
 			return null;
@@ -286,22 +286,22 @@ public class PokerRule
 			{
 				return null;
 			}
-			for (int num = cards.Count - 2; num >= 0; num--)
+			for (int i = cards.Count - 2; i >= 0; i--)
 			{
-				if (list.Count == 1 && cards[num].Rank == CardRank.KING)
+				if (list.Count == 1 && cards[i].Rank == CardRank.KING)
 				{
-					list.Add(cards[num]);
+					list.Add(cards[i]);
 				}
 				else
 				{
-					if (cards[num].Rank == CardRank.TEN)
+					if (cards[i].Rank == CardRank.TEN)
 					{
-						list.Add(cards[num]);
+						list.Add(cards[i]);
 						break;
 					}
-					if (cards[num].Rank == list[list.Count - 1].Rank - 1)
+					if (cards[i].Rank == list[list.Count - 1].Rank - 1)
 					{
-						list.Add(cards[num]);
+						list.Add(cards[i]);
 					}
 				}
 			}
@@ -328,18 +328,18 @@ public class PokerRule
 			Utils.Sort<CardRank, CCard>(ref cards, (CCard card) => card.Rank, Utils.Dir.ASCENDING);
 			// Each start card seeds a chain of ranks rising by one, and duplicate ranks never
 			// extend it. Dropping from the front keeps the top five, so 3-4-5-6-7-8 gives 4 to 8.
-			for (int num = 0; num < cards.Count - 4; num++)
+			for (int start = 0; start < cards.Count - 4; start++)
 			{
 				list = new List<CCard>();
-				list.Add(cards[num]);
-				CardRank rank = cards[num].Rank;
-				for (int i = num + 1; i < cards.Count; i++)
+				list.Add(cards[start]);
+				CardRank rank = cards[start].Rank;
+				for (int i = start + 1; i < cards.Count; i++)
 				{
-					CCard cCard = cards[i];
-					if (cCard.Rank == rank + 1)
+					CCard card = cards[i];
+					if (card.Rank == rank + 1)
 					{
-						list.Add(cCard);
-						rank = cCard.Rank;
+						list.Add(card);
+						rank = card.Rank;
 					}
 				}
 				while (list.Count > 5)
@@ -360,15 +360,15 @@ public class PokerRule
 				return null;
 			}
 			sortCardsValue(ref cards, Utils.Dir.ASCENDING);
-			int num = 0;
+			int i = 0;
 			// Gathers every later card of the start card's suit. Trimming the front keeps the five
 			// highest by Value, so six hearts lose the lowest.
-			while (num < cards.Count - 4)
+			while (i < cards.Count - 4)
 			{
 				list = new List<CCard>();
-				list.Add(cards[num]);
-				CardSuit suit = cards[num].Suit;
-				for (int j = num + 1; j < cards.Count; j++)
+				list.Add(cards[i]);
+				CardSuit suit = cards[i].Suit;
+				for (int j = i + 1; j < cards.Count; j++)
 				{
 					if (cards[j].Suit == suit)
 					{
@@ -381,7 +381,7 @@ public class PokerRule
 				}
 				if (list.Count != 5)
 				{
-					num++;
+					i++;
 					continue;
 				}
 				return list;
@@ -395,19 +395,19 @@ public class PokerRule
 				return null;
 			}
 			sortCardsValue(ref cards, Utils.Dir.ASCENDING);
-			int num = 0;
-			while (num < cards.Count - 3)
+			int i = 0;
+			while (i < cards.Count - 3)
 			{
 				// Equal Rank three positions apart in the sorted list means four of a kind.
-				if (cards[num].Rank != cards[num + 3].Rank)
+				if (cards[i].Rank != cards[i + 3].Rank)
 				{
-					num++;
+					i++;
 					continue;
 				}
-				list.Add(cards[num]);
-				list.Add(cards[num + 1]);
-				list.Add(cards[num + 2]);
-				list.Add(cards[num + 3]);
+				list.Add(cards[i]);
+				list.Add(cards[i + 1]);
+				list.Add(cards[i + 2]);
+				list.Add(cards[i + 3]);
 				return list;
 			}
 			return null;
