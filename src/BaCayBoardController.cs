@@ -604,7 +604,7 @@ public class BaCayBoardController : BaseBoardController
             BasePlayerController player = getPlayerById(ListPlayerIds[i]);
             if (ListPlayerIds[i] != Owner.Id)
             {
-                if (rank_in_boards[i] == 0 || rank_in_boards[i] == 2 || rank_in_boards[i] == 3)
+                if (rank_in_boards[i] == (int)BacayResult.WIN || rank_in_boards[i] == (int)BacayResult.SAP_DE || rank_in_boards[i] == (int)BacayResult.YELLOW_GREEN)
                 {
                     /* Effect Money Run to Current Player */
                     player.MoneyEffect.onMove(player.gameObject.transform.position);
