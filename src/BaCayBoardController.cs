@@ -407,9 +407,9 @@ public class BaCayBoardController : BaseBoardController
 
     private void doSetPooled(List<int> ids)
     {
-        foreach (int index in ids)
+        foreach (int id in ids)
         {
-            BaCayPlayerController player = (BaCayPlayerController)getPlayerById(index);
+            BaCayPlayerController player = (BaCayPlayerController)getPlayerById(id);
             player.AvaPooled.SetActive(true);
         }
     }
