@@ -178,12 +178,12 @@ public class PhomBoardController : BaseBoardController {
 
             for (int i = 0; i < ListPlayerIds.Count; i++) {
                 var player = (PhomPlayerController)getPlayerByIndex(i);
-                var meld_card_value = gamble_card_values[i];
+                var gamble_card_value = gamble_card_values[i];
                 var killed_card_values_i = killed_card_values[i];
                 var meld_card_datas = meld_card_values[i];
 
-                for (int j = 0; j < meld_card_value.Length; j++) {
-                    var gamble_card = new CCard(GameId, meld_card_value[j], j);
+                for (int j = 0; j < gamble_card_value.Length; j++) {
+                    var gamble_card = new CCard(GameId, gamble_card_value[j], j);
 
                     int gamble_card_index = player.Id == Mine.Id ? player.NumCard + j :
                         player.CardsGambleCount;
@@ -351,10 +351,10 @@ public class PhomBoardController : BaseBoardController {
             StartCoroutine(doDealCards(true));
         } else if (status == PhomStatus.NEW_TURN) {
             SubStatus = PhomStatus.GAMBLE_CARD;
-            int client_position = (int)operation_response[2];
+            int turn_player_id = (int)operation_response[2];
             ReshowMeld = (bool)operation_response[3];
             int turn_timeout = (int)operation_response[4];
-            TurnPlayer = (PhomPlayerController)getPlayerById(client_position);
+            TurnPlayer = (PhomPlayerController)getPlayerById(turn_player_id);
             PrevTurnPlayer = getPrevTurnPlayer(TurnPlayer);
 
             if (ReshowMeld && TurnPlayer.Id == Mine.Id) {
