@@ -379,7 +379,7 @@ public class BaseBoardController : MonoBehaviour {
 		string newPlayerName = (string)operation_response[(byte)2];
 		string newPlayerDisplayName = (string)operation_response[(byte)15];
 		long newPlayerBalance = (long)operation_response[(byte)3];
-		int newClientPosition = (int)operation_response[(byte)4];
+		int newServerPosition = (int)operation_response[(byte)4];
 		PlayerStatus newStatus = (PlayerStatus)(int)operation_response[(byte)5];
 		int newWinTime = (int)operation_response[(byte)6];
 		int newLostTime = (int)operation_response[(byte)7];
@@ -396,7 +396,7 @@ public class BaseBoardController : MonoBehaviour {
         for (int i = 0; i < ids.Length; i++){
             this.ListPlayerIds.Add(ids[i]);
         }
-		setPlayerData(newClientPosition, new_player_id, newPlayerName, newPlayerDisplayName, newPlayerBalance, this.Bet, 
+		setPlayerData(newServerPosition, new_player_id, newPlayerName, newPlayerDisplayName, newPlayerBalance, this.Bet, 
 			newStatus, newWinTime, newLostTime, newRegisterTime, newStatusText, 
 			false, newDeviceOSs, newLocation, level, chip, zen, gold);
         SoundController.play(SoundController.Instance.JoinBoard, 1, 1);
