@@ -608,8 +608,8 @@ public class BaseBoardController : MonoBehaviour {
 	/// </summary>
 	protected void doStartTurnTimer(BasePlayerController turn_player = null, int time = 0) {
 		for (int i = 0; i < this.ListPlayerIds.Count; i++) {
-			BasePlayerController pui3 = getPlayerByIndex(i);
-			pui3.stopTimer();
+			BasePlayerController player = getPlayerByIndex(i);
+			player.stopTimer();
 		}
 
 		if (time == 0) {
@@ -620,8 +620,8 @@ public class BaseBoardController : MonoBehaviour {
         {
             for (int i = 0; i < this.ListPlayerIds.Count; i++) 
             {
-                BasePlayerController pui3 = getPlayerByIndex(i);
-                pui3.onStartTurn(time, time, false);
+                BasePlayerController player = getPlayerByIndex(i);
+                player.onStartTurn(time, time, false);
             }
         }
         else
