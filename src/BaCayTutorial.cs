@@ -31,11 +31,11 @@ public class BaCayTutorial : MonoBehaviour
     public void Cancel()
     {
         JSONNode node = JSON.Parse(PlayerPrefs.GetString("@TutCount", "{}"));
-        string key = GameCode.BA_CAY.ToString();
-        string key2 = Mine.Id.ToString();
-        var tmp = node[key2].AsObject;
-        tmp[key] = new JSONData(1);
-        node[key2] = tmp;
+        string game = GameCode.BA_CAY.ToString();
+        string user = Mine.Id.ToString();
+        var counts = node[user].AsObject;
+        counts[game] = new JSONData(1);
+        node[user] = counts;
         PlayerPrefs.SetString("@TutCount", node.ToString());
         if (routine != null)
         {

@@ -69,11 +69,11 @@ public class PokerTutorial : MonoBehaviour {
     {
 
         JSONNode data = JSON.Parse(PlayerPrefs.GetString("@TutCount", "{}"));
-        string gA = GameCode.POKER.ToString();
-        string uId = Mine.Id.ToString();
-        JSONClass d = data[uId].AsObject;
-        d[gA] = new JSONData(1);
-        data[uId] = d;
+        string game = GameCode.POKER.ToString();
+        string user = Mine.Id.ToString();
+        JSONClass counts = data[user].AsObject;
+        counts[game] = new JSONData(1);
+        data[user] = counts;
         PlayerPrefs.SetString("@TutCount", data.ToString());
 
         if (routine != null)
