@@ -26,7 +26,7 @@ public class PokerPlayerController : BasePlayerController {
             }
         }
         if (g == null) {
-            g = ((GameObject)Instantiate(itemPlusMoney));
+            g = Instantiate(itemPlusMoney);
             g.name = "textPlusMoney" + (listItemTextPlus.Count + 1);
             g.transform.parent = listTextPlusMoney.transform;
             g.transform.localScale = Vector3.one;

@@ -226,7 +226,7 @@ public class SamPlayerController : BasePlayerController
         else if (client_position == 2)
         {
             Vector3 pos = this.CardsArea2.transform.position;
-            int count1row = (int)(card_values.Length / 2);
+            int count1row = card_values.Length / 2;
             startCardPosition = new Vector3(pos.x - offset.x * count1row, pos.y, startCardPosition.z);
 
         }

@@ -164,7 +164,7 @@ public class TlmnBoardController : BaseBoardController {
 			}
 
 			// handle board cards
-			if (((Dictionary<byte, object>)operation_response.Parameters).ContainsKey(25)) {
+			if (operation_response.Parameters.ContainsKey(25)) {
 				// show board cards
 				int dealer = (int) operation_response[25];
 				int[] board_cards = (int[]) operation_response[26];
