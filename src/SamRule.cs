@@ -88,7 +88,7 @@ public class SamRule
 		List<List<CCard>> found = new List<List<CCard>>();
 		if (straight)
 		{
-			for (int low = -2; low + count <= 12; low++)
+			for (int low = -2; low + count <= RANK_TWO; low++)
 				found.Add(Enumerable.Range(low, count).Select(r => pick(hand, r < 0 ? r + 13 : r, 1, must_contain)).Where(p => p != null).SelectMany(p => p).ToList());
 		}
 		else
