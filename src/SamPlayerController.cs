@@ -116,8 +116,8 @@ public class SamPlayerController : BasePlayerController
         {
             if (unless != null)
             {
-                CCard card1 = unless.FirstOrDefault(c => c.Value == card.Value);
-                if (card1 != null) continue;
+                CCard selected_card = unless.FirstOrDefault(c => c.Value == card.Value);
+                if (selected_card != null) continue;
             }
             card.Selected = false;
             CardItemController item = ListCardItems[card.Index];
