@@ -623,16 +623,16 @@ public class PhomRule
 
     public static PhomKnockType getKnockType(List<CCard> cards, List<CCard> killed_cards)
     {
-        List<List<CCard>> remain_cards = getBestMelds2(cards, killed_cards);
+        List<List<CCard>> melds = getBestMelds2(cards, killed_cards);
 
-        if (remain_cards == null || remain_cards.Count == 0)
+        if (melds == null || melds.Count == 0)
         {
             return PhomKnockType.NONE;
         }
 
         int cards_in_meld = 0;
 
-        foreach (List<CCard> meld in remain_cards)
+        foreach (List<CCard> meld in melds)
         {
             foreach (CCard c in meld)
             {
