@@ -945,10 +945,10 @@ public class PhomBoardController : BaseBoardController {
             var melds = player.ListMelds;
             if (melds == null || melds.Count == 0)
                 continue;
-            var meld_debugs = new List<List<CCard>>();
+            var checked_melds = new List<List<CCard>>();
             foreach (var meld in melds) {
                 var cloned_cards = PhomRule.cloneCards(meld);
-                meld_debugs.Add(cloned_cards);
+                checked_melds.Add(cloned_cards);
             }
 
             // send cards to this player
@@ -958,11 +958,11 @@ public class PhomBoardController : BaseBoardController {
                 var card_data = TurnPlayer.ListSendCardDatas[j];
                 if (card_data.PlayerId == player.Id) {
                     var card = new CCard(GameId, card_data.CardValue, 0);
-                    meld_debugs[card_data.MeldIndex].Add(card);
+                    checked_melds[card_data.MeldIndex].Add(card);
                 }
             }
 
-            foreach (var meld in meld_debugs) {
+            foreach (var meld in checked_melds) {
                 if (!PhomRule.checkCardsIsMeld(meld)) {
                     return;
                 }
