@@ -783,10 +783,10 @@ public class CotuongBoardController : BaseBoardController
 
     public bool hoMatTuong()
     {
-        Piece tuongDo = mPieces[16 + CtConst.PIECE_GENERAL];
-        Piece tuongDen = mPieces[CtConst.PIECE_GENERAL];
-        int pos1 = tuongDo.getLocation();
-        int pos2 = tuongDen.getLocation();
+        Piece tuongDen = mPieces[16 + CtConst.PIECE_GENERAL];
+        Piece tuongDo = mPieces[CtConst.PIECE_GENERAL];
+        int pos1 = tuongDen.getLocation();
+        int pos2 = tuongDo.getLocation();
         if (Position.POS_X(pos1) == Position.POS_X(pos2))
         {
             int min = Math.Min(pos1, pos2) + 16;
