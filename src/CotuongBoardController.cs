@@ -217,20 +217,20 @@ public class CotuongBoardController : BaseBoardController
             }
             
         }
-        var plst = (CotuongPlayer)getPlayerById(currentId);
-        plst.mTotalTimerScript.setup(1, timePass);
-        var pcur = (CotuongPlayer)ListPlayers.FirstOrDefault(x => x.Id != currentId);
-        plst.mTotalTimerScript.gameObject.SetActive(true);
-        pcur.mTotalTimerScript.gameObject.SetActive(true);
+        var current = (CotuongPlayer)getPlayerById(currentId);
+        current.mTotalTimerScript.setup(1, timePass);
+        var other = (CotuongPlayer)ListPlayers.FirstOrDefault(x => x.Id != currentId);
+        current.mTotalTimerScript.gameObject.SetActive(true);
+        other.mTotalTimerScript.gameObject.SetActive(true);
 
-        plst.mTotalTimerScript.setup(1, timePass);
-        plst.mTotalTimerScript.startTimer();
+        current.mTotalTimerScript.setup(1, timePass);
+        current.mTotalTimerScript.startTimer();
 
-        pcur.mTotalTimerScript.setup(1, timePass);
-        pcur.mTotalTimerScript.stopTimer();
+        other.mTotalTimerScript.setup(1, timePass);
+        other.mTotalTimerScript.stopTimer();
 
-        doStartTurnTimer(pcur, 0);
-        doStartTurnTimer(plst, CO_TUONG_TURN_TIME);
+        doStartTurnTimer(other, 0);
+        doStartTurnTimer(current, CO_TUONG_TURN_TIME);
     }
     public override void onTurn(OperationResponse opResponse)
     {
