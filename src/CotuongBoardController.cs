@@ -236,9 +236,9 @@ public class CotuongBoardController : BaseBoardController
     {
         if (opResponse[(byte)5] != null)
         {
-            CoTuongStatus SubState1 = (CoTuongStatus)(int)opResponse[(byte)5];
+            CoTuongStatus subState = (CoTuongStatus)(int)opResponse[(byte)5];
 
-            if (SubState1 == CoTuongStatus.TURN_CAU_HOA)
+            if (subState == CoTuongStatus.TURN_CAU_HOA)
             {
                 GameController.Instance.PopupConfirm.show(false, "Đối thủ xin cầu hòa, bạn có đồng ý ?",
                    delegate ()
@@ -258,7 +258,7 @@ public class CotuongBoardController : BaseBoardController
                    );
                 return;
             }
-            else if (SubState1 == CoTuongStatus.TURN_DI_LAI)
+            else if (subState == CoTuongStatus.TURN_DI_LAI)
             {
                 GameController.Instance.PopupConfirm.show(false, "Đối thủ xin đi lại, bạn có đồng ý ?",
                    delegate ()
@@ -278,7 +278,7 @@ public class CotuongBoardController : BaseBoardController
                    );
                 return;
             }
-            else if (SubState1 == CoTuongStatus.TURN_DONG_Y_DANH_LAI)
+            else if (subState == CoTuongStatus.TURN_DONG_Y_DANH_LAI)
             {
                 int[] original_positions = (int[])opResponse[(byte)1];
                 int[] backup_current_positons = (int[])opResponse[(byte)2];
@@ -320,8 +320,8 @@ public class CotuongBoardController : BaseBoardController
 
         if (opResponse[(byte)5] != null)
         {
-            CoTuongStatus SubState1 = (CoTuongStatus)(int)opResponse[(byte)5];
-            if (SubState1 == CoTuongStatus.STATUS_CHIEU_TUONG)
+            CoTuongStatus subState = (CoTuongStatus)(int)opResponse[(byte)5];
+            if (subState == CoTuongStatus.STATUS_CHIEU_TUONG)
             {
                 effectGame(StatusResult.CHIEU_TUONG);
             }
