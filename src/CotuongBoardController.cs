@@ -285,7 +285,7 @@ public class CotuongBoardController : BaseBoardController
                 int[] final_backup_old_positions = (int[])opResponse[(byte)3];
                 int[] id_pieces = (int[])opResponse[(byte)6];
                 int current_pos = (int)opResponse[(byte)7];
-                bool[] rorates = (bool[])opResponse[(byte)8];
+                bool[] rotates = (bool[])opResponse[(byte)8];
 
 
                 for (int i = 0; i < id_pieces.Length; ++i)
@@ -293,7 +293,7 @@ public class CotuongBoardController : BaseBoardController
                     Piece p = mPieces.FirstOrDefault(x => x.IdPiece == id_pieces[i]);
                     if (p != null)
                     {
-                        if(rorates[i] == true)
+                        if(rotates[i] == true)
                         {
                             backup_current_positons[i] = Position.rotate(backup_current_positons[i]);
                             final_backup_old_positions[i] = Position.rotate(final_backup_old_positions[i]);
