@@ -824,7 +824,7 @@ public class CotuongBoardController : BaseBoardController
         return null;
     }
 
-    public void checkAndMoving(int dstPos1)
+    public void checkAndMoving(int dst)
     {
         if (this.getSelectedPiece() == null)
         {
@@ -838,13 +838,13 @@ public class CotuongBoardController : BaseBoardController
 
         Piece me = getSelectedPiece();
         int src = me.mSquarePos;
-        if (!isValidMove(src, dstPos1))
+        if (!isValidMove(src, dst))
         {
             GameController.showToast(Config.GetText("TXT_NUOC_CO_KHONG_HOP_LE"));
             return;
         }
-        Position.doMoveView(me, src, dstPos1);
-        doMoveLogic(me.mSquarePos, dstPos1);
+        Position.doMoveView(me, src, dst);
+        doMoveLogic(me.mSquarePos, dst);
 
         this.clearSelectedFlag();
         this.sprSelected.SetActive(false);
@@ -865,7 +865,7 @@ public class CotuongBoardController : BaseBoardController
             data[(byte)1] = CoTuongStatus.TURN_DANH_CO;
         }
         data[(byte)2] = src;
-        data[(byte)3] = dstPos1;
+        data[(byte)3] = dst;
         data[(byte)4] = me.IdPiece;
         NetworkController.sendMessage(110, data);
     }
