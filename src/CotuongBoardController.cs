@@ -775,8 +775,7 @@ public class CotuongBoardController : BaseBoardController
             getPieceAt2(destPos).isDead = true;
             getPieceAt2(destPos).renderRemove();
         }
-        Piece tst = getPieceAt2(sourcePos);
-        tst.setLocation(destPos);
+        getPieceAt2(sourcePos).setLocation(destPos);
         boardPos[destPos] = boardPos[sourcePos];
         boardPos[sourcePos] = -1;
     }
