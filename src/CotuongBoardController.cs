@@ -107,12 +107,12 @@ public class CotuongBoardController : BaseBoardController
             nextId = (int)operation_response[(byte)21];
             if (nextId == Mine.Id)
             {
-                m_Color = 0;
+                m_Color = CtConst.COLOR_RED;
                 userColor = CtConst.COLOR_RED;
             }
             else
             {
-                m_Color = 1;
+                m_Color = CtConst.COLOR_BLACK;
                 userColor = CtConst.COLOR_BLACK;
             }
             initPieces();
@@ -131,12 +131,12 @@ public class CotuongBoardController : BaseBoardController
                 {
                     if (nextId == Mine.Id)
                     {
-                        m_Color = 0;
+                        m_Color = CtConst.COLOR_RED;
                         userColor = CtConst.COLOR_RED;
                     }
                     else
                     {
-                        m_Color = 1;
+                        m_Color = CtConst.COLOR_BLACK;
                         userColor = CtConst.COLOR_BLACK;
                     }
                     initPieces();
@@ -165,12 +165,12 @@ public class CotuongBoardController : BaseBoardController
 
         if (player.Id == Mine.Id)
         {
-            m_Color = 0;
+            m_Color = CtConst.COLOR_RED;
             userColor = CtConst.COLOR_RED;
         }
         else
         {
-            m_Color = 1;
+            m_Color = CtConst.COLOR_BLACK;
             userColor = CtConst.COLOR_BLACK;
         }
 
