@@ -70,7 +70,7 @@ public class BatDiaController : MonoBehaviour
 
     public void OpenBatProcedure()
     {
-        DoZooming2();
+        DoZoomingToOpen();
     }
 
     public void RestoreBat()
@@ -85,7 +85,7 @@ public class BatDiaController : MonoBehaviour
         RestoreBat();
     }
 
-    private void DoZooming2()
+    private void DoZoomingToOpen()
     {
         HOTween.To(gameObject.transform, 0.5f, new TweenParms()
             .Prop("localScale", new Vector3(2f, 2f, 2f))
@@ -108,10 +108,10 @@ public class BatDiaController : MonoBehaviour
     IEnumerator NextStep(float delay)
     {
         yield return new WaitForSeconds(delay);
-        Restore3();
+        RestoreAfterOpen();
     }
 
-    private void Restore3()
+    private void RestoreAfterOpen()
     {
         HOTween.To(gameObject.transform, 0.5f, new TweenParms()
             .Prop("localScale", new Vector3(1f, 1f, 1f))
