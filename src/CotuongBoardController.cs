@@ -107,12 +107,12 @@ public class CotuongBoardController : BaseBoardController
             nextId = (int)operation_response[(byte)21];
             if (nextId == Mine.Id)
             {
-                m_Color = 0;
+                m_Color = CtConst.COLOR_RED;
                 userColor = CtConst.COLOR_RED;
             }
             else
             {
-                m_Color = 1;
+                m_Color = CtConst.COLOR_BLACK;
                 userColor = CtConst.COLOR_BLACK;
             }
             initPieces();
@@ -131,12 +131,12 @@ public class CotuongBoardController : BaseBoardController
                 {
                     if (nextId == Mine.Id)
                     {
-                        m_Color = 0;
+                        m_Color = CtConst.COLOR_RED;
                         userColor = CtConst.COLOR_RED;
                     }
                     else
                     {
-                        m_Color = 1;
+                        m_Color = CtConst.COLOR_BLACK;
                         userColor = CtConst.COLOR_BLACK;
                     }
                     initPieces();
@@ -165,12 +165,12 @@ public class CotuongBoardController : BaseBoardController
 
         if (player.Id == Mine.Id)
         {
-            m_Color = 0;
+            m_Color = CtConst.COLOR_RED;
             userColor = CtConst.COLOR_RED;
         }
         else
         {
-            m_Color = 1;
+            m_Color = CtConst.COLOR_BLACK;
             userColor = CtConst.COLOR_BLACK;
         }
 
@@ -217,28 +217,28 @@ public class CotuongBoardController : BaseBoardController
             }
             
         }
-        var plst = (CotuongPlayer)getPlayerById(currentId);
-        plst.mTotalTimerScript.setup(1, timePass);
-        var pcur = (CotuongPlayer)ListPlayers.FirstOrDefault(x => x.Id != currentId);
-        plst.mTotalTimerScript.gameObject.SetActive(true);
-        pcur.mTotalTimerScript.gameObject.SetActive(true);
+        var current = (CotuongPlayer)getPlayerById(currentId);
+        current.mTotalTimerScript.setup(1, timePass);
+        var other = (CotuongPlayer)ListPlayers.FirstOrDefault(x => x.Id != currentId);
+        current.mTotalTimerScript.gameObject.SetActive(true);
+        other.mTotalTimerScript.gameObject.SetActive(true);
 
-        plst.mTotalTimerScript.setup(1, timePass);
-        plst.mTotalTimerScript.startTimer();
+        current.mTotalTimerScript.setup(1, timePass);
+        current.mTotalTimerScript.startTimer();
 
-        pcur.mTotalTimerScript.setup(1, timePass);
-        pcur.mTotalTimerScript.stopTimer();
+        other.mTotalTimerScript.setup(1, timePass);
+        other.mTotalTimerScript.stopTimer();
 
-        doStartTurnTimer(pcur, 0);
-        doStartTurnTimer(plst, CO_TUONG_TURN_TIME);
+        doStartTurnTimer(other, 0);
+        doStartTurnTimer(current, CO_TUONG_TURN_TIME);
     }
     public override void onTurn(OperationResponse opResponse)
     {
         if (opResponse[(byte)5] != null)
         {
-            CoTuongStatus SubState1 = (CoTuongStatus)(int)opResponse[(byte)5];
+            CoTuongStatus subState = (CoTuongStatus)(int)opResponse[(byte)5];
 
-            if (SubState1 == CoTuongStatus.TURN_CAU_HOA)
+            if (subState == CoTuongStatus.TURN_CAU_HOA)
             {
                 GameController.Instance.PopupConfirm.show(false, "Đối thủ xin cầu hòa, bạn có đồng ý ?",
                    delegate ()
@@ -258,7 +258,7 @@ public class CotuongBoardController : BaseBoardController
                    );
                 return;
             }
-            else if (SubState1 == CoTuongStatus.TURN_DI_LAI)
+            else if (subState == CoTuongStatus.TURN_DI_LAI)
             {
                 GameController.Instance.PopupConfirm.show(false, "Đối thủ xin đi lại, bạn có đồng ý ?",
                    delegate ()
@@ -278,14 +278,14 @@ public class CotuongBoardController : BaseBoardController
                    );
                 return;
             }
-            else if (SubState1 == CoTuongStatus.TURN_DONG_Y_DANH_LAI)
+            else if (subState == CoTuongStatus.TURN_DONG_Y_DANH_LAI)
             {
                 int[] original_positions = (int[])opResponse[(byte)1];
                 int[] backup_current_positons = (int[])opResponse[(byte)2];
                 int[] final_backup_old_positions = (int[])opResponse[(byte)3];
                 int[] id_pieces = (int[])opResponse[(byte)6];
                 int current_pos = (int)opResponse[(byte)7];
-                bool[] rorates = (bool[])opResponse[(byte)8];
+                bool[] rotates = (bool[])opResponse[(byte)8];
 
 
                 for (int i = 0; i < id_pieces.Length; ++i)
@@ -293,7 +293,7 @@ public class CotuongBoardController : BaseBoardController
                     Piece p = mPieces.FirstOrDefault(x => x.IdPiece == id_pieces[i]);
                     if (p != null)
                     {
-                        if(rorates[i] == true)
+                        if(rotates[i] == true)
                         {
                             backup_current_positons[i] = Position.rotate(backup_current_positons[i]);
                             final_backup_old_positions[i] = Position.rotate(final_backup_old_positions[i]);
@@ -320,8 +320,8 @@ public class CotuongBoardController : BaseBoardController
 
         if (opResponse[(byte)5] != null)
         {
-            CoTuongStatus SubState1 = (CoTuongStatus)(int)opResponse[(byte)5];
-            if (SubState1 == CoTuongStatus.STATUS_CHIEU_TUONG)
+            CoTuongStatus subState = (CoTuongStatus)(int)opResponse[(byte)5];
+            if (subState == CoTuongStatus.STATUS_CHIEU_TUONG)
             {
                 effectGame(StatusResult.CHIEU_TUONG);
             }
@@ -775,18 +775,17 @@ public class CotuongBoardController : BaseBoardController
             getPieceAt2(destPos).isDead = true;
             getPieceAt2(destPos).renderRemove();
         }
-        Piece tst = getPieceAt2(sourcePos);
-        tst.setLocation(destPos);
+        getPieceAt2(sourcePos).setLocation(destPos);
         boardPos[destPos] = boardPos[sourcePos];
         boardPos[sourcePos] = -1;
     }
 
     public bool hoMatTuong()
     {
-        Piece tuongDo = mPieces[16 + CtConst.PIECE_GENERAL];
-        Piece tuongDen = mPieces[CtConst.PIECE_GENERAL];
-        int pos1 = tuongDo.getLocation();
-        int pos2 = tuongDen.getLocation();
+        Piece tuongDen = mPieces[16 + CtConst.PIECE_GENERAL];
+        Piece tuongDo = mPieces[CtConst.PIECE_GENERAL];
+        int pos1 = tuongDen.getLocation();
+        int pos2 = tuongDo.getLocation();
         if (Position.POS_X(pos1) == Position.POS_X(pos2))
         {
             int min = Math.Min(pos1, pos2) + 16;
@@ -824,7 +823,7 @@ public class CotuongBoardController : BaseBoardController
         return null;
     }
 
-    public void checkAndMoving(int dstPos1)
+    public void checkAndMoving(int dst)
     {
         if (this.getSelectedPiece() == null)
         {
@@ -838,13 +837,13 @@ public class CotuongBoardController : BaseBoardController
 
         Piece me = getSelectedPiece();
         int src = me.mSquarePos;
-        if (!isValidMove(src, dstPos1))
+        if (!isValidMove(src, dst))
         {
             GameController.showToast(Config.GetText("TXT_NUOC_CO_KHONG_HOP_LE"));
             return;
         }
-        Position.doMoveView(me, src, dstPos1);
-        doMoveLogic(me.mSquarePos, dstPos1);
+        Position.doMoveView(me, src, dst);
+        doMoveLogic(me.mSquarePos, dst);
 
         this.clearSelectedFlag();
         this.sprSelected.SetActive(false);
@@ -865,7 +864,7 @@ public class CotuongBoardController : BaseBoardController
             data[(byte)1] = CoTuongStatus.TURN_DANH_CO;
         }
         data[(byte)2] = src;
-        data[(byte)3] = dstPos1;
+        data[(byte)3] = dst;
         data[(byte)4] = me.IdPiece;
         NetworkController.sendMessage(110, data);
     }
