@@ -119,15 +119,15 @@ public class MiniGameManager : MonoBehaviour
 			// the sub-operation check. A missing or negative SUB_OP logs a warning and returns
 			// (0 is a game's error reply).
 			var gameCode = 0;
-			object objGameCode;
-			if (operationResponse.Parameters.TryGetValue((byte)PARAM.GAME_ID, out objGameCode))
+			object value;
+			if (operationResponse.Parameters.TryGetValue((byte)PARAM.GAME_ID, out value))
 			{
-			    gameCode = (int)objGameCode;
+			    gameCode = (int)value;
 			}
             var subOperationCode = -1;
-			if (operationResponse.Parameters.TryGetValue((byte)PARAM.SUB_OP, out objGameCode))
+			if (operationResponse.Parameters.TryGetValue((byte)PARAM.SUB_OP, out value))
 			{
-			    subOperationCode = (int)objGameCode;
+			    subOperationCode = (int)value;
 			}
             if (subOperationCode < 0)
             {
@@ -225,12 +225,12 @@ public class MiniGameManager : MonoBehaviour
                 obj.transform.parent = Instance.MiniGameObject.transform;
                 Instance.MiniGameObject.addChild(obj.GetComponent<UIPanel>());
             }
-            IGame item = obj.GetComponent<IGame>();
-            item.Code = (int)code;
-            item.Enable = enable;
-            item.Name = name;
-			item.Sort = sort;
-            Instance.AddGame(item);
+            IGame game = obj.GetComponent<IGame>();
+            game.Code = (int)code;
+            game.Enable = enable;
+            game.Name = name;
+			game.Sort = sort;
+            Instance.AddGame(game);
         }
     }
 
