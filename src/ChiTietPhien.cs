@@ -379,23 +379,23 @@ public class ChiTietPhien : MonoBehaviour
             }
             else
             {
-                GameObject itemXiu = (GameObject)Instantiate(item);
-                itemXiu.name = "item" + i;
-                itemXiu.GetComponent<Transform>().parent = SubView.GetComponent<Transform>();
-                itemXiu.GetComponent<Transform>().localScale = new Vector3(1, 1, 1);
+                GameObject newItem = (GameObject)Instantiate(item);
+                newItem.name = "item" + i;
+                newItem.GetComponent<Transform>().parent = SubView.GetComponent<Transform>();
+                newItem.GetComponent<Transform>().localScale = new Vector3(1, 1, 1);
                 int oriantedItem = itemSpacingTopStart - (hightItem + itemSpacingBottom) * i;
-                itemXiu.transform.localPosition = new Vector3(0, oriantedItem, 0);
-                itemXiu.SetActive(true);
+                newItem.transform.localPosition = new Vector3(0, oriantedItem, 0);
+                newItem.SetActive(true);
                 if (i % 2 != 0)
                 {
-                    itemXiu.GetComponent<UISprite>().enabled = true;
+                    newItem.GetComponent<UISprite>().enabled = true;
                 }
                 else
                 {
-                    itemXiu.GetComponent<UISprite>().enabled = false;
+                    newItem.GetComponent<UISprite>().enabled = false;
                 }
-                listItem.Add(itemXiu);
-                LoadDataToItem((object[])dataItems[i], itemXiu.GetComponent<ItemChiTietPhien>());
+                listItem.Add(newItem);
+                LoadDataToItem((object[])dataItems[i], newItem.GetComponent<ItemChiTietPhien>());
             }
 
         }
