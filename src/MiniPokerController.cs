@@ -69,8 +69,8 @@ public class MiniPokerController : MonoBehaviour, IGame
         view.startQuay = true;
         MiniGameManager.SendMessage(new Dictionary<byte, object>()
         {
-            { (byte)102, Code },
-            { (byte)103, MiniPokerTag.M_QUAY_MINI_POKER },
+            { (byte)PARAM.GAME_ID, Code },
+            { (byte)PARAM.SUB_OP, MiniPokerTag.M_QUAY_MINI_POKER },
             { (byte)1, curentTypeMoney },
             { (byte)2, betIndex }
         });
@@ -83,8 +83,8 @@ public class MiniPokerController : MonoBehaviour, IGame
             return;
         MiniGameManager.SendMessage(new Dictionary<byte, object>()
         {
-            { (byte)102, Code },
-            { (byte)103, MiniPokerTag.M_TYPE_MONEY },
+            { (byte)PARAM.GAME_ID, Code },
+            { (byte)PARAM.SUB_OP, MiniPokerTag.M_TYPE_MONEY },
             { (byte)1, curentTypeMoney }
         });
     }

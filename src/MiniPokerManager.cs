@@ -366,8 +366,8 @@ public class MiniPokerManager : MonoBehaviour
 
         MiniGameManager.SendMessage(new Dictionary<byte, object>()
         {
-            { (byte)102, MiniPokerController.Instance.Code },
-            { (byte)103, MiniPokerTag.M_HISTORY },
+            { (byte)PARAM.GAME_ID, MiniPokerController.Instance.Code },
+            { (byte)PARAM.SUB_OP, MiniPokerTag.M_HISTORY },
             { (byte)1, MiniPokerController.Instance.curentTypeMoney },
             { (byte)2, Mine.Id }
         });

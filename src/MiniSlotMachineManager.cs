@@ -40,8 +40,8 @@ public class MiniSlotMachineManager : MonoBehaviour
     {
         Dictionary<byte, object> data = new Dictionary<byte, object>()
         {
-            { 102, SlotMachine.Instance.Code },
-            { 103, subOperation }
+            { (byte)PARAM.GAME_ID, SlotMachine.Instance.Code },
+            { (byte)PARAM.SUB_OP, subOperation }
         };
         if (box != null)
             data[1] = box;

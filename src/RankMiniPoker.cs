@@ -27,8 +27,8 @@ public class RankMiniPoker : MonoBehaviour {
     public virtual void onRankingButtonClick(TypeMoney type) {
         MiniGameManager.SendMessage(new Dictionary<byte, object>()
         {
-            { (byte)102, MiniPokerController.Instance.Code },
-            { (byte)103, MiniPokerTag.M_RANKING },
+            { (byte)PARAM.GAME_ID, MiniPokerController.Instance.Code },
+            { (byte)PARAM.SUB_OP, MiniPokerTag.M_RANKING },
             { (byte)1, type }
         });
     }

@@ -550,7 +550,7 @@ using ExitGames.Client.Photon;
         else
         {
             MiniGameManager.SendMessage(new Dictionary<byte, object>()
-        {{102, Code}, {103, 500}, {1, typeMoneyRoll}}
+        {{(byte)PARAM.GAME_ID, Code}, {(byte)PARAM.SUB_OP, 500}, {1, typeMoneyRoll}}
         );
            
         }
@@ -723,8 +723,8 @@ using ExitGames.Client.Photon;
             // Key 102 addresses this game by Code. Key 103 carries sub-operation 1, the code whose
             // reply OnOperationResponse passes to RollResponseHandler.
             MiniGameManager.SendMessage(new Dictionary<byte, object>() {
-                {102, Code},
-                {103, 1},
+                {(byte)PARAM.GAME_ID, Code},
+                {(byte)PARAM.SUB_OP, 1},
                 {1, betIndex},
                 {2, lanes},
                 {3, typeMoneyRoll},

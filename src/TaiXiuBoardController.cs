@@ -260,8 +260,8 @@ public class TaiXiuBoardController : MonoBehaviour, IGame
 				dataSend [(byte)1] = type;
 				dataSend [(byte)2] = valueBet;
 				dataSend [(byte)3] = betType;
-				dataSend [(byte)102] = Code;
-				dataSend [(byte)103] = 445;
+				dataSend [(byte)PARAM.GAME_ID] = Code;
+				dataSend [(byte)PARAM.SUB_OP] = 445;
 				MiniGameManager.SendMessage (dataSend);
 		}
 
@@ -283,8 +283,8 @@ public class TaiXiuBoardController : MonoBehaviour, IGame
 		public void btChangeTypeMoney ()
 		{
 				Dictionary<byte,object> dataSend = new Dictionary<byte, object> ();
-				dataSend [(byte)102] = Code;
-				dataSend [(byte)103] = 447;
+				dataSend [(byte)PARAM.GAME_ID] = Code;
+				dataSend [(byte)PARAM.SUB_OP] = 447;
 				dataSend [(byte)1] = curentTypeMoney;
 				MiniGameManager.SendMessage (dataSend);
 		}
@@ -497,8 +497,8 @@ public class TaiXiuBoardController : MonoBehaviour, IGame
 						return;
 				}
 				Dictionary<byte,object> dataSend = new Dictionary<byte, object> ();            
-				dataSend [(byte)102] = Code;
-				dataSend [(byte)103] = 446;
+				dataSend [(byte)PARAM.GAME_ID] = Code;
+				dataSend [(byte)PARAM.SUB_OP] = 446;
 				MiniGameManager.SendMessage (dataSend);
 				TaiXiuManager.Instance.resetTaiXiu ();
 				gameObject.SetActive (false);

@@ -15,8 +15,8 @@ public class HistoryPlayerTX : MonoBehaviour {
 	{
         MiniGameManager.SendMessage(new Dictionary<byte, object>()
         {
-            { (byte) 102, TaiXiuBoardController.Instance.Code },
-            { (byte) 103, 451 },
+            { (byte)PARAM.GAME_ID, TaiXiuBoardController.Instance.Code },
+            { (byte)PARAM.SUB_OP, 451 },
             { (byte) 1, type },
             { (byte) 2, Mine.Id },
         });

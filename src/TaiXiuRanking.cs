@@ -6,8 +6,8 @@ public class TaiXiuRanking : RankMiniPoker
 	public override void onRankingButtonClick (TypeMoney type)
 	{
 		MiniGameManager.SendMessage (new Dictionary<byte, object> () {
-			{ (byte)102, TaiXiuBoardController.Instance.Code },
-			{ (byte)103, 450 },
+			{ (byte)PARAM.GAME_ID, TaiXiuBoardController.Instance.Code },
+			{ (byte)PARAM.SUB_OP, 450 },
 			{ (byte)1, type }
 		});
 	}

@@ -25,8 +25,8 @@ public class TccHistory : MonoBehaviour
     {
         MiniGameManager.SendMessage(new Dictionary<byte, object>
             {
-                { 102, GameCode.TOM_CUA_CA},
-                { 103, 9},
+                { (byte)PARAM.GAME_ID, GameCode.TOM_CUA_CA},
+                { (byte)PARAM.SUB_OP, 9},
                 { 1, type},
                 { 2, Mine.Id},
             });

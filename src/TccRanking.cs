@@ -26,8 +26,8 @@ public class TccRanking : MonoBehaviour
     {
         MiniGameManager.SendMessage(new Dictionary<byte, object>
             {
-                { 102, GameCode.TOM_CUA_CA},
-                { 103, 8},
+                { (byte)PARAM.GAME_ID, GameCode.TOM_CUA_CA},
+                { (byte)PARAM.SUB_OP, 8},
                 { 21, type},
             });
         GameController.onLoading(false);

@@ -313,8 +313,8 @@ public class TomCuaCaController : MonoBehaviour, IGame
     {
         MiniGameManager.SendMessage(new Dictionary<byte, object>
         {
-            { 102, Code },
-            { 103, tag },
+            { (byte)PARAM.GAME_ID, Code },
+            { (byte)PARAM.SUB_OP, tag },
             { TccConst.DATA_TYPE_MONEY, (int)CurrentTypeMoney },
             { TccConst.DATA_BOARD_NUMBER, Room },
             { TccConst.DATA_USER_SEND_BET, bets },
@@ -344,7 +344,7 @@ public class TomCuaCaController : MonoBehaviour, IGame
     {
         if (!gameObject.activeSelf)
             return;
-        MiniGameManager.SendMessage(new Dictionary<byte, object> { { 102, Code }, { 103, TccTag.EXIT_GAME } });
+        MiniGameManager.SendMessage(new Dictionary<byte, object> { { (byte)PARAM.GAME_ID, Code }, { (byte)PARAM.SUB_OP, TccTag.EXIT_GAME } });
         gameObject.SetActive(false);
         MiniGameManager.Instance.MiniGameObject.hideMark();
     }

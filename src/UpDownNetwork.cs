@@ -10,8 +10,8 @@ public static class UpDownNetwork
     {
         MiniGameManager.SendMessage(new Dictionary<byte, object>()
         {
-            { 102, (int)GameCode.UP_DOWN },
-            { 103, (int)SubOperationCode.MiniGame },
+            { (byte)PARAM.GAME_ID, (int)GameCode.UP_DOWN },
+            { (byte)PARAM.SUB_OP, (int)SubOperationCode.MiniGame },
             { (byte)ParamterCode.JSON, RequestBase.DoSeriallize(request) }
         });
     }
