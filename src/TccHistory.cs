@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Photon.LoadBalancing.ObneLio.BaseMiniGame.Games.Tcc;
 using UnityEngine;
 
 public class TccHistory : MonoBehaviour
@@ -26,7 +27,7 @@ public class TccHistory : MonoBehaviour
         MiniGameManager.SendMessage(new Dictionary<byte, object>
             {
                 { (byte)PARAM.GAME_ID, GameCode.TOM_CUA_CA},
-                { (byte)PARAM.SUB_OP, 9},
+                { (byte)PARAM.SUB_OP, TccTag.HISTORY},
                 { 1, type},
                 { 2, Mine.Id},
             });

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Photon.LoadBalancing.ObneLio.BaseMiniGame.Games.Tcc;
 using UnityEngine;
 
 public class TccRanking : MonoBehaviour
@@ -27,8 +28,8 @@ public class TccRanking : MonoBehaviour
         MiniGameManager.SendMessage(new Dictionary<byte, object>
             {
                 { (byte)PARAM.GAME_ID, GameCode.TOM_CUA_CA},
-                { (byte)PARAM.SUB_OP, 8},
-                { 21, type},
+                { (byte)PARAM.SUB_OP, TccTag.RANKING},
+                { TccConst.DATA_TYPE_MONEY, type},
             });
         GameController.onLoading(false);
     }
