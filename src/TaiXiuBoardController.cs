@@ -70,7 +70,7 @@ public class TaiXiuBoardController : MonoBehaviour, IGame
 		void Awake ()
 		{
 				Instance = this;
-				this.Code = 10;
+				this.Code = (int)GameCode.TAI_XIU;
 		}
 
 		void OnBalanceChangeTaiXiu ()
@@ -320,7 +320,7 @@ public class TaiXiuBoardController : MonoBehaviour, IGame
 						if (operationResponse.Parameters.ContainsKey (23)) {
 								curentTypeMoney = (TypeMoney)((int)operationResponse [23]);
 						}
-						if ((int)curentTypeMoney == 0) {
+						if (curentTypeMoney == TypeMoney.None) {
 								curentTypeMoney = TypeMoney.Zen;
 						}
 						if (curentTypeMoney == TypeMoney.Zen) {
