@@ -71,7 +71,7 @@ public class MiniPokerController : MonoBehaviour, IGame
         {
             { (byte)PARAM.GAME_ID, Code },
             { (byte)PARAM.SUB_OP, MiniPokerTag.M_QUAY_MINI_POKER },
-            { (byte)1, curentTypeMoney },
+            { (byte)PARAM.TYPE_MONEY, curentTypeMoney },
             { (byte)2, betIndex }
         });
     }
@@ -85,7 +85,7 @@ public class MiniPokerController : MonoBehaviour, IGame
         {
             { (byte)PARAM.GAME_ID, Code },
             { (byte)PARAM.SUB_OP, MiniPokerTag.M_TYPE_MONEY },
-            { (byte)1, curentTypeMoney }
+            { (byte)PARAM.TYPE_MONEY, curentTypeMoney }
         });
     }
 

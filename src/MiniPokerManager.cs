@@ -368,7 +368,7 @@ public class MiniPokerManager : MonoBehaviour
         {
             { (byte)PARAM.GAME_ID, MiniPokerController.Instance.Code },
             { (byte)PARAM.SUB_OP, MiniPokerTag.M_HISTORY },
-            { (byte)1, MiniPokerController.Instance.curentTypeMoney },
+            { (byte)PARAM.TYPE_MONEY, MiniPokerController.Instance.curentTypeMoney },
             { (byte)2, Mine.Id }
         });
         GameController.onLoading(true);

@@ -29,7 +29,7 @@ public class RankMiniPoker : MonoBehaviour {
         {
             { (byte)PARAM.GAME_ID, MiniPokerController.Instance.Code },
             { (byte)PARAM.SUB_OP, MiniPokerTag.M_RANKING },
-            { (byte)1, type }
+            { (byte)PARAM.TYPE_MONEY, type }
         });
     }
     private void onTabHeaderClick(int index) {

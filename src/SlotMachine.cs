@@ -550,7 +550,7 @@ using ExitGames.Client.Photon;
         else
         {
             MiniGameManager.SendMessage(new Dictionary<byte, object>()
-        {{(byte)PARAM.GAME_ID, Code}, {(byte)PARAM.SUB_OP, 500}, {1, typeMoneyRoll}}
+        {{(byte)PARAM.GAME_ID, Code}, {(byte)PARAM.SUB_OP, 500}, {(byte)PARAM.TYPE_MONEY, typeMoneyRoll}}
         );
            
         }

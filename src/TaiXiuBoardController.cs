@@ -257,9 +257,9 @@ public class TaiXiuBoardController : MonoBehaviour, IGame
 		public void MBetTaiXiu (TypeMoney type, long valueBet, BetType betType)
 		{
 				Dictionary<byte,object> dataSend = new Dictionary<byte, object> ();
-				dataSend [(byte)1] = type;
+				dataSend [(byte)PARAM.TYPE_MONEY] = type;
 				dataSend [(byte)2] = valueBet;
-				dataSend [(byte)3] = betType;
+				dataSend [(byte)PARAM.BET_TYPE] = betType;
 				dataSend [(byte)PARAM.GAME_ID] = Code;
 				dataSend [(byte)PARAM.SUB_OP] = 445;
 				MiniGameManager.SendMessage (dataSend);
@@ -285,7 +285,7 @@ public class TaiXiuBoardController : MonoBehaviour, IGame
 				Dictionary<byte,object> dataSend = new Dictionary<byte, object> ();
 				dataSend [(byte)PARAM.GAME_ID] = Code;
 				dataSend [(byte)PARAM.SUB_OP] = 447;
-				dataSend [(byte)1] = curentTypeMoney;
+				dataSend [(byte)PARAM.TYPE_MONEY] = curentTypeMoney;
 				MiniGameManager.SendMessage (dataSend);
 		}
 

@@ -17,7 +17,7 @@ public class HistoryPlayerTX : MonoBehaviour {
         {
             { (byte)PARAM.GAME_ID, TaiXiuBoardController.Instance.Code },
             { (byte)PARAM.SUB_OP, 451 },
-            { (byte) 1, type },
+            { (byte)PARAM.TYPE_MONEY, type },
             { (byte) 2, Mine.Id },
         });
 

@@ -8,7 +8,7 @@ public class TaiXiuRanking : RankMiniPoker
 		MiniGameManager.SendMessage (new Dictionary<byte, object> () {
 			{ (byte)PARAM.GAME_ID, TaiXiuBoardController.Instance.Code },
 			{ (byte)PARAM.SUB_OP, 450 },
-			{ (byte)1, type }
+			{ (byte)PARAM.TYPE_MONEY, type }
 		});
 	}
 }

@@ -28,7 +28,7 @@ public class TccHistory : MonoBehaviour
             {
                 { (byte)PARAM.GAME_ID, GameCode.TOM_CUA_CA},
                 { (byte)PARAM.SUB_OP, TccTag.HISTORY},
-                { 1, type},
+                { (byte)PARAM.TYPE_MONEY, type},
                 { 2, Mine.Id},
             });
         GameController.onLoading(false);
