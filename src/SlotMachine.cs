@@ -326,7 +326,7 @@ using ExitGames.Client.Photon;
                 long balance = (long)operationResponse.Parameters[3];
                 long quyThuong = (long)operationResponse.Parameters[1];
                 moneySlotMachine = balance;
-                txQuyThuong.text = AppUtils.FormatMoney((long)quyThuong);
+                txQuyThuong.text = AppUtils.FormatMoney(quyThuong);
                 if (typeMoneyRoll != TypeMoney.Zen)
                 {
                     PrizeMoneyIcon.spriteName = "gold";
@@ -619,7 +619,7 @@ using ExitGames.Client.Photon;
                 moneySlotMachine = (long) operationResponse.Parameters[8];
                 Mine.Gold = moneySlotMachine;
             }
-            txQuyThuong.text = AppUtils.FormatMoney((long) quyThuong);
+            txQuyThuong.text = AppUtils.FormatMoney(quyThuong);
             // Recomputes totalBet from the new line count and bet index, so checkCanRoll compares
             // against current values.
             UpdateTotalBet();
@@ -1046,7 +1046,7 @@ using ExitGames.Client.Photon;
                 o.transform.parent = lineObj.transform;
                 o.transform.localScale = cellScale;
                 // Tiles stack downward 128 units apart, with row 0 at the top.
-                o.transform.localPosition = Vector3.down*(float) col*cellSize.y;
+                o.transform.localPosition = Vector3.down*col*cellSize.y;
                 Tile cel = o.transform.GetComponent<Tile>();
                 cel.height = cellSize.y;
                 cel.slotMachine = this;
@@ -1309,7 +1309,7 @@ using ExitGames.Client.Photon;
         }
 
         txFreeRoll.text = Localization.Get("free_round_") + freeRoll;
-        txQuyThuong.text = AppUtils.FormatMoney((long)quyThuong);
+        txQuyThuong.text = AppUtils.FormatMoney(quyThuong);
 
 
         if (typeMoneyRoll == TypeMoney.Zen)

@@ -191,7 +191,7 @@ public class TaiXiuBoardController : MonoBehaviour, IGame
 		{
 				if (betType == BetType.TAI) {
 						if (typeMoney == TypeMoney.Zen) {
-								BetZenMax = (long)Mine.Zen;
+								BetZenMax = Mine.Zen;
 								if (valuebet >= BetZenMin && valuebet <= BetZenMax) {	
 										
 								} else {
@@ -221,7 +221,7 @@ public class TaiXiuBoardController : MonoBehaviour, IGame
 						}
 				} else if (betType == BetType.XIU) {
 						if (typeMoney == TypeMoney.Zen) {
-								BetZenMax = (long)Mine.Zen;
+								BetZenMax = Mine.Zen;
 								if (valuebet >= BetZenMin && valuebet <= BetZenMax) {	
 												
 								} else {
