@@ -69,9 +69,9 @@ public class MiniPokerController : MonoBehaviour, IGame
         view.startQuay = true;
         MiniGameManager.SendMessage(new Dictionary<byte, object>()
         {
-            { (byte)102, Code },
-            { (byte)103, MiniPokerTag.M_QUAY_MINI_POKER },
-            { (byte)1, curentTypeMoney },
+            { (byte)PARAM.GAME_ID, Code },
+            { (byte)PARAM.SUB_OP, MiniPokerTag.M_QUAY_MINI_POKER },
+            { (byte)PARAM.TYPE_MONEY, curentTypeMoney },
             { (byte)2, betIndex }
         });
     }
@@ -83,9 +83,9 @@ public class MiniPokerController : MonoBehaviour, IGame
             return;
         MiniGameManager.SendMessage(new Dictionary<byte, object>()
         {
-            { (byte)102, Code },
-            { (byte)103, MiniPokerTag.M_TYPE_MONEY },
-            { (byte)1, curentTypeMoney }
+            { (byte)PARAM.GAME_ID, Code },
+            { (byte)PARAM.SUB_OP, MiniPokerTag.M_TYPE_MONEY },
+            { (byte)PARAM.TYPE_MONEY, curentTypeMoney }
         });
     }
 

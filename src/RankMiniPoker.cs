@@ -27,9 +27,9 @@ public class RankMiniPoker : MonoBehaviour {
     public virtual void onRankingButtonClick(TypeMoney type) {
         MiniGameManager.SendMessage(new Dictionary<byte, object>()
         {
-            { (byte)102, MiniPokerController.Instance.Code },
-            { (byte)103, MiniPokerTag.M_RANKING },
-            { (byte)1, type }
+            { (byte)PARAM.GAME_ID, MiniPokerController.Instance.Code },
+            { (byte)PARAM.SUB_OP, MiniPokerTag.M_RANKING },
+            { (byte)PARAM.TYPE_MONEY, type }
         });
     }
     private void onTabHeaderClick(int index) {

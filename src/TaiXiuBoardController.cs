@@ -70,7 +70,7 @@ public class TaiXiuBoardController : MonoBehaviour, IGame
 		void Awake ()
 		{
 				Instance = this;
-				this.Code = 10;
+				this.Code = (int)GameCode.TAI_XIU;
 		}
 
 		void OnBalanceChangeTaiXiu ()
@@ -191,7 +191,7 @@ public class TaiXiuBoardController : MonoBehaviour, IGame
 		{
 				if (betType == BetType.TAI) {
 						if (typeMoney == TypeMoney.Zen) {
-								BetZenMax = (long)Mine.Zen;
+								BetZenMax = Mine.Zen;
 								if (valuebet >= BetZenMin && valuebet <= BetZenMax) {	
 										
 								} else {
@@ -221,7 +221,7 @@ public class TaiXiuBoardController : MonoBehaviour, IGame
 						}
 				} else if (betType == BetType.XIU) {
 						if (typeMoney == TypeMoney.Zen) {
-								BetZenMax = (long)Mine.Zen;
+								BetZenMax = Mine.Zen;
 								if (valuebet >= BetZenMin && valuebet <= BetZenMax) {	
 												
 								} else {
@@ -257,11 +257,11 @@ public class TaiXiuBoardController : MonoBehaviour, IGame
 		public void MBetTaiXiu (TypeMoney type, long valueBet, BetType betType)
 		{
 				Dictionary<byte,object> dataSend = new Dictionary<byte, object> ();
-				dataSend [(byte)1] = type;
+				dataSend [(byte)PARAM.TYPE_MONEY] = type;
 				dataSend [(byte)2] = valueBet;
-				dataSend [(byte)3] = betType;
-				dataSend [(byte)102] = Code;
-				dataSend [(byte)103] = 445;
+				dataSend [(byte)PARAM.BET_TYPE] = betType;
+				dataSend [(byte)PARAM.GAME_ID] = Code;
+				dataSend [(byte)PARAM.SUB_OP] = 445;
 				MiniGameManager.SendMessage (dataSend);
 		}
 
@@ -283,9 +283,9 @@ public class TaiXiuBoardController : MonoBehaviour, IGame
 		public void btChangeTypeMoney ()
 		{
 				Dictionary<byte,object> dataSend = new Dictionary<byte, object> ();
-				dataSend [(byte)102] = Code;
-				dataSend [(byte)103] = 447;
-				dataSend [(byte)1] = curentTypeMoney;
+				dataSend [(byte)PARAM.GAME_ID] = Code;
+				dataSend [(byte)PARAM.SUB_OP] = 447;
+				dataSend [(byte)PARAM.TYPE_MONEY] = curentTypeMoney;
 				MiniGameManager.SendMessage (dataSend);
 		}
 
@@ -320,7 +320,7 @@ public class TaiXiuBoardController : MonoBehaviour, IGame
 						if (operationResponse.Parameters.ContainsKey (23)) {
 								curentTypeMoney = (TypeMoney)((int)operationResponse [23]);
 						}
-						if ((int)curentTypeMoney == 0) {
+						if (curentTypeMoney == TypeMoney.None) {
 								curentTypeMoney = TypeMoney.Zen;
 						}
 						if (curentTypeMoney == TypeMoney.Zen) {
@@ -497,8 +497,8 @@ public class TaiXiuBoardController : MonoBehaviour, IGame
 						return;
 				}
 				Dictionary<byte,object> dataSend = new Dictionary<byte, object> ();            
-				dataSend [(byte)102] = Code;
-				dataSend [(byte)103] = 446;
+				dataSend [(byte)PARAM.GAME_ID] = Code;
+				dataSend [(byte)PARAM.SUB_OP] = 446;
 				MiniGameManager.SendMessage (dataSend);
 				TaiXiuManager.Instance.resetTaiXiu ();
 				gameObject.SetActive (false);

@@ -15,9 +15,9 @@ public class HistoryPlayerTX : MonoBehaviour {
 	{
         MiniGameManager.SendMessage(new Dictionary<byte, object>()
         {
-            { (byte) 102, TaiXiuBoardController.Instance.Code },
-            { (byte) 103, 451 },
-            { (byte) 1, type },
+            { (byte)PARAM.GAME_ID, TaiXiuBoardController.Instance.Code },
+            { (byte)PARAM.SUB_OP, 451 },
+            { (byte)PARAM.TYPE_MONEY, type },
             { (byte) 2, Mine.Id },
         });
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Photon.LoadBalancing.ObneLio.BaseMiniGame.Games.Tcc;
 using UnityEngine;
 
 public class TccHistory : MonoBehaviour
@@ -25,9 +26,9 @@ public class TccHistory : MonoBehaviour
     {
         MiniGameManager.SendMessage(new Dictionary<byte, object>
             {
-                { 102, GameCode.TOM_CUA_CA},
-                { 103, 9},
-                { 1, type},
+                { (byte)PARAM.GAME_ID, GameCode.TOM_CUA_CA},
+                { (byte)PARAM.SUB_OP, TccTag.HISTORY},
+                { (byte)PARAM.TYPE_MONEY, type},
                 { 2, Mine.Id},
             });
         GameController.onLoading(false);
