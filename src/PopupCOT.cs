@@ -100,8 +100,6 @@ public class PopupCOT : MonoBehaviour
         this.gameObject.SetActive(false);
     }
 
-    private static Dictionary<string,int> tp;
-
 
     private string TXT_TYPE_CARD="Loại thẻ";
     private string TXT_AMOUNT="Mệnh giá";

@@ -25,7 +25,6 @@ public class PopupRankings : MonoBehaviour {
     public UIScrollView ScrollView;
     private JSONArray topZenCache;
     private JSONArray topGoldCache;
-    static Dictionary<string, int> tx;
     List<RankingItem> RankingItems = new List<RankingItem>(MAX_RANKING_ITEMS);
 
 
