@@ -188,7 +188,7 @@ public class PopupCOT : MonoBehaviour
         {
             try
             {
-                int num = int.Parse(pNumberCard.value);
+                int number_of_card = int.Parse(pNumberCard.value);
                 int type = ConvertName(pNameCard.value);
                 int value = ConvertValue(pValue.value);
                     
@@ -196,7 +196,7 @@ public class PopupCOT : MonoBehaviour
                 {
                     CardCode = type,
                     CardValue = value,
-                    NumberOfCard = num,
+                    NumberOfCard = number_of_card,
                     OTPCode = iOTP.value
 
                 };
@@ -332,8 +332,8 @@ public class PopupCOT : MonoBehaviour
 
             if (number > 0)
             {
-                long tmp = number*2/100;
-                this.lblService.text = AppUtils.FormatMoney(tmp, true, string.Empty, string.Empty);
+                long service_charge = number*2/100;
+                this.lblService.text = AppUtils.FormatMoney(service_charge, true, string.Empty, string.Empty);
             }
         }catch(System.Exception ex){
         }
