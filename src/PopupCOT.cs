@@ -239,8 +239,7 @@ public class PopupCOT : MonoBehaviour
     
     public int ConvertValue(string value)
     {
-        int val = int.Parse(Regex.Replace(value,@"[\,\.]",string.Empty));
-        return val;
+        return int.Parse(Regex.Replace(value,@"[\,\.]",string.Empty));
     }
 
 
