@@ -220,16 +220,16 @@ public class PopupCOT : MonoBehaviour
         {
             case "Thẻ Viettel":
 
-                type = 1;
+                type = (int)TelcoCode.VIETTEL;
                 break;
 
             case "Thẻ Vinaphone":
 
-                type = 3;
+                type = (int)TelcoCode.VINAPHONE;
                 break;
             case "Thẻ Mobiphone":
 
-                type = 2;
+                type = (int)TelcoCode.MOBIFONE;
                 break;
 
         }
