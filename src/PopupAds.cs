@@ -69,13 +69,13 @@ public class PopupAds : MonoBehaviour
 			ListAds = new List<AdsItem> ();
 		if (ListAds.Count > 0)
 			ListAds.Clear ();
-		var js = GameController.GetVersionConfig ();
+		var version_config = GameController.GetVersionConfig ();
 		foreach (CAds ca in list_ads) {
 			var item = NGUITools.AddChild (Grid.gameObject, ResourceControllers.prefabAdItem);
 			var ad_item = item.GetComponent<AdsItem> ();
 			ad_item.btnDetail.gameObject.SetActive(false);
-			if(js != null){
-				if(js["DoiThuongIos"].AsBool){
+			if(version_config != null){
+				if(version_config["DoiThuongIos"].AsBool){
 					ad_item.btnDetail.gameObject.SetActive(true);
 				}
 				else{
@@ -86,12 +86,12 @@ public class PopupAds : MonoBehaviour
 			ad_item.Content = ca.Detail;
 			ad_item.Link = ca.Link;
 			ad_item.LinkImage = ca.LinkImage;
-			object[] obj = new object[] {
+			object[] parms = new object[] {
 				ca.LinkImage,
 				ad_item.image
 			};
 			if (!string.IsNullOrEmpty (ca.LinkImage)) {
-				StartCoroutine ("downloadImage", obj);
+				StartCoroutine ("downloadImage", parms);
 			} 
 			ad_item.show ();
 			ListAds.Add (ad_item);
