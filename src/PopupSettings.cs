@@ -170,8 +170,8 @@ public class PopupSettings : MonoBehaviour
                 gameName = "BaCay";
                 break;
         }
-        GameObject pos = Tutorial.Grid.transform.FindChild(gameName).gameObject;
-        Tutorial.Grid.GetComponent<UICenterOnChild>().CenterOn(pos.transform);
+        GameObject page = Tutorial.Grid.transform.FindChild(gameName).gameObject;
+        Tutorial.Grid.GetComponent<UICenterOnChild>().CenterOn(page.transform);
     }
 
     public void onSupport()
