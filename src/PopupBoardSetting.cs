@@ -18,12 +18,12 @@ public class PopupBoardSetting : MonoBehaviour
         if (GameController.CurrentBoard != null)
         {
             this.gameObject.SetActive(true);
-            List<string> playerArray2 = new List<string>();
+            List<string> numberPlayers = new List<string>();
             for (int i = 2; i <= GameController.CurrentGame.MaxPlayerInBoard; i++)
             {
-                playerArray2.Add(i.ToString());
+                numberPlayers.Add(i.ToString());
             }
-            PopupListNumberPlayer.items = playerArray2;
+            PopupListNumberPlayer.items = numberPlayers;
 
             if (GameController.CurrentRoomId == RoomType.TRIEU_PHU)
             {
