@@ -153,14 +153,14 @@ public class PopupEvent : MonoBehaviour
     {
         if (index < createdObjs.Count)
         {
-            var cc = createdObjs[index];
-            cc.gameObject.SetActive(true);
-            return cc;
+            var item = createdObjs[index];
+            item.gameObject.SetActive(true);
+            return item;
         }
         else
         {
-            GameObject gameObject = NGUITools.AddChild(HistoryGrid.gameObject, HistoryItemPrefab);
-            GiftEventHistoryItem component = gameObject.GetComponent<GiftEventHistoryItem>();
+            GameObject child = NGUITools.AddChild(HistoryGrid.gameObject, HistoryItemPrefab);
+            GiftEventHistoryItem component = child.GetComponent<GiftEventHistoryItem>();
 
             createdObjs.Add(component);
             return component;
