@@ -1,4 +1,3 @@
-using Lobby = GameCode;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -34,7 +33,7 @@ public class PopupJPHistory : MonoBehaviour
     private void onTabHeaderClick(TypeMoney type_money)
     {
         GameController.onLoading(false);
-        if (this.Game == Lobby.ALL)
+        if (this.Game == GameCode.ALL)
             MessageSender.MJPHistory(type_money);
         else
             MessageSender.MJPHistory(type_money, this.Game);
