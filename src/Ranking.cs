@@ -7,7 +7,6 @@ using Kp.Slot.Scripts;
 using Photon.LoadBalancing.ObneLio.Games;
 using SimpleJSON;
 using UnityEngine;
-using Assets.Kp.Base;
 
 public class Ranking : JsonServiceClient {
     private static Ranking instance;
