@@ -100,8 +100,6 @@ public class PopupCOT : MonoBehaviour
         this.gameObject.SetActive(false);
     }
 
-    private static Dictionary<string,int> tp;
-
 
     private string TXT_TYPE_CARD="Loại thẻ";
     private string TXT_AMOUNT="Mệnh giá";
@@ -190,7 +188,7 @@ public class PopupCOT : MonoBehaviour
         {
             try
             {
-                int num = int.Parse(pNumberCard.value);
+                int number_of_card = int.Parse(pNumberCard.value);
                 int type = ConvertName(pNameCard.value);
                 int value = ConvertValue(pValue.value);
                     
@@ -198,7 +196,7 @@ public class PopupCOT : MonoBehaviour
                 {
                     CardCode = type,
                     CardValue = value,
-                    NumberOfCard = num,
+                    NumberOfCard = number_of_card,
                     OTPCode = iOTP.value
 
                 };
@@ -222,16 +220,16 @@ public class PopupCOT : MonoBehaviour
         {
             case "Thẻ Viettel":
 
-                type = 1;
+                type = (int)TelcoCode.VIETTEL;
                 break;
 
             case "Thẻ Vinaphone":
 
-                type = 3;
+                type = (int)TelcoCode.VINAPHONE;
                 break;
             case "Thẻ Mobiphone":
 
-                type = 2;
+                type = (int)TelcoCode.MOBIFONE;
                 break;
 
         }
@@ -241,8 +239,7 @@ public class PopupCOT : MonoBehaviour
     
     public int ConvertValue(string value)
     {
-        int val = int.Parse(Regex.Replace(value,@"[\,\.]",string.Empty));
-        return val;
+        return int.Parse(Regex.Replace(value,@"[\,\.]",string.Empty));
     }
 
 
@@ -334,8 +331,8 @@ public class PopupCOT : MonoBehaviour
 
             if (number > 0)
             {
-                long tmp = number*2/100;
-                this.lblService.text = AppUtils.FormatMoney(tmp, true, string.Empty, string.Empty);
+                long service_charge = number*2/100;
+                this.lblService.text = AppUtils.FormatMoney(service_charge, true, string.Empty, string.Empty);
             }
         }catch(System.Exception ex){
         }
