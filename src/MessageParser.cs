@@ -10,12 +10,12 @@ public class MessageParser
 
 	public static int getTag (OperationResponse opRespond)
 	{
-		return (int)opRespond [(byte)100];
+		return (int)opRespond [NetworkController.TAG_KEY];
 	}
 
 	public static void parse (OperationResponse operation_response)
 	{
-		if (operation_response.OperationCode != 200) {
+		if (operation_response.OperationCode != NetworkController.OPERATION_CODE) {
 			return;
 		}
 

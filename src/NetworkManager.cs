@@ -461,7 +461,7 @@ public class NetworkManager : PunBehaviour
     {
         try
         {
-            if (operationResponse.OperationCode == 101)
+            if (operationResponse.OperationCode == OperationCode.MINI_GAMES)
             {
                 MiniGameManager.OnOperationResponse(operationResponse);
             }
