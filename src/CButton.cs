@@ -14,15 +14,15 @@ public class CButton : MonoBehaviour
     {
         if (enable)
         {
-            Background.color = new Color32((byte)255, (byte)255, (byte)255, (byte)255);
-            lblTitle.color = new Color32((byte)0, (byte)0, (byte)0, (byte)255);
+            Background.color = new Color32(255, 255, 255, 255);
+            lblTitle.color = new Color32(0, 0, 0, 255);
             lblTitle.effectStyle = UILabel.Effect.Outline;
         }
         else
         {
-            Background.color = new Color32((byte)120, (byte)120, (byte)120, (byte)255);
+            Background.color = new Color32(120, 120, 120, 255);
 
-            lblTitle.color = new Color32((byte)36, (byte)36, (byte)36, (byte)255);
+            lblTitle.color = new Color32(36, 36, 36, 255);
             lblTitle.effectStyle = UILabel.Effect.None;
         }
         gameObject.GetComponent<UIButton>().isEnabled = enable;

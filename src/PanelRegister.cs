@@ -57,7 +57,7 @@ public class PanelRegister : MonoBehaviour
 		var data = new Dictionary<byte,object>();
 		data[(byte)1] = login_type;
 		data[(byte)2] = inputUsername.value.Trim();
-		data[(byte)3] = (int)login_type==(int)LoginType.NORMAL?Utils.Md5(inputPassword.value.Trim() + (string)data[(byte)2]):inputPassword.value;
+		data[(byte)3] = login_type==LoginType.NORMAL?Utils.Md5(inputPassword.value.Trim() + (string)data[(byte)2]):inputPassword.value;
 		data[(byte)4] = cpId;
 		data[(byte)5] = IMEI;
 		data[(byte)6] = OS;
@@ -65,7 +65,7 @@ public class PanelRegister : MonoBehaviour
 		data[(byte)8] = Version;
 		data[(byte)9] = GameController.DataConfigLoaded;
 		MessageSender.MRegister(data);
-		Mine.Password = (int)login_type==(int)LoginType.NORMAL?inputPassword.value.Trim():string.Empty;
+		Mine.Password = login_type==LoginType.NORMAL?inputPassword.value.Trim():string.Empty;
 	}
 	
 	bool ValidateInput ()
