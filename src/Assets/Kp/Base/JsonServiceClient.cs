@@ -46,8 +46,7 @@ namespace Assets.Kp.Base
         protected ResponseBase GetResponse(OperationResponse operation_response)
         {
             byte[] _byteData = (byte[])operation_response[(byte)ParamterCode.JSON];
-            ResponseBase _response = ResponseBase.DoDeseriallize(_byteData);
-            return _response;
+            return ResponseBase.DoDeseriallize(_byteData);
         }
     }
 }
