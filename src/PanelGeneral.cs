@@ -214,18 +214,18 @@ public class PanelGeneral : MonoBehaviour
             gi_children.name = string.Format("{0}{1}", "game", game.Sort.ToString());
             GameItem gi = gi_children.GetComponent<GameItem>();
             GameCode game_id = game.Id;
-            EndCallback c = delegate
+            EndCallback callback = delegate
             {
                 onMainGameItemClick(game_id);
             };
             if (!game.Active)
             {
-                c = new EndCallback(delegate
+                callback = new EndCallback(delegate
                 {
                     GameController.showToast(Config.GetText("TXT_GAME_IN_DEVERLOPING"));
                 });
             }
-            gi.init(game, game_id, c);
+            gi.init(game, game_id, callback);
             MainGamesList.Add(gi_children);
         }
 
@@ -235,15 +235,15 @@ public class PanelGeneral : MonoBehaviour
             gi_children.name = string.Format("{0}{1}", "game", kp.Value.Sort.ToString());
             GameItem gi = gi_children.GetComponent<GameItem>();
             GameCode game_id = (GameCode)kp.Key;
-            EndCallback c = () => MiniGameManager.JoinGameRequest(game_id);
+            EndCallback callback = () => MiniGameManager.JoinGameRequest(game_id);
             if (!kp.Value.Enable)
             {
-                c = new EndCallback(() =>
+                callback = new EndCallback(() =>
                 {
                     GameController.showToast(Config.GetText("TXT_GAME_IN_DEVERLOPING"));
                 });
             }
-            gi.init(kp.Value, c);
+            gi.init(kp.Value, callback);
             MiniGamesList.Add(gi_children);
         }
 
@@ -297,9 +297,9 @@ public class PanelGeneral : MonoBehaviour
 
     public void onResetChooseGame()
     {
-        foreach (GameObject task in MainGamesList)
+        foreach (GameObject go in MainGamesList)
         {
-            GameItem gi = task.GetComponent<GameItem>();
+            GameItem gi = go.GetComponent<GameItem>();
             gi.onInvisbleMark(false);
         }
     }
