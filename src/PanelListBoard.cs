@@ -29,9 +29,9 @@ public class PanelListBoard : MonoBehaviour
             BoardItem bi = null;
             if (!Created)
             {
-                GameObject t = Utils.createGO(ResourceControllers.prefabBoardItem, ListBoardArea, SCALE_PREFAB, position_prefab);
-                t.name = string.Format("{0}{1}", "board", list_boards[i].Id);
-                bi = t.GetComponent<BoardItem>();
+                GameObject go = Utils.createGO(ResourceControllers.prefabBoardItem, ListBoardArea, SCALE_PREFAB, position_prefab);
+                go.name = string.Format("{0}{1}", "board", list_boards[i].Id);
+                bi = go.GetComponent<BoardItem>();
                 ListBoardItems.Add(bi);
             }
             else
