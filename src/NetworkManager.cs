@@ -57,9 +57,9 @@ public class NetworkManager : PunBehaviour
             }
         }
     }
-    public static string getAddressFromEnum(SERVER_ADDRESS ea)
+    public static string getAddressFromEnum(SERVER_ADDRESS server)
     {
-        switch (ea)
+        switch (server)
         {
             case SERVER_ADDRESS.TIEN_TM:
                 return "192.168.43.234";
