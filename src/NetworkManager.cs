@@ -57,9 +57,9 @@ public class NetworkManager : PunBehaviour
             }
         }
     }
-    public static string getAddressFromEnum(SERVER_ADDRESS ea)
+    public static string getAddressFromEnum(SERVER_ADDRESS server)
     {
-        switch (ea)
+        switch (server)
         {
             case SERVER_ADDRESS.TIEN_TM:
                 return "192.168.43.234";
@@ -461,7 +461,7 @@ public class NetworkManager : PunBehaviour
     {
         try
         {
-            if (operationResponse.OperationCode == 101)
+            if (operationResponse.OperationCode == OperationCode.MINI_GAMES)
             {
                 MiniGameManager.OnOperationResponse(operationResponse);
             }
