@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The Ba Cay jobs (issue 9), through the scene as the player builds it: I am An (7), Binh (8) owns the table.
+// The Ba Cay jobs, through the scene as the player builds it: I am An (7), Binh (8) owns the table.
 public class BaCayTests
 {
     const string Login = @"wait 0.5

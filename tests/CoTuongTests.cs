@@ -4,7 +4,7 @@ using Holder;
 using UnityEngine;
 using Xunit;
 
-// The Co Tuong table (issue 12), through the scene as the player builds it: I am An (7), Binh (8) sits at server seat 0.
+// The Co Tuong table, through the scene as the player builds it: I am An (7), Binh (8) sits at server seat 0.
 public class CoTuongTests
 {
     const string Login = @"wait 0.5

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Server dialogs, ticker, lost connection, watchdog and back key (issue 22): I am An (7).
+// Server dialogs, ticker, lost connection, watchdog and back key: I am An (7).
 public class DialogTests
 {
     const string Login = @"wait 0.5

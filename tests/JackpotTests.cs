@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The jackpot jobs (issue 19), through the scene as the player builds it: logged in, in the lobby.
+// The jackpot jobs, through the scene as the player builds it: logged in, in the lobby.
 public class JackpotTests
 {
     static void Lobby(string script = "")

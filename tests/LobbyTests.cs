@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The account and lobby jobs (issue 3), through the scene as the player builds it.
+// The account and lobby jobs, through the scene as the player builds it.
 public class LobbyTests
 {
     const string Configs = @"wait 0.5

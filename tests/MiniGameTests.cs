@@ -4,7 +4,7 @@ using Photon.LoadBalancing.ObneLio.BaseMiniGame.Games;
 using UnityEngine;
 using Xunit;
 
-// The mini-game list, routing and join (issue 14), through the scene as the player builds it.
+// The mini-game list, routing and join, through the scene as the player builds it.
 public class MiniGameTests
 {
     const string Login = @"wait 0.5

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The Mini Poker jobs (issue 17), through the scene as the player builds it.
+// The Mini Poker jobs, through the scene as the player builds it.
 public class MiniPokerTests
 {
     const string List = "op 101 {103: 201, 1: [[12, \"MiniPoker\", \"True\", \"4\"]]}";

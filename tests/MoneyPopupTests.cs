@@ -3,7 +3,7 @@ using System.Text;
 using UnityEngine;
 using Xunit;
 
-// The money popups (issue 20): rankings, shop, cash-out, bonuses, gift code and the gift-box event.
+// The money popups: rankings, shop, cash-out, bonuses, gift code and the gift-box event.
 public class MoneyPopupTests
 {
     const string Exchange = @"\""ListExchangeData\"": [{\""amount\"": 10000, \""zen\"": 12000}, {\""amount\"": 20000, \""zen\"": 24000}, {\""amount\"": 50000, \""zen\"": 60000}, {\""amount\"": 100000, \""zen\"": 120000}]";

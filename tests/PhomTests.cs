@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// A Phom round (issue 10), through the scene as the player builds it: I am An (7), Binh (8) deals first.
+// A Phom round, through the scene as the player builds it: I am An (7), Binh (8) deals first.
 public class PhomTests
 {
     const string B = "GameController/PhomBoardController", C = B + "/ListCardsArea/CardItem#";

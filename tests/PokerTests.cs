@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The Poker jobs (issue 11), through the scene as the player builds it: I am An (7) at server seat 1,
+// The Poker jobs, through the scene as the player builds it: I am An (7) at server seat 1,
 // Binh (8, owner) at 0, Chi (9) at 2; small blind 500, big blind 1000.
 public class PokerTests
 {

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The Sâm table (issue 8) through the scene as the player builds it, and SamRule. I am An (7) at
+// The Sâm table through the scene as the player builds it, and SamRule. I am An (7) at
 // server seat 1, Binh (8, owner) at 0 (client seat 4), Chi (9) at 2 (client seat 1).
 public class SamTests
 {

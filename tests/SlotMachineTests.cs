@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The slot machine (issue 18), through the scene as the player builds it.
+// The slot machine, through the scene as the player builds it.
 public class SlotMachineTests
 {
     const string S = "SlotMachine(Clone)";

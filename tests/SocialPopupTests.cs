@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The social and account popups (issue 21), through the scene as the player builds it: I am Alice (7).
+// The social and account popups, through the scene as the player builds it: I am Alice (7).
 public class SocialPopupTests
 {
     const string Configs = @"wait 0.5

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Sounds and the mini games' first-open tutorial (issue 23): I am An (7).
+// Sounds and the mini games' first-open tutorial: I am An (7).
 public class SoundTutorialTests
 {
     const string Login = @"wait 0.5
@@ -50,7 +50,7 @@ call GameController/PopupSettings onCloseClick";
         Start();
         if (off)
         {
-            // The settings popup's tutorial pages are the social popups' scene data (issue 21).
+            // The settings popup's tutorial pages are the social popups' scene data.
             GameObject pages = GameController.Instance.PopupSettings.Tutorial.Grid.gameObject;
             if (pages.GetComponent<UICenterOnChild>() == null)
                 pages.AddComponent<UICenterOnChild>();

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The table jobs with TLMN (issue 4), through the scene as the player builds it: I am An (7).
+// The table jobs with TLMN, through the scene as the player builds it: I am An (7).
 public class TableTests
 {
     public const string Login = @"wait 0.5

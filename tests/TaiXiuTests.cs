@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Tai Xiu (issue 14), opened from the mini-game list as the player does.
+// Tai Xiu, opened from the mini-game list as the player does.
 public class TaiXiuTests
 {
     const string Open = "op 101 {102: 10, 103: 400, 1: 30, 2: 77L, 3: 2L, 4: 3L, 5: 0L, 6: 0L, 7: 1L, 8: 0L, 9: 0L, 10: 0L, 12: 12000L, 13: 50L, 14: 1, 15: 100L, 16: 1L, 23: 0}";

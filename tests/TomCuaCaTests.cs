@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Tom Cua Ca (issue 16): the board class and a round, through the scene as the player builds it.
+// Tom Cua Ca: the board class and a round, through the scene as the player builds it.
 public class TomCuaCaTests
 {
     const string B = "MiniGameManager/MiniGameObject/TomCuaCa(Clone)/";

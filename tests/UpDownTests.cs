@@ -4,7 +4,7 @@ using SimpleJSON;
 using UnityEngine;
 using Xunit;
 
-// The Up/Down jobs (issue 15), through the scene as the player builds it: I am An (7) with 50000 Zen
+// The Up/Down jobs, through the scene as the player builds it: I am An (7) with 50000 Zen
 // and 100 Gold, in the lobby (or at a TLMN table where the board HUD is needed).
 public class UpDownTests
 {

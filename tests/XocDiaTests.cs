@@ -4,7 +4,7 @@ using SimpleJSON;
 using UnityEngine;
 using Xunit;
 
-// The Xoc Dia table jobs (issue 13), through the scene as the player builds it: I am An (7), Binh (8)
+// The Xoc Dia table jobs, through the scene as the player builds it: I am An (7), Binh (8)
 // sits at server seat 0 (my client seat 10), I at server seat 1.
 public class XocDiaTests
 {
