@@ -1,7 +1,7 @@
 using UnityEngine;
 
-// The main scene's mini-game data: the boards' container and the Tai Xiu prefab (the other games'
-// prefabs come with their issues; until then the list skips them).
+// The main scene's mini-game data: the boards' container, the Up/Down and the Tai Xiu prefabs (the
+// other games' prefabs are set by their own parts of the scene).
 public static partial class MainScene
 {
     static GameObject taiXiu, taiXiuMarker, taiXiuBetRow, taiXiuHistoryRow, plusMoney;
