@@ -6,7 +6,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 
-// The player's commands (shared/DESIGN.md): what the person running the program types or scripts.
+// The player's commands (README.md): what the person running the program types or scripts.
 public class Commands
 {
     readonly TextWriter output;
